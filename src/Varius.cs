@@ -1,0 +1,88 @@
+using UnityEngine;
+
+/// <summary>
+/// Variant of HumanHero that never looks up LevelState in its own Start. It relies on levelState
+/// being set elsewhere, and without it Update stays inert.
+/// </summary>
+public class Varius : HumanHero
+{
+    private Enemy enemyCompoonent;
+    // Start is called before the first frame update
+    void Start()
+    {
+        enemyCompoonent = GetComponent<Enemy>();
+        animatorComponent = GetComponent<Animator>();
+        initVelocity = velocity;
+
+        if (destinyPoint != null && pathPatrol == null)
+        {
+            destinyPosition = new Vector3(destinyPoint.position.x + randomValue(), destinyPoint.position.y + randomValue(), destinyPoint.position.z);
+        }
+        else
+        {
+            FindNearPoint();
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(levelState != null && !levelState.gamePaused)
+        {
+            if(animatorComponent != null && !animatorComponent.enabled)
+            {
+                animatorComponent.enabled = true;
+            }
+
+            FindNearPoint();
+
+            if(GetcurrentState() == iddleState)
+            {
+                if(enemyCompoonent.target != null)
+                {
+                    SetState(moveTargetState);
+                    // Set after SetState because entering move-to-target can reset it through the
+                    // attack check.
+                    move = true;
+                }
+                else if(move)
+                {
+                    SetState(movePointPatrol);
+                }
+            }
+            else if(GetcurrentState() == movePointPatrol)
+            {
+                if(enemyCompoonent.target != null)
+                {
+                    SetState(moveTargetState);
+                }
+                else
+                {
+                    MoveToSpawnPoint(destinyPosition);
+                }
+            }
+            else if(GetcurrentState() == moveTargetState)
+            {
+                if(enemyCompoonent.target != null)
+                {
+                    MovementTarget(enemyCompoonent.target);
+                }
+                else
+                {
+                    SetState(movePointPatrol);
+                }
+            }
+            else if(GetcurrentState() == attackTargetState)
+            {
+                AttackEnemy();
+            }
+        }
+        else
+        {
+            if(animatorComponent != null && animatorComponent.enabled)
+            {
+                animatorComponent.enabled = false;
+            }
+        }
+    }
+}
