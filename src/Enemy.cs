@@ -6,6 +6,13 @@ public class Enemy : MonoBehaviour
 {
     //Todos os tipos de inimigos
     public int typeEnemy;
+    /// <summary>
+    /// Values of typeEnemy: Basic is a structure (tower, gate, barricade); fighters are 1.
+    /// </summary>
+    public static class TypeEnemy
+    {
+        public const int Basic = 0;
+    }
     public float defence;
     public float velocity;
     public float damage;
