@@ -12,7 +12,7 @@ public class Barrel : Enemy
     // Start is called before the first frame update
     void Start()
     {
-        
+        hpMax = hp;
     }
 
     // Update is called once per frame

@@ -15,6 +15,7 @@ public class Barricade : Enemy
     {
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
         listGoblins = new List<GameObject>();
         listHuman = new List<GameObject>();
     }

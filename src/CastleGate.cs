@@ -19,6 +19,7 @@ public class CastleGate : Enemy
         animatorComponent = GetComponent<Animator>();
         spriteRenderer = GetComponent<SpriteRenderer>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
         // maxHp is taken from the inspector hp at Start, so every sprite threshold is a fraction
         // of the starting value.
         maxHp = hp;

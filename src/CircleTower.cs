@@ -36,6 +36,7 @@ public class CircleTower : Enemy
         shakeComponent = GetComponent<ShakeOject>();
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
     }
 
     public void SetStats(int aLevel)

@@ -40,6 +40,7 @@ public class Garren : HumanHero
 
         centerSpawn = GameObject.Find("SpawnCenter");
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
 
         // Base damage and speed are stored at start so later changes can be restored.
         initDamage = GetComponent<Garren>().damage;

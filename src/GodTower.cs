@@ -48,6 +48,7 @@ public class GodTower : Enemy
     {
         anim = GetComponentInChildren<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
     }
 
     /// <summary>

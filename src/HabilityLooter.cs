@@ -210,15 +210,14 @@ public class HabilityLooter : MonoBehaviour
                         goblin.wayPointIndex = 0;
                         goblin.FindNearPoint();
 
-                        // Buffs are removed only at upgrade levels 1 and 4, which do not match the
-                        // levels that added them.
-                        if(gameController.looterUpgrades == 1 && velocityUpgrade == true)
+                        // The buff is removed at the upgrade level that added it.
+                        if(gameController.looterUpgrades == 2 && velocityUpgrade == true)
                         {
                             goblin.AddDebuffVelocity(goblin.velocity*0.25f);
                             velocityUpgrade = false;
                         }
 
-                        if(gameController.looterUpgrades == 4 && velocityUpgrade == true)
+                        if(gameController.looterUpgrades >= 3 && velocityUpgrade == true)
                         {
                             goblin.AddDebuffVelocity(goblin.velocity*0.5f);
                             velocityUpgrade = false;

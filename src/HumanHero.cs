@@ -53,6 +53,7 @@ public class HumanHero : Enemy
         enemyComponent = GetComponent<Enemy>();
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
         initVelocity = velocity;
 
         FindNearPoint();

@@ -170,7 +170,7 @@ public class LevelState : MonoBehaviour {
             LevelState.loseCondition = true;
         }
 
-        if(life <= 0)
+        if(levelLife <= 0)
         {
             LevelState.loseCondition = true;
         }
@@ -234,7 +234,7 @@ public class LevelState : MonoBehaviour {
 
     public float GetLife()
     {
-        return life;
+        return levelLife;
     }
 
     #endregion

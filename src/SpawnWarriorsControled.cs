@@ -39,10 +39,7 @@ public class SpawnWarriorsControled : MonoBehaviour
 
     private void Update()
     {
-        // && binds tighter than ||, so once the loose condition holds this passes even while
-        // paused or before the level starts; levelState is also dereferenced there without the
-        // null check.
-        if (levelState != null && !levelState.gamePaused && levelState.StartLevel && !levelState.GetWinConditionState() || levelState.GetLooseConditionState())
+        if (levelState != null && !levelState.gamePaused && levelState.StartLevel && !levelState.GetWinConditionState() && !levelState.GetLooseConditionState())
             if (!canDropUnits)
             {
                 timer += Time.deltaTime;

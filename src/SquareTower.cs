@@ -48,6 +48,7 @@ public class SquareTower : Enemy
 		animatorComponent = GetComponent<Animator>();
 
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
     }
 
     // Update is called once per frame

@@ -10,6 +10,9 @@ public class Tower : MonoBehaviour
 	public float fireRate = 1f;
 	public GameObject arrowPrefab;
 	public Transform firePoint;
+	public float heightParabola;
+	public float velocityArrow;
+	public float damage;
 
 	LevelState levelState;
 
@@ -67,6 +70,7 @@ public class Tower : MonoBehaviour
 		Arrow arrow = arrowObj.GetComponent<Arrow>();
 
 		if (arrow != null) {
+			arrow.setObjetives(firePoint.position, target, heightParabola, velocityArrow, damage);
 		}
 	}
 

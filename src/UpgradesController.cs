@@ -386,8 +386,8 @@ public class UpgradesController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only Looter, Shielder, Vulture, Harasser, Watchtower, Chaman, RoyalWhip and Catapult are
-    /// incremented; other names change nothing.
+    /// Only Looter, Shielder, Vulture, Harasser, Rider, Watchtower, Chaman, RoyalWhip and Catapult
+    /// are incremented; other names change nothing.
     /// </summary>
     public void AddUpgradeTo(string aUpgrade)
     {
@@ -408,6 +408,11 @@ public class UpgradesController : MonoBehaviour
         else if (aUpgrade == "Harasser")
         {
             GameController.gameController.harasserUpgrades += 1;
+        }
+
+        else if (aUpgrade == "Rider")
+        {
+            GameController.gameController.riderUpgrades += 1;
         }
 
         else if (aUpgrade == "Watchtower")

@@ -12,6 +12,8 @@ public class Varius : HumanHero
     {
         enemyCompoonent = GetComponent<Enemy>();
         animatorComponent = GetComponent<Animator>();
+        levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        hpMax = hp;
         initVelocity = velocity;
 
         if (destinyPoint != null && pathPatrol == null)
