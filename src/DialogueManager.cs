@@ -287,8 +287,8 @@ public class DialogueManager : MonoBehaviour
 	/// </summary>
 	private void RestarDialogueBox()
 	{
-		dBoxLeft.GetComponentInChildren<TypeWriterEffect>().SetText(string.Empty);
-		dBoxRight.GetComponentInChildren<TypeWriterEffect>().SetText(string.Empty);
+		dBoxLeft.GetComponentInChildren<TypeWriterEffect>(true).SetText(string.Empty);
+		dBoxRight.GetComponentInChildren<TypeWriterEffect>(true).SetText(string.Empty);
 	}
 
 	/// <summary>
