@@ -118,11 +118,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, scene, timer and input: a fresh engine for the next test.
+        /// Forgets every object, scene, timer and input, and seeds Random the same way each time: a
+        /// fresh engine for the next test.
         /// </summary>
         public static void Reset()
         {
             World.Reset();
+            Random.InitState(1);
             pressAt = null;
             Input.keysDown.Clear();
             Input.buttonDown[0] = false;

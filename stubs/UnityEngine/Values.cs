@@ -356,7 +356,12 @@ namespace UnityEngine
     /// </summary>
     public static class Random
     {
-        private static readonly System.Random random = new System.Random();
+        private static System.Random random = new System.Random();
+
+        public static void InitState(int aSeed)
+        {
+            random = new System.Random(aSeed);
+        }
 
         public static int Range(int aMin, int aMax)
         {
