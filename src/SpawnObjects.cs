@@ -117,7 +117,7 @@ public class SpawnObjects : MonoBehaviour
         {
             eventManager.ShieldersInvocados++;
         }
-        else if (aGoblin.GetComponent<HabilityChief>())
+        else if (aGoblin.GetComponentInChildren<HabilityChief>())
         {
             eventManager.ChiefsInvocados++;
         }
