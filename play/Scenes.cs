@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -36,8 +37,45 @@ public static class Scenes
     public static GameObject harasserPrefab;
     public static GameObject arrowPrefab;
     public static GameObject goblinArrowPrefab;
+    public static GameObject arrowExplotionPrefab;
+    public static GameObject chiefPrefab;
+    public static GameObject riderPrefab;
+    public static GameObject cheaterPrefab;
+    public static GameObject cooperPrefab;
+    public static GameObject grumnikPrefab;
     public static GameObject showNewUnityPrefab;
     public static GameObject beerAdwarePrefab;
+    public static GameObject warriorPrefab;
+    public static GameObject drunkWarriorPrefab;
+    public static GameObject archerPrefab;
+    public static GameObject humanArrowPrefab;
+    public static GameObject shipPrefab;
+    public static GameObject heroPrefab;
+    public static GameObject garrenPrefab;
+    public static GameObject variusPrefab;
+    public static GameObject barricadePrefab;
+    public static GameObject barrelPrefab;
+    public static GameObject godArrowPrefab;
+    public static GameObject circleArrowPrefab;
+    public static GameObject magicArrowPrefab;
+    public static GameObject godTowerPrefab;
+    public static GameObject squareTowerPrefab;
+    public static GameObject circleTowerPrefab;
+    public static GameObject magicTowerPrefab;
+    public static GameObject rangePrefab;
+    public static GameObject whipPrefab;
+    public static GameObject catapultMarkPrefab;
+    public static GameObject catapultRockPrefab;
+    public static GameObject watchtowerPrefab;
+    public static GameObject chamanTowerPrefab;
+    public static GameObject catchTowerPrefab;
+    public static GameObject buildSpotPrefab;
+
+    /// <summary>
+    /// From Level04 on: the build spot by the road and the catapult the ability fires.
+    /// </summary>
+    public static readonly Vector2 buildPoint = new Vector2(200f, -150f);
+    public static readonly Vector2 catapultPoint = new Vector2(-750f, -200f);
 
     /// <summary>
     /// Goblin cost per SquareHUD button, in button order.
@@ -61,8 +99,18 @@ public static class Scenes
             data[asset.name] = asset;
         }
         MakePrefabs();
+        MakeStructurePrefabs();
+        MakeHumanPrefabs();
         SceneManager.sceneLoaded -= OnSceneLoaded;
         SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    /// <summary>
+    /// World point of the build spot's button aIndex: 0 the watchtower, 1 the chaman tower.
+    /// </summary>
+    public static Vector2 StructureButtonPoint(int aIndex)
+    {
+        return new Vector2(buildPoint.x - 50f + aIndex * 100f, buildPoint.y + 80f);
     }
 
     /// <summary>
@@ -188,14 +236,28 @@ public static class Scenes
 
     static void MakePrefabs()
     {
+        rangePrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("Range", null);
+            Sprite2D(go).bounds = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+            return go;
+        });
         arrowPrefab = Host.Prefab(() => Projectile("Arrow").gameObject);
+        arrowExplotionPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("ArrowExplotion", null);
+            Sprite2D(go);
+            go.AddComponent<Animator>();
+            go.AddComponent<DestroyInTime>().CD = 0.5f;
+            return go;
+        });
         goblinArrowPrefab = Host.Prefab(() =>
         {
             GameObject go = Make("GoblinArrow", null);
             Sprite2D(go);
             go.AddComponent<Animator>();
             go.AddComponent<SpriteOrder>().enabled = false;
-            go.AddComponent<GoblinArrow>();
+            go.AddComponent<GoblinArrow>().explotionBulletEffect = arrowExplotionPrefab;
             return go;
         });
         beerAdwarePrefab = Host.Prefab(() =>
@@ -245,12 +307,72 @@ public static class Scenes
             harasser.tipoGobinsRango = 1;
             harasser.arrowPrefab = goblinArrowPrefab;
             harasser.firePoint = Make("FirePoint", go, 28.4f, 20f).transform;
-            harasser.velocityArrow = 0.5f;
+            harasser.velocityArrow = 400f;
             go.AddComponent<EnemyManager>().nearEnemies = new List<GameObject>();
             go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
             GameObject range = Make("Range", go);
             Circle(range, 200f);
             range.AddComponent<RangeGoblins>();
+            return go;
+        });
+        chiefPrefab = Host.Prefab(() =>
+        {
+            // The order's area is a child: HabilityChief finds the chief's Goblin in its parent.
+            GameObject go = GoblinBody("Chief", 70f, 8f, 70f, 10f, 3);
+            GameObject area = Make("Hability", go);
+            Circle(area, 150f);
+            HabilityChief chief = area.AddComponent<HabilityChief>();
+            chief.durationAttack = 5f;
+            chief.attackOrderCoolDown = 5f;
+            return go;
+        });
+        riderPrefab = Host.Prefab(() =>
+        {
+            // The wolf is the rider's first child, its collider off until the rider is gone.
+            GameObject wolf = GoblinBody<OnlyWolf>("Wolf", null, 50f, 8f, 60f, 0f, 2);
+            wolf.GetComponent<BoxCollider2D>().enabled = false;
+            GameObject go = GoblinBody<OnlyRider>("Rider", wolf, 60f, 8f, 90f, 10f, 2);
+            go.GetComponent<OnlyRider>().wolf = wolf;
+            wolf.GetComponent<OnlyWolf>().rider = go;
+            return go;
+        });
+        cheaterPrefab = Host.Prefab(() =>
+        {
+            // The husband only walks, with no EnemyManager; the wife, his second child, follows him.
+            GameObject go = Make("Cheater", null);
+            go.tag = "Player";
+            Sprite2D(Make("Shadow", go));
+            Sprite2D(go);
+            go.AddComponent<Animator>();
+            Box(go, 40f, 40f, true);
+            GoblinStats(go.AddComponent<CheaterHousband>(), "Cheater", 60f, 0f, 70f, 0f, 0);
+            go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
+            GameObject wife = GoblinBody<CheaterWife>("CheaterWife", null, 50f, 8f, 70f, 0f, 2);
+            wife.transform.SetParent(go.transform, false);
+            wife.transform.localPosition = new Vector3(-20f, 0f, 0f);
+            go.GetComponent<CheaterHousband>().wife = wife;
+            wife.GetComponent<CheaterWife>().housband = go;
+            return go;
+        });
+        cooperPrefab = Host.Prefab(() =>
+        {
+            // The barrel is the cooper's first child; it finds enemies by their StopGoblinMove boxes.
+            GameObject barrel = Make("BarrelCooper", null);
+            Sprite2D(barrel);
+            barrel.AddComponent<Animator>();
+            Circle(barrel, 100f);
+            barrel.AddComponent<BarrelCooper>();
+            GameObject go = GoblinBody<Cooper>("Cooper", barrel, 50f, 6f, 70f, 10f, 2);
+            go.GetComponent<Cooper>().barrel = barrel;
+            return go;
+        });
+        grumnikPrefab = Host.Prefab(() =>
+        {
+            // Grumnik walks a path; the goblins inside its area hit harder.
+            GameObject go = GoblinBody("Grumnik", 200f, 0f, 30f, 0f, 0);
+            GameObject area = Make("Area", go);
+            Circle(area, 150f);
+            area.AddComponent<Grumnik>();
             return go;
         });
         squareHUDPrefab = Host.Prefab(() =>
@@ -280,6 +402,406 @@ public static class Scenes
         });
     }
 
+    /// <summary>
+    /// The goblin structures the build spots offer, and what the two player abilities place.
+    /// </summary>
+    static void MakeStructurePrefabs()
+    {
+        GameObject rootPlant = Host.Prefab(() =>
+        {
+            GameObject go = Make("RootPlant", null);
+            go.AddComponent<Image>();
+            go.AddComponent<RootPlant>().timeRooted = 2f;
+            return go;
+        });
+        catchTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Structure("GoblinCatchTower", 200f);
+            Box(Make("Info", go), 80f, 120f, false).tag = "InfoEstructure";
+            GoblinCatchTower catchTower = go.AddComponent<GoblinCatchTower>();
+            catchTower.nameTower = "Atrapadora";
+            catchTower.effect = "Atrapa con raíces a los humanos cercanos";
+            catchTower.hp = 150f;
+            catchTower.timeToRoot = 4f;
+            catchTower.rootPlant = rootPlant;
+            return go;
+        });
+        GameObject watchtowerArrow = Host.Prefab(() => Projectile("ArrowGoblinWatchtower").gameObject);
+        watchtowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Structure("GoblinWatchtower", 200f);
+            Box(Make("Info", go), 80f, 120f, false).tag = "InfoTower";
+            GoblinWatchtower tower = go.AddComponent<GoblinWatchtower>();
+            tower.nameTower = "Atalaya";
+            tower.hp = 150f;
+            tower.damage = 15f;
+            tower.attackCoolDown = 1f;
+            tower.arrowPrefab = watchtowerArrow;
+            tower.firePoint = Make("FirePoint", go, 0f, 60f).transform;
+            tower.heightParabola = 60f;
+            tower.velocityArrow = 0.5f;
+            // Selected, it offers to become a catch tower.
+            ChangeStructure change = go.AddComponent<ChangeStructure>();
+            change.withChange = true;
+            change.structures = new GameObject[] { StructureButton("GoblinCatchButton", go, new Vector2(0f, 100f), catchTowerPrefab, 10) };
+            return go;
+        });
+        chamanTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Structure("GoblinChamanTower", 150f);
+            Box(Make("Info", go), 80f, 120f, false).tag = "InfoEstructure";
+            go.AddComponent<StopDrinkChaman>();
+            GoblinChamanTower chaman = go.AddComponent<GoblinChamanTower>();
+            chaman.nameTower = "Chaman";
+            chaman.effect = "Cura y fortalece a los goblins cercanos";
+            chaman.hp = 150f;
+            chaman.goblinVelocityBuff = 20;
+            chaman.goblinDamageBuff = 4;
+            chaman.goblinDefenceBuff = 10;
+            chaman.timeToHealt = 2f;
+            chaman.hpToHeal = 5;
+            return go;
+        });
+        buildSpotPrefab = Host.Prefab(() => BuildSpot(Vector2.zero));
+
+        whipPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("Whip", null);
+            Sprite2D(go);
+            Circle(go, 60f);
+            go.AddComponent<Whip>();
+            return go;
+        });
+        GameObject debris = Host.Prefab(() =>
+        {
+            GameObject go = Make("RockDebris", null);
+            Sprite2D(go);
+            return go;
+        });
+        catapultRockPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("CatapultRock", null);
+            Sprite2D(go);
+            go.AddComponent<Animator>();
+            go.AddComponent<SpriteOrder>().enabled = false;
+            Circle(go, 100f);
+            CatapultRock rock = go.AddComponent<CatapultRock>();
+            rock.nearEnemies = new List<GameObject>();
+            rock.destroySprite = debris;
+            return go;
+        });
+        catapultMarkPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("CatapultHabilitie", null);
+            Sprite2D(go);
+            go.AddComponent<CatapultHabilitie>();
+            return go;
+        });
+    }
+
+    /// <summary>
+    /// A goblin structure's body: its sprite, animator and range trigger.
+    /// </summary>
+    static GameObject Structure(string aName, float aRange)
+    {
+        GameObject go = Make(aName, null);
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        Circle(go, aRange);
+        return go;
+    }
+
+    /// <summary>
+    /// The human side's prefabs: warriors, the archer, the ship, the heroes, the barricade and the
+    /// barrel, and the tower kinds the levels place, with their projectiles and rebuild sites.
+    /// </summary>
+    static void MakeHumanPrefabs()
+    {
+        warriorPrefab = Host.Prefab(() => WarriorBody("HumanWarrior", false));
+        drunkWarriorPrefab = Host.Prefab(() => WarriorBody("DrunkWarrior", true));
+        humanArrowPrefab = Host.Prefab(() => Flying("HumanArrow").AddComponent<HumanArrow>().gameObject);
+        archerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = HumanBody("HumanArcher", 250f);
+            EnemyStats(go.AddComponent<Enemy>(), "Arquero", 1, 40f, 0f, 0f, 0f);
+            HumanArcher archer = go.AddComponent<HumanArcher>();
+            archer.velocity = 40f;
+            archer.damage = 6f;
+            archer.attackCoolDown = 1.5f;
+            archer.arrowPrefab = humanArrowPrefab;
+            archer.firePoint = Make("FirePoint", go, 0f, 30f).transform;
+            archer.velocityArrow = 400f;
+            go.AddComponent<HumanManager>().nearGoblins = new List<GameObject>();
+            return go;
+        });
+        shipPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("HumanShip", null);
+            Sprite2D(go);
+            go.AddComponent<Animator>();
+            HumanShip ship = go.AddComponent<HumanShip>();
+            ship.velocity = 150f;
+            ship.positionSpawn = Make("DropPoint", go, 0f, -40f);
+            ship.objectToSpawn = warriorPrefab;
+            ship.cantObjects = 2;
+            ship.CDSpawn = 20f;
+            return go;
+        });
+        heroPrefab = Host.Prefab(() => HeroBody<HumanHero>("HumanHero"));
+        garrenPrefab = Host.Prefab(() =>
+        {
+            GameObject go = HeroBody<Garren>("Garren");
+            go.GetComponent<Garren>().HabilityCooldown = 5f;
+            go.GetComponent<Garren>().HabilityDamage = 40f;
+            return go;
+        });
+        variusPrefab = Host.Prefab(() => HeroBody<Varius>("Varius"));
+        barricadePrefab = Host.Prefab(() =>
+        {
+            // Its pathAttack, the roads it blocks, is set where a level places it.
+            GameObject go = Make("Barricade", null);
+            go.tag = "Enemy";
+            Sprite2D(go);
+            Box(go, 40f, 120f, true);
+            Bar(go, 80f);
+            // The box the cheater, the catapult's rock and the goblin watchtower know it by.
+            Box(Make("StopGoblinMove", go), 20f, 120f, true);
+            EnemyStats(go.AddComponent<Barricade>(), "Barricada", 0, 120f, 0f, 0f, 0f);
+            return go;
+        });
+        barrelPrefab = Host.Prefab(() =>
+        {
+            GameObject go = Make("Barrel", null);
+            go.tag = "Enemy";
+            Sprite2D(go);
+            Circle(go, 60f);
+            Bar(go, 40f);
+            Barrel barrel = go.AddComponent<Barrel>();
+            EnemyStats(barrel, "Barril", 1, 10f, 0f, 0f, 0f);
+            barrel.beerAdware = 3;
+            barrel.objectToSpawn = beerAdwarePrefab;
+            barrel.positionSpawn = Make("BeerPoint", go, 0f, 40f).transform;
+            return go;
+        });
+
+        godArrowPrefab = Host.Prefab(() => Flying("GodArrow").AddComponent<GodArrow>().gameObject);
+        circleArrowPrefab = Host.Prefab(() => Flying("CircleArrow").AddComponent<CircleArrow>().gameObject);
+        magicArrowPrefab = Host.Prefab(() =>
+        {
+            // A beam that grows along x from the fire point; the area at its tip gathers the goblins
+            // its blast hits.
+            GameObject go = Make("MagicArrow", null);
+            Sprite2D(go);
+            go.AddComponent<Animator>();
+            Box(go, 1f, 10f, true).offset = new Vector2(0.5f, 0f);
+            MagicArrow magic = go.AddComponent<MagicArrow>();
+            magic.nearGoblins = new List<GameObject>();
+            magic.areaDamage = Effect("MagicBlast");
+            magic.goblinDamage = Effect("MagicHit");
+            Circle(Make("Area", go, 1f, 0f), 1f).gameObject.AddComponent<MagicArrowRange>();
+            return go;
+        });
+        godTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = TowerBody("GodTower", 220f);
+            GodTower tower = go.AddComponent<GodTower>();
+            EnemyStats(tower, "Torre divina", 0, 300f, 10f, 0f, 1.5f);
+            tower.arrowPrefab = godArrowPrefab;
+            tower.firePoint = go.transform.GetChild(0);
+            tower.velocityArrow = 500f;
+            return go;
+        });
+        squareTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = TowerBody("SquareTower", 200f);
+            SquareTower tower = go.AddComponent<SquareTower>();
+            EnemyStats(tower, "Torre cuadrada", 0, 150f, 8f, 0f, 1f);
+            tower.spritesTower = Blanks("SquareTower", 3);
+            tower.arrowPrefab = godArrowPrefab;
+            tower.firePoint = go.transform.GetChild(0);
+            tower.velocityArrow = 500f;
+            tower.positionSpawn = go.transform;
+            tower.beerAdware = 4;
+            tower.amountHpLvl = 50f;
+            tower.amountDamageLvl = 4f;
+            tower.amountCdAttackLvl = 0.2f;
+            tower.amountBeerAdwareLvl = 2;
+            tower.spawnTower = RebuildSite(go);
+            return go;
+        });
+        circleTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = TowerBody("CircleTower", 200f);
+            CircleTower tower = go.AddComponent<CircleTower>();
+            EnemyStats(tower, "Torre circular", 0, 180f, 12f, 0f, 1.5f);
+            tower.spritesTower = Blanks("CircleTower", 3);
+            tower.arrowPrefab = circleArrowPrefab;
+            tower.firePoint = go.transform.GetChild(0);
+            tower.heightParabola = 60f;
+            tower.velocityArrow = 0.6f;
+            tower.armorPenetration = 50f;
+            tower.positionSpawn = go.transform;
+            tower.beerAdware = 5;
+            tower.amountHpLvl = 60f;
+            tower.amountDamageLvl = 4f;
+            tower.amountBeerAdwareLvl = 2;
+            tower.spawnTower = RebuildSite(go);
+            return go;
+        });
+        magicTowerPrefab = Host.Prefab(() =>
+        {
+            GameObject go = TowerBody("MagicTower", 200f);
+            MagicTower tower = go.AddComponent<MagicTower>();
+            EnemyStats(tower, "Torre mágica", 0, 200f, 15f, 0f, 2f);
+            tower.spritesTower = Blanks("MagicTower", 3);
+            tower.velocitySpell = 600f;
+            tower.arrowPrefab = magicArrowPrefab;
+            tower.firePoint = go.transform.GetChild(0);
+            tower.fallParticle = go.transform.GetChild(1).gameObject;
+            tower.positionSpawn = go.transform;
+            tower.beerAdware = 6;
+            tower.amountHpLvl = 50f;
+            tower.amountDamageLvl = 5f;
+            tower.amountBeerAdwareLvl = 2;
+            tower.spawnTower = RebuildSite(go);
+            return go;
+        });
+    }
+
+    static void EnemyStats(Enemy aEnemy, string aName, int aTypeEnemy, float aHp, float aDamage, float aVelocity, float aAttackCoolDown)
+    {
+        aEnemy.nameObject = aName;
+        aEnemy.typeEnemy = aTypeEnemy;
+        aEnemy.hp = aHp;
+        aEnemy.damage = aDamage;
+        aEnemy.velocity = aVelocity;
+        aEnemy.attackCoolDown = aAttackCoolDown;
+    }
+
+    /// <summary>
+    /// A human unit: the "Enemy" tag, its sight as a trigger circle, and its first child, the
+    /// StopGoblinMove box that halts it on its target and by which goblins, taverns and barricades
+    /// find it.
+    /// </summary>
+    static GameObject HumanBody(string aName, float aSight)
+    {
+        GameObject go = Make(aName, null);
+        go.tag = "Enemy";
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        Circle(go, aSight);
+        GameObject stop = Make("StopGoblinMove", go);
+        Box(stop, 30f, 30f, true);
+        stop.AddComponent<StopHumanMove>();
+        return go;
+    }
+
+    /// <summary>
+    /// A warrior that walks out on its path (move set) and costs a life past its end; the drunk one
+    /// comes out of a tavern and never heads back in. Its StopGoblinMove box keeps its distance from
+    /// the others and finds the taverns.
+    /// </summary>
+    static GameObject WarriorBody(string aName, bool aDrunk)
+    {
+        GameObject go = HumanBody(aName, 60f);
+        GameObject stop = go.transform.GetChild(0).gameObject;
+        stop.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
+        stop.AddComponent<TabernDetectWarriors>();
+        HumanWarrior warrior = go.AddComponent<HumanWarrior>();
+        EnemyStats(warrior, "Guerrero", 1, 60f, 8f, 50f, 1f);
+        warrior.lifeLose = 1;
+        warrior.move = true;
+        warrior.drunkWarrior = aDrunk;
+        go.AddComponent<HumanManager>().nearGoblins = new List<GameObject>();
+        return go;
+    }
+
+    static GameObject HeroBody<T>(string aName) where T : HumanHero
+    {
+        GameObject go = HumanBody(aName, 80f);
+        Bar(go, 60f);
+        T hero = go.AddComponent<T>();
+        EnemyStats(hero, aName, 1, 300f, 15f, 40f, 1f);
+        hero.move = true;
+        go.AddComponent<HumanManager>().nearGoblins = new List<GameObject>();
+        return go;
+    }
+
+    /// <summary>
+    /// A tower's body: the "Enemy" tag, its range, and the four children the tower scripts read by
+    /// index: the fire point, the fall particle, the flag and the hp bar.
+    /// </summary>
+    static GameObject TowerBody(string aName, float aRange)
+    {
+        GameObject go = Make(aName, null);
+        go.tag = "Enemy";
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        ShakeOject shake = go.AddComponent<ShakeOject>();
+        shake.delay = 0.2f;
+        shake.move = 2f;
+        Circle(go, aRange);
+        Make("FirePoint", go, 0f, 60f);
+        Inactive(Make("FallParticle", go));
+        Sprite2D(Make("Flag", go, 0f, 90f));
+        Bar(go, 100f);
+        return go;
+    }
+
+    /// <summary>
+    /// The site a fallen tower leaves: it waits for the gate to fall to hpPorcentToSpawnTower
+    /// percent (shown on its label), then puts aTower back one level up.
+    /// </summary>
+    static GameObject RebuildSite(GameObject aTower)
+    {
+        GameObject go = Make("TowerSpawn", null);
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        TowerSpawn spawn = go.AddComponent<TowerSpawn>();
+        spawn.timeToSpawn = 10f;
+        spawn.objectToSpawn = aTower;
+        spawn.positionSpawn = go.transform;
+        spawn.cantObjects = 1;
+        spawn.hpPorcentToSpawnTower = 80f;
+        spawn.cdAmount = 5f;
+        spawn.progressBar = Make("ProgressBar", go, 0f, 80f);
+        spawn.progressBar.AddComponent<Image>();
+        spawn.hammer = Make("Hammer", go);
+        go.AddComponent<TextTimeHpSpawn>().remainingHpToSpawn = Label("RemainingHp", go).gameObject;
+        return go;
+    }
+
+    static HpBar Bar(GameObject aParent, float aY)
+    {
+        GameObject barHp = Make("BarHp", aParent, 0f, aY);
+        HpBar hpBar = barHp.AddComponent<HpBar>();
+        hpBar.progressBarRed = Make("Red", barHp);
+        hpBar.progressBarRed.AddComponent<Image>();
+        hpBar.progressBarGreen = Make("Green", barHp);
+        hpBar.progressBarGreen.AddComponent<Image>();
+        return hpBar;
+    }
+
+    /// <summary>
+    /// A projectile's body: sprite, animator and the SpriteOrder it switches on when it lands.
+    /// </summary>
+    static GameObject Flying(string aName)
+    {
+        GameObject go = Make(aName, null);
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        go.AddComponent<SpriteOrder>().enabled = false;
+        return go;
+    }
+
+    static GameObject Effect(string aName)
+    {
+        GameObject go = Make(aName, null);
+        Sprite2D(go);
+        go.AddComponent<DestroyInTime>().CD = 0.5f;
+        return go;
+    }
+
     static Arrow Projectile(string aName)
     {
         GameObject go = Make(aName, null);
@@ -300,21 +822,32 @@ public static class Scenes
         aGoblin.typeAttack = aTypeAttack;
     }
 
-    /// <summary>
-    /// A melee goblin: the "Player" tag, the shadow as first child, a trigger box, Goblin,
-    /// EnemyManager and DistanceManager.
-    /// </summary>
     static GameObject GoblinBody(string aName, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack)
     {
+        return GoblinBody<Goblin>(aName, null, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
+    }
+
+    /// <summary>
+    /// A melee goblin: the "Player" tag, the shadow as first child (after aFirstChild, the wolf or
+    /// barrel its script reads as child 0, if any), a trigger box, the script T, EnemyManager and
+    /// DistanceManager.
+    /// </summary>
+    static GameObject GoblinBody<T>(string aName, GameObject aFirstChild, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack) where T : Goblin
+    {
         GameObject go = Make(aName, null);
+        if (aFirstChild != null)
+        {
+            aFirstChild.transform.SetParent(go.transform, false);
+        }
         go.tag = "Player";
         Sprite2D(Make("Shadow", go));
         Sprite2D(go);
         go.AddComponent<Animator>();
         Box(go, 40f, 40f, true);
-        GoblinStats(go.AddComponent<Goblin>(), aName, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
+        GoblinStats(go.AddComponent<T>(), aName, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
         go.AddComponent<EnemyManager>().nearEnemies = new List<GameObject>();
         go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
+        Box(Make("Info", go), 40f, 40f, false).tag = "InfoObject";
         return go;
     }
 
@@ -536,6 +1069,13 @@ public static class Scenes
         {
             Make("Point" + i, path, pathPoints[i].x, pathPoints[i].y);
         }
+        // The warriors' way: the road walked back, from the gate to the goblins' spawn point.
+        GameObject warriorPath = Make("WarriorPath", Make("WarriorRoad", road.transform.parent.gameObject));
+        for (int i = 0; i < pathPoints.Length; i++)
+        {
+            Vector2 point = pathPoints[pathPoints.Length - 1 - i];
+            Make("WarriorPoint" + i, warriorPath, point.x, point.y);
+        }
 
         GameObject spawn = Make("Spawn", spawnPoint);
         spawn.tag = "Respawn";
@@ -553,9 +1093,16 @@ public static class Scenes
         bar.goblinIcon = Sprite2D(Make("GoblinIcon", progress));
         bar.arrowIcon = Sprite2D(Make("ArrowIcon", progress));
 
-        TabernControll tabern = Tabern("Tabern", tabernPoint, true);
+        // Level03's tutorial lets shielders into its taverns; later levels have them from the start.
+        TabernControll tabern = Tabern("Tabern", tabernPoint, aNumber <= 3);
         FirstEnemy tower = Tower("Tower", towerPoint, road);
         Gate(aNumber);
+        if (aNumber >= 4)
+        {
+            AbilitiesAndBuildSpot(hud);
+            tower.spawnTower = buildSpotPrefab;
+            InfoPanels(hud);
+        }
 
         // Pause menu, its options panel and the buttons of the pause and victory screens.
         GameObject menu = Make("Menu", null);
@@ -586,6 +1133,9 @@ public static class Scenes
             level.firstTower = tower;
             level.firstTower2 = Tower("Tower2", secondTowerPoint, road);
             level.showNewUinty = showNewUnityPrefab;
+            // Two towers flank the gate, so shielders fall under their arrows as the tutorial tells.
+            Tower("GateTower", new Vector2(gatePoint.x - 150f, 130f), road);
+            Tower("GateTower2", new Vector2(gatePoint.x - 150f, -130f), road);
         }
         else if (aNumber == 3)
         {
@@ -596,6 +1146,14 @@ public static class Scenes
             level.tabern1 = tabern.GetComponentInChildren<StopShielders>(true);
             level.tabern2 = Tabern("Tabern2", secondTabernPoint, true).GetComponentInChildren<StopShielders>(true);
             level.arrowShielderTabern = Inactive(Make("ArrowShielderTabern", null, tabernPoint.x, tabernPoint.y + 120f));
+            // Warriors come down the road from the gate, by the taverns; later a ship lands more.
+            WarriorSpawner("WarriorSpawn", gatePoint + new Vector2(-100f, -200f), warriorPrefab, warriorPath, 5f).cantInitWarriors = 2;
+            GameObject shipPath = Make("ShipPath", null);
+            Make("Point0", shipPath, 600f, -350f);
+            Make("Point1", shipPath, 300f, -250f);
+            SpawnWarriorsControled ship = WarriorSpawner("ShipSpawn", new Vector2(900f, -650f), shipPrefab, shipPath, 20f);
+            ship.pathesShipInstances = warriorPath.transform.parent.gameObject;
+            ship.spawnAndDestroy = true;
         }
         else if (aNumber == 4)
         {
@@ -621,6 +1179,119 @@ public static class Scenes
     }
 
     /// <summary>
+    /// The royal whip and catapult buttons (their handler is PlayerHabilities.SetButtonSelect),
+    /// the catapult on the field and a build spot by the road offering the watchtower and the
+    /// chaman tower.
+    /// </summary>
+    static void AbilitiesAndBuildSpot(GameObject aHud)
+    {
+        GameObject abilities = Make("PlayerHabilities", aHud, 700f, -500f);
+        PlayerHabilities habilities = abilities.AddComponent<PlayerHabilities>();
+        habilities.habilities = new GameObject[] { whipPrefab, catapultMarkPrefab };
+        habilities.images = Blanks("Hability", 4);
+        AbilityButton("RoyalWhip", abilities, 0f, habilities.images[0]);
+        AbilityButton("Catapult", abilities, 100f, habilities.images[2]);
+
+        GameObject catapultObject = Make("CatapultObject", catapultPoint);
+        Sprite2D(catapultObject);
+        Catapult catapult = catapultObject.AddComponent<Catapult>();
+        catapult.rockPrefab = catapultRockPrefab;
+        catapult.firePoint = Make("FirePoint", catapultObject, 0f, 40f).transform;
+        catapult.heightParabola = 150f;
+        catapult.velocityArrow = 1.5f;
+
+        BuildSpot(buildPoint);
+    }
+
+    /// <summary>
+    /// A build spot offering the watchtower and the chaman tower; a fallen tower leaves one too.
+    /// </summary>
+    static GameObject BuildSpot(Vector2 aPosition)
+    {
+        GameObject spot = Make("BuildEstructure", aPosition);
+        spot.tag = "BuildEstructure";
+        Sprite2D(spot);
+        Box(spot, 100f, 60f, false);
+        BuildEstructure build = spot.AddComponent<BuildEstructure>();
+        build.hammer = Make("Hammer", spot);
+        build.hammer.AddComponent<Animator>();
+        build.btnTower = StructureButton("GoblinTowerButton", spot, StructureButtonPoint(0) - buildPoint, watchtowerPrefab, 8);
+        build.btnChamanTower = StructureButton("GoblinChamanButton", spot, StructureButtonPoint(1) - buildPoint, chamanTowerPrefab, 6);
+        return spot;
+    }
+
+    /// <summary>
+    /// The stats panels HudStats opens on a click (a goblin's, a tower's, a structure's and a
+    /// structure level's), each fading its texts in, and the circle it draws around a range. A
+    /// click on the goblin panel closes it.
+    /// </summary>
+    static void InfoPanels(GameObject aHud)
+    {
+        // Named as ChangeStructure finds it.
+        HudStats hudStats = Make("InfoHUD", null).AddComponent<HudStats>();
+        hudStats.InfoGoblins = InfoPanel("InfoGoblins", aHud, 5);
+        Box(hudStats.InfoGoblins, 300f, 200f, false);
+        hudStats.InfoGoblins.AddComponent<CloseInfoGoblin>();
+        hudStats.InfoTower = InfoPanel("InfoTower", aHud, 4);
+        hudStats.InfoEstructure = InfoPanel("InfoEstructure", aHud, 3);
+        hudStats.InfoEstructureLevel = InfoPanel("InfoEstructureLevel", aHud, 2);
+        hudStats.rangePrefab = rangePrefab;
+    }
+
+    static GameObject InfoPanel(string aName, GameObject aHud, int aTexts)
+    {
+        GameObject panel = Make(aName, aHud, 1000f, -400f);
+        panel.AddComponent<Image>();
+        ShowInfo show = panel.AddComponent<ShowInfo>();
+        show.textInfo = new Text[aTexts];
+        for (int i = 0; i < aTexts; i++)
+        {
+            show.textInfo[i] = Label("Info" + i, panel);
+        }
+        panel.AddComponent<FadeObject>();
+        return panel;
+    }
+
+    /// <summary>
+    /// An ability button: its icon as first child, and the cooldown overlay it fills.
+    /// </summary>
+    static void AbilityButton(string aName, GameObject aParent, float aX, Sprite aIcon)
+    {
+        GameObject button = Make(aName, aParent, aX, 0f);
+        button.AddComponent<Image>();
+        button.AddComponent<EventTrigger>();
+        Picture("Icon", button).sprite = aIcon;
+        CooldownButtonController cooldown = button.AddComponent<CooldownButtonController>();
+        cooldown.nameButton = aName;
+        cooldown.buttonActive = button;
+        Image overlay = Picture("Cooldown", button);
+        overlay.fillAmount = 0f;
+        cooldown.cooldownImage = overlay.gameObject;
+    }
+
+    /// <summary>
+    /// A hidden structure button: tagged as its build spot so a click on it keeps the buttons
+    /// open, it shows its cost and builds aStructure where its parent stands.
+    /// </summary>
+    static GameObject StructureButton(string aName, GameObject aParent, Vector2 aOffset, GameObject aStructure, int aCost)
+    {
+        GameObject button = Inactive(Make(aName, aParent, aOffset.x, aOffset.y));
+        button.tag = "BuildEstructure";
+        Box(button, 60f, 60f, false);
+        InstanseEstructure instanse = button.AddComponent<InstanseEstructure>();
+        instanse.towerEnable = Sprite2D(Make("Enable", button));
+        instanse.towerDisable = Sprite2D(Make("Disable", button));
+        instanse.costButtonText = Label("Cost", button);
+        instanse.progressBar = Picture("ProgressBar", button);
+        instanse.progressBar.fillAmount = 0f;
+        instanse.objectsToSpawn = aStructure;
+        instanse.positionSpawn = aParent.transform;
+        instanse.estructureCost = aCost;
+        instanse.timeToSpawn = 3f;
+        return button;
+    }
+
+    /// <summary>
     /// A box named as TypeWriterEffect reads its side from: the typing text and the speaker picture
     /// are its children. Hidden until an event shows it.
     /// </summary>
@@ -639,6 +1310,26 @@ public static class Scenes
     }
 
     /// <summary>
+    /// A wave spawner: after aTimeInit seconds, then every 20, it sends aPrefab (a warrior, or a ship
+    /// that lands warriors on pathesShipInstances' paths) along aPath; its alert icon blinks first.
+    /// </summary>
+    static SpawnWarriorsControled WarriorSpawner(string aName, Vector2 aPosition, GameObject aPrefab, GameObject aPath, float aTimeInit)
+    {
+        GameObject go = Make(aName, aPosition);
+        SpawnWarriorsControled spawner = go.AddComponent<SpawnWarriorsControled>();
+        spawner.objectToSpawn = aPrefab;
+        spawner.cantWarriorsToSpawn = Label("CantWarriors", go).gameObject;
+        spawner.pathes = new GameObject[] { aPath };
+        spawner.positionSpawn = 2;
+        spawner.timeInit = aTimeInit;
+        spawner.timeSpawnUnit = 20f;
+        spawner.cantInitWarriors = 1;
+        spawner.delayIcon = 2f;
+        spawner.alertIcon = Make("AlertIcon", go);
+        return spawner;
+    }
+
+    /// <summary>
     /// A tavern on the path with no warriors: the "Tabern" trigger, its StopGoblinMove door, the
     /// looter counter, the barrels and the shielder posts.
     /// </summary>
@@ -651,13 +1342,23 @@ public static class Scenes
         Box(Make("StopGoblinMove", go, 0f, -40f), 60f, 20f, true);
         TabernControll tabern = go.AddComponent<TabernControll>();
         tabern.nameTower = "Taberna";
+        tabern.effect = "Los Looters roban su cerveza";
         tabern.timeToSpawn = 10f;
         tabern.positionSpawn = Make("Door", go, 0f, -50f).transform;
         tabern.humanWarriorList = new List<GameObject>();
         tabern.goblinsList = new List<GameObject>();
         tabern.drunkWarriorsList = new List<GameObject>();
         tabern.lootersList = new List<GameObject>();
-        tabern.destinos = new GameObject[0];
+        // No warriors inside at the start: its five posts start free, and one who comes to drink
+        // waits timeToSpawn inside (firstInstance is for a tavern that starts full).
+        tabern.firstInstance = false;
+        // Warriors who drink here come out drunk and stand guard by the road, one at each post.
+        tabern.objectToSpawn = drunkWarriorPrefab;
+        tabern.destinos = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            tabern.destinos[i] = Make("Post" + i, go, -80f + i * 40f, -130f);
+        }
         tabern.progressBar = Make("ProgressBar", go, 0f, 80f);
         tabern.progressBar.AddComponent<Image>();
         tabern.warriorIcon = Inactive(Make("WarriorIcon", go, 0f, 80f));
@@ -687,6 +1388,8 @@ public static class Scenes
         stop.withoutShielders = aWithoutShielders;
         stop.button = Make("ShielderButton", posts, 0f, 120f);
         stop.button.AddComponent<Animator>();
+        Box(stop.button, 60f, 60f, false);
+        stop.button.AddComponent<ButtonShielder>().stopShielder = stop;
         Label("Cost", stop.button);
         stop.shieldersList = new List<HabilityShielder> { null, null, null, null };
         stop.stopPoints = new GameObject[4];
@@ -697,6 +1400,7 @@ public static class Scenes
         stop.objectToSpawn = shielderTabernPrefab;
         stop.positionSpawn = tabern.positionSpawn;
         stop.shielderCost = 2;
+        Box(Make("Info", go), 120f, 120f, false).tag = "InfoEstructure";
         return tabern;
     }
 
@@ -715,6 +1419,9 @@ public static class Scenes
         shake.move = 2f;
         Circle(go, 220f);
         GameObject firePoint = Make("FirePoint", go, 0f, 60f);
+        // The info collider, on the tower's body: FirstEnemy counts exactly four children.
+        Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
+        firePoint.tag = "InfoTower";
         GameObject fall = Inactive(Make("FallParticle", go));
         GameObject fall2 = Inactive(Make("FallParticle2", go));
         GameObject barHp = Make("BarHp", go, 0f, 100f);

@@ -106,12 +106,19 @@ public class Goblin : MonoBehaviour
         hpMax = hp;
         originTypeAttack = typeAttack;
         damageNow = damage;
+        velocityNow = velocity;
         oldX = transform.position.x;
     }
 
+    /// <summary>
+    /// The tavern's shielders (StopShielders) are placed with no path; they walk only to their post.
+    /// </summary>
     protected void Start()
     {
-        FindNearPoint();
+        if (pathObject != null)
+        {
+            FindNearPoint();
+        }
     }
 
     protected void Update()
