@@ -131,10 +131,10 @@ public class BuildEstructure : MonoBehaviour
                 spriteChamanRenderers[i].enabled = false;
             }
             btnChamanTower.GetComponent<BoxCollider2D>().enabled = false;
-            btnChamanTower.GetComponentInChildren<Text>().enabled = false;
+            btnChamanTower.GetComponentInChildren<Text>(true).enabled = false;
         }
         btnTower.GetComponent<BoxCollider2D>().enabled = false;
-        btnTower.GetComponentInChildren<Text>().enabled = false;
+        btnTower.GetComponentInChildren<Text>(true).enabled = false;
     }
     private void OffOtherButton()
     {

@@ -24,6 +24,8 @@ public class GoblinWatchtower : GoblinStructure
     private void Start()
     {
         animatorComponent = GetComponent<Animator>();
+        // Found here too, as a warrior already in range is shot before the first LateUpdate.
+        audioManager = FindObjectOfType<AudioManager>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         // Upgrade tiers are cumulative: tier 3 gets the damage, hp and cooldown changes together.
         // Below tier 1 the inherited values stand.

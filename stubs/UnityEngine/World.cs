@@ -316,8 +316,13 @@ namespace UnityEngine
                     Messages.Call(mb, "LateUpdate");
                 }
             }
-            Triggers();
+            // Objects made during this frame start before the physics pass reports their contacts,
+            // as in Unity, where no script gets a trigger message before its Start.
+            RunStarts();
+            // Objects destroyed this frame are gone before the physics pass, as in Unity, where
+            // they are removed after the frame's Update loop and the next physics step never sees them.
             RunDestroys();
+            Triggers();
             inFrame = false;
             if (pendingScene != null)
             {

@@ -1,0 +1,177 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 13: the royal whip speeds up the goblins it touches and the catapult throws a rock at the
+/// clicked point; each button then cools down.
+/// </summary>
+public class AbilityTests
+{
+    /// <summary>
+    /// Level04, entered with the catapult bought up to aCatapultUpgrades, its opening dialogue
+    /// clicked through so the level runs unpaused.
+    /// </summary>
+    private static LevelState Playing(int aCatapultUpgrades)
+    {
+        TestEngine.Scene(Scenes.First);
+        GameController.gameController.catapultUpgrades = aCatapultUpgrades;
+        SceneManager.LoadScene("Level04");
+        Host.Frames(2, TestEngine.frameTime);
+        LevelState levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
+        DialogueManager dialogues = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
+        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
+        {
+            foreach (GameObject box in new GameObject[] { dialogues.dBoxLeft, dialogues.dBoxRight })
+            {
+                if (box.activeInHierarchy && box.GetComponent<DialogueBox>().textDialogue.IsWaitForClick())
+                {
+                    box.GetComponent<DialogueBox>().OnPointerDown(new PointerEventData(EventSystem.current));
+                }
+            }
+            Host.Frame(TestEngine.frameTime);
+        }
+        return levelState;
+    }
+
+    private static void Seconds(float aSeconds)
+    {
+        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
+    }
+
+    /// <summary>
+    /// The ability button's handler, as its EventTrigger calls it.
+    /// </summary>
+    private static GameObject Select(string aButton)
+    {
+        GameObject button = GameObject.Find(aButton);
+        GameObject.Find("PlayerHabilities").GetComponent<PlayerHabilities>().SetButtonSelect(button);
+        return button;
+    }
+
+    /// <summary>
+    /// A looter summoned from the spawn point, a second and a half down the path.
+    /// </summary>
+    private static Goblin Looter(LevelState aLevelState)
+    {
+        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
+        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
+        Seconds(1.5f);
+        return aLevelState.goblins[0].GetComponent<Goblin>();
+    }
+
+    [Fact]
+    public void TheRoyalWhipSpeedsUpTheGoblinsItTouchesAndItsButtonCoolsDown()
+    {
+        LevelState levelState = Playing(0);
+        Goblin looter = Looter(levelState);
+        Assert.Equal(80f, looter.velocityNow);
+
+        GameObject button = Select("RoyalWhip");
+        Host.Click(looter.transform.position, TestEngine.frameTime);
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal(120f, looter.velocityNow);
+        Assert.Null(GameObject.Find("PlayerHabilities").GetComponent<PlayerHabilities>().activeButton);
+        Assert.Equal(Color.red, button.GetComponent<Image>().color);
+        Assert.False(button.GetComponent<EventTrigger>().enabled);
+
+        Seconds(3.1f);
+        Assert.Equal(80f, looter.velocityNow);
+        Seconds(2f);
+        Assert.Equal(Color.white, button.GetComponent<Image>().color);
+        Assert.True(button.GetComponent<EventTrigger>().enabled);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheCatapultThrowsARockThatHitsWhatStandsWhereItLandsAndItsButtonCoolsDown()
+    {
+        Playing(0);
+        CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
+        float hp = gate.hp;
+        Vector2 target = gate.transform.Find("StopGoblinMove").position;
+
+        GameObject button = Select("Catapult");
+        Host.Click(target, TestEngine.frameTime);
+        Assert.NotNull(GameObject.Find("CatapultHabilitie(Clone)"));
+        GameObject rock = GameObject.Find("CatapultRock(Clone)");
+        Assert.NotNull(rock);
+        Assert.Equal(hp, gate.hp);
+
+        Seconds(1.6f);
+        Assert.True(((Vector2)rock.transform.position - target).magnitude < 30f);
+        Assert.Equal(hp - 50f, gate.hp);
+        Assert.True(gate.hitCatapult);
+        Assert.Equal(Color.red, button.GetComponent<Image>().color);
+        Seconds(19f);
+        Assert.Equal(Color.white, button.GetComponent<Image>().color);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AtTierOneTheRockHitsAStructureWithHitAndAWarriorWithHitCatapultAndCoolsDownLonger()
+    {
+        Playing(1);
+        Vector2 target = new Vector2(-300f, -300f);
+        Barricade barricade = Object.Instantiate(Scenes.barricadePrefab, target + new Vector2(-40f, 0f), Quaternion.identity).GetComponent<Barricade>();
+        barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
+        HumanWarrior warrior = Object.Instantiate(Scenes.warriorPrefab, target + new Vector2(50f, 0f), Quaternion.identity).GetComponent<HumanWarrior>();
+        warrior.setDestinyPoint(warrior.transform);
+
+        GameObject button = Select("Catapult");
+        Host.Click(target, TestEngine.frameTime);
+        for (int i = 0; i < 40 && warrior.hp == 60f; i++)
+        {
+            Host.Frame(TestEngine.frameTime);
+        }
+        Assert.Equal(10f, warrior.hp);
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal(Color.red, warrior.GetComponent<SpriteRenderer>().color);
+        Assert.Equal(20f, barricade.hp);
+        Assert.False(barricade.hitCatapult);
+        Seconds(27f);
+        Assert.Equal(Color.red, button.GetComponent<Image>().color);
+        Seconds(2f);
+        Assert.Equal(Color.white, button.GetComponent<Image>().color);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AtTheLastTierTheWhipHealsAndAddsHalfTheSpeedAgainForFiveSeconds()
+    {
+        LevelState levelState = Playing(0);
+        GameController.gameController.royalWhipUpgrades = 4;
+        Goblin looter = Looter(levelState);
+        looter.Hit(20f, 0);
+        float hp = looter.hp;
+        Select("RoyalWhip");
+        Host.Click(looter.transform.position, TestEngine.frameTime);
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal(200f, looter.velocityNow);
+        Assert.Equal(hp + 10f, looter.hp);
+        Seconds(4.7f);
+        Assert.Equal(200f, looter.velocityNow);
+        Seconds(0.4f);
+        Assert.Equal(80f, looter.velocityNow);
+    }
+
+    [Fact]
+    public void PressingAnotherButtonSwapsTheSelectionAndPressingItAgainDropsIt()
+    {
+        Playing(0);
+        PlayerHabilities habilities = GameObject.Find("PlayerHabilities").GetComponent<PlayerHabilities>();
+        Image whip = Select("RoyalWhip").transform.GetChild(0).GetComponent<Image>();
+        Assert.Same(habilities.images[1], whip.sprite);
+        Image catapult = Select("Catapult").transform.GetChild(0).GetComponent<Image>();
+        Assert.Same(habilities.images[0], whip.sprite);
+        Assert.Same(habilities.images[3], catapult.sprite);
+
+        Select("Catapult");
+        Assert.Same(habilities.images[2], catapult.sprite);
+        Host.Click(new Vector2(-300f, -300f), TestEngine.frameTime);
+        Assert.Null(GameObject.Find("CatapultHabilitie(Clone)"));
+        Assert.Null(GameObject.Find("Whip(Clone)"));
+    }
+}
