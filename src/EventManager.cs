@@ -77,7 +77,7 @@ public class EventManager : MonoBehaviour
 		cervezainicial = levelState.beer;
 	}
 
-	private void Update()
+	internal void Update()
 	{
 		PlayerHP = levelState.GetLife();
 		WinCondition = levelState.GetWinConditionState();

@@ -17,6 +17,7 @@ public class GoblinCatchTower: GoblinStructure
     void Start()
     {
         initTimeToRoot = timeToRoot;
+        hpMax = hp;
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         humanList = new List<GameObject>();
     }

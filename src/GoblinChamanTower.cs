@@ -21,6 +21,7 @@ public class GoblinChamanTower : GoblinStructure
     void Start()
     {
         anim = GetComponentInChildren<Animator>();
+        hpMax = hp;
         initTimeToHealt = timeToHealt;
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         goblinList = new List<GameObject>();

@@ -154,8 +154,9 @@ public class LevelState : MonoBehaviour {
         if (winCondition == false && loseCondition == false && gamePaused == false && StartLevel == true)
         {
             levelTimer += Time.deltaTime;
-            // Minutes and seconds: for example 125.4 s shows as "02 : 05".
-            levelTimerTxt.text = Mathf.Floor(levelTimer / 60).ToString("00") + " : " + (levelTimer % 60).ToString("00");
+            // Minutes and whole seconds: for example 125.4 s shows as "02 : 05", and 59.7 s as
+            // "00 : 59".
+            levelTimerTxt.text = Mathf.Floor(levelTimer / 60).ToString("00") + " : " + Mathf.Floor(levelTimer % 60).ToString("00");
             eventManager.GetComponent<EventManager>().PlayTimeMin = Mathf.Floor(levelTimer / 60);
             eventManager.GetComponent<EventManager>().PlayTimeSeg = (levelTimer % 60);
         }

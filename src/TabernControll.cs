@@ -37,6 +37,7 @@ public class TabernControll : GoblinStructure
     private void Start()
     {
         stopShielders = GetComponentInChildren<StopShielders>();
+        hpMax = hp;
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         // A later instance starts with a full timer, so its first respawn waits a whole
         // timeToSpawn. It also pre-fills five null slots, so InstanceDrunkWarriors can place

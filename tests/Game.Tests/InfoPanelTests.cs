@@ -1,0 +1,125 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 14: a click on a goblin, a tower or a goblin structure shows its stats in the info panel,
+/// kept up to date; a click on the goblin panel closes it.
+/// </summary>
+public class InfoPanelTests
+{
+    private static readonly Vector2 panelPoint = new Vector2(1000f, -400f);
+
+    /// <summary>
+    /// Level04, the first level with the info panels, once its opening dialogue is clicked through.
+    /// </summary>
+    private static HudStats RunningLevel()
+    {
+        LevelState levelState = TestEngine.Level("Level04");
+        for (int i = 0; i < 200 && levelState.gamePaused; i++)
+        {
+            foreach (DialogueBox box in Object.FindObjectsOfType<DialogueBox>())
+            {
+                if (box.textDialogue.IsWaitForClick())
+                {
+                    box.OnPointerDown(null);
+                }
+            }
+            Host.Frame(TestEngine.frameTime);
+        }
+        Assert.False(levelState.gamePaused);
+        return Object.FindObjectOfType<HudStats>();
+    }
+
+    private static string[] Shown(GameObject aPanel)
+    {
+        Assert.True(aPanel.activeInHierarchy);
+        Text[] texts = aPanel.GetComponent<ShowInfo>().textInfo;
+        string[] shown = new string[texts.Length];
+        for (int i = 0; i < texts.Length; i++)
+        {
+            shown[i] = texts[i].text;
+        }
+        return shown;
+    }
+
+    private static Goblin SummonLooter()
+    {
+        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
+        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
+        return GameObject.Find("Looter(Clone)").GetComponent<Goblin>();
+    }
+
+    [Fact]
+    public void AGoblinsStatsShowFollowItsHpAndThePanelClosesOnAClick()
+    {
+        HudStats hud = RunningLevel();
+        Goblin looter = SummonLooter();
+
+        Host.Click(looter.transform.position, TestEngine.frameTime);
+        Assert.Equal(new[] { "Looter", "40/40", "5", "0%", "0%" }, Shown(hud.InfoGoblins));
+        Assert.False(hud.InfoTower.activeInHierarchy);
+
+        looter.Hit(15f, 1);
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal("25/40", Shown(hud.InfoGoblins)[1]);
+
+        Host.Click(panelPoint, TestEngine.frameTime);
+        Host.Frames(5, TestEngine.frameTime);
+        Assert.False(hud.InfoGoblins.activeInHierarchy);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AHumanTowersStatsShowWithItsRangeAndFollowItsHp()
+    {
+        HudStats hud = RunningLevel();
+        FirstEnemy tower = GameObject.Find("Tower").GetComponent<FirstEnemy>();
+
+        Host.Click(Scenes.towerPoint, TestEngine.frameTime);
+        Assert.Equal(new[] { "Torre", "10", "0.5/s", "200/200" }, Shown(hud.InfoTower));
+        GameObject range = GameObject.Find("Range(Clone)");
+        Assert.Equal(4.4f, range.transform.localScale.x, 3);
+
+        tower.Hit(60f);
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal("140/200", Shown(hud.InfoTower)[3]);
+
+        // A click on open ground hides the panel and its range.
+        Host.Click(new Vector2(0f, -400f), TestEngine.frameTime);
+        Assert.False(hud.InfoTower.activeInHierarchy);
+        Assert.Null(GameObject.Find("Range(Clone)"));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void GoblinStructuresShowTheirStatsInTheirPanel()
+    {
+        HudStats hud = RunningLevel();
+        // Where a build spot, once built on, leaves them.
+        Vector2 chamanPoint = new Vector2(-250f, -200f);
+        Vector2 watchtowerPoint = new Vector2(0f, -350f);
+        Object.Instantiate(Scenes.chamanTowerPrefab, chamanPoint, Quaternion.identity);
+        Object.Instantiate(Scenes.watchtowerPrefab, watchtowerPoint, Quaternion.identity);
+        Host.Frame(TestEngine.frameTime);
+
+        Host.Click(chamanPoint, TestEngine.frameTime);
+        Assert.Equal(new[] { "Chaman", "150/150", "Cura y fortalece a los goblins cercanos" }, Shown(hud.InfoEstructure));
+
+        Host.Click(watchtowerPoint, TestEngine.frameTime);
+        Assert.False(hud.InfoEstructure.activeInHierarchy);
+        Assert.Equal(new[] { "Atalaya", "15", "1.0/s", "150/150" }, Shown(hud.InfoTower));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ClicksWhilePausedOpenNoPanel()
+    {
+        HudStats hud = RunningLevel();
+        GameObject.Find("ButtonsController").GetComponent<ButtonsController>().Pause();
+
+        Host.Click(Scenes.towerPoint, TestEngine.frameTime);
+
+        Assert.False(hud.InfoTower.activeInHierarchy);
+    }
+}
