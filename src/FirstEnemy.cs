@@ -295,6 +295,7 @@ public class FirstEnemy : Enemy
             }
         }
 
+        LevelState.AddBeer(beerAdware);
         Destroy(barHp);
         Destroy(gameObject);
     }

@@ -139,7 +139,7 @@ public class TowerSpawn : MonoBehaviour
     }
 
     /// <summary>
-    /// Stats are applied only to the three prefab names checked here. The site destroys itself
+    /// Stats are applied only to the four prefab names checked here. The site destroys itself
     /// afterwards, so it spawns at most one tower.
     /// </summary>
     public void SpawnAndDestroyObject()
@@ -155,6 +155,10 @@ public class TowerSpawn : MonoBehaviour
         else if (objectToSpawn.name == "SquareTower")
         {
             objectInst.GetComponent<SquareTower>().SetStats(towerLevel);
+        }
+        else if (objectToSpawn.name == "CircleTower")
+        {
+            objectInst.GetComponent<CircleTower>().SetStats(towerLevel);
         }
         if (objectToSpawn.name == "MagicTower")
         {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Variant of HumanHero that never looks up LevelState in its own Start. It relies on levelState
-/// being set elsewhere, and without it Update stays inert.
+/// Variant of HumanHero with its own Start and Update; it patrols and fights through HumanHero's
+/// attack and cooldown.
 /// </summary>
 public class Varius : HumanHero
 {
@@ -11,6 +11,7 @@ public class Varius : HumanHero
     void Start()
     {
         enemyCompoonent = GetComponent<Enemy>();
+        enemyComponent = enemyCompoonent;
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         hpMax = hp;
@@ -31,6 +32,8 @@ public class Varius : HumanHero
     {
         if(levelState != null && !levelState.gamePaused)
         {
+            CdAttack();
+
             if(animatorComponent != null && !animatorComponent.enabled)
             {
                 animatorComponent.enabled = true;

@@ -319,10 +319,8 @@ namespace UnityEngine
             // Objects made during this frame start before the physics pass reports their contacts,
             // as in Unity, where no script gets a trigger message before its Start.
             RunStarts();
-            // Objects destroyed this frame are gone before the physics pass, as in Unity, where
-            // they are removed after the frame's Update loop and the next physics step never sees them.
-            RunDestroys();
             Triggers();
+            RunDestroys();
             inFrame = false;
             if (pendingScene != null)
             {
@@ -511,6 +509,9 @@ namespace UnityEngine
         private static void Triggers()
         {
             List<Collider2D> colliders = new List<Collider2D>(Colliders2D());
+            // The colliders of objects destroyed this frame leave the pass: they touch nothing new,
+            // and the others get their exits while those objects still exist, as in Unity.
+            colliders.RemoveAll(c => Dying(c.gameObject));
             Dictionary<long, (Collider2D, Collider2D)> current = new Dictionary<long, (Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -541,6 +542,21 @@ namespace UnityEngine
                     SendTrigger(pair.Value.b, pair.Value.a, "OnTriggerExit2D");
                 }
             }
+        }
+
+        private static bool Dying(GameObject aObject)
+        {
+            foreach ((Object target, double at) d in pendingDestroy)
+            {
+                for (Transform t = aObject.transform; d.at <= now && (object)t != null; t = t.parent)
+                {
+                    if (ReferenceEquals(d.target, t.gameObject))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         private static void SendTrigger(Collider2D aOwn, Collider2D aOther, string aMessage)

@@ -1,0 +1,363 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Job 11: warriors come in waves and by ship, walk to the goblins' side costing life, fight,
+/// visit the tavern; archers shoot; heroes come as the gate weakens; barricades and barrels.
+/// </summary>
+public class HumanUnitTests
+{
+    /// <summary>
+    /// Level04 with its opening dialogue clicked through, so the level runs unpaused.
+    /// </summary>
+    private static LevelState Playing()
+    {
+        LevelState levelState = TestEngine.Level("Level04");
+        DialogueBox box = GameObject.Find("DialogueManager").GetComponent<DialogueManager>().dBoxLeft.GetComponent<DialogueBox>();
+        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
+        {
+            if (box.gameObject.activeInHierarchy && box.textDialogue.IsWaitForClick())
+            {
+                box.OnPointerDown(new PointerEventData(EventSystem.current));
+            }
+            Host.Frame(TestEngine.frameTime);
+        }
+        return levelState;
+    }
+
+    private static bool Until(Func<bool> aDone, float aSeconds)
+    {
+        for (float t = 0f; t < aSeconds && !aDone(); t += TestEngine.frameTime)
+        {
+            Host.Frame(TestEngine.frameTime);
+        }
+        return aDone();
+    }
+
+    private static void Seconds(float aSeconds)
+    {
+        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
+    }
+
+    private static GameObject Place(GameObject aPrefab, float aX, float aY)
+    {
+        return UnityEngine.Object.Instantiate(aPrefab, new Vector2(aX, aY), Quaternion.identity);
+    }
+
+    /// <summary>
+    /// A goblin on the road at aX, walking its path toward the gate.
+    /// </summary>
+    private static Goblin OnRoad(GameObject aPrefab, float aX)
+    {
+        Goblin goblin = Place(aPrefab, aX, 0f).GetComponent<Goblin>();
+        goblin.SetPathObject(GameObject.Find("Path"));
+        return goblin;
+    }
+
+    /// <summary>
+    /// A warrior at aX on the warriors' way, walking it as a spawner sets it off.
+    /// </summary>
+    private static HumanWarrior Warrior(GameObject aPrefab, float aX)
+    {
+        HumanWarrior warrior = Place(aPrefab, aX, 0f).GetComponent<HumanWarrior>();
+        warrior.SetPathObject(GameObject.Find("WarriorPath"));
+        return warrior;
+    }
+
+    private static HumanWarrior[] Warriors()
+    {
+        return UnityEngine.Object.FindObjectsOfType<HumanWarrior>();
+    }
+
+    /// <summary>
+    /// A wave spawner by the gate: a wave after 2 s, then every 4 s, a unit larger each time up to 3.
+    /// </summary>
+    private static SpawnWarriorsControled Waves(GameObject aPrefab, GameObject aPath)
+    {
+        SpawnWarriorsControled spawner = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("Waves");
+            go.transform.position = new Vector3(500f, 200f, 0f);
+            spawner = go.AddComponent<SpawnWarriorsControled>();
+            spawner.objectToSpawn = aPrefab;
+            spawner.cantWarriorsToSpawn = new GameObject("CantWarriors");
+            spawner.cantWarriorsToSpawn.AddComponent<Text>();
+            spawner.alertIcon = new GameObject("AlertIcon");
+            spawner.pathes = new GameObject[] { aPath };
+            spawner.pathesShipInstances = GameObject.Find("WarriorRoad");
+            spawner.positionSpawn = 7;
+            spawner.timeInit = 2f;
+            spawner.timeSpawnUnit = 4f;
+            spawner.cantInitWarriors = 1f;
+            spawner.cantAmountWarriors = 1f;
+            spawner.maxWarriorsToSpawn = 3;
+        });
+        return spawner;
+    }
+
+    [Fact]
+    public void TheSpawnerSendsItsWarriorsOnTheirWayAfterItsCooldown()
+    {
+        Playing();
+        SpawnWarriors spawner = null;
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("WarriorSpawn");
+            go.transform.position = new Vector3(500f, 200f, 0f);
+            spawner = go.AddComponent<SpawnWarriors>();
+            spawner.objectToSpawn = Scenes.warriorPrefab;
+            spawner.cantWarriors = 2;
+            spawner.pathes = new GameObject[] { GameObject.Find("WarriorPath") };
+            spawner.positionSpawn = 7;
+            spawner.cDSpawnUnit = 3f;
+            spawner.maxWarriorsInScene = 4;
+            spawner.porcentToChangeCD = 10f;
+            spawner.alertIcon = new GameObject("AlertIcon");
+        });
+
+        Seconds(2.9f);
+        Assert.Empty(Warriors());
+        Seconds(0.2f);
+        HumanWarrior[] warriors = Warriors();
+        Assert.Equal(2, warriors.Length);
+        Vector3 start = warriors[0].transform.position;
+        Seconds(2f);
+        Assert.True((warriors[0].transform.position - start).magnitude > 60f);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ControlledWavesComeAfterTheirTimersAndGrow()
+    {
+        LevelState levelState = Playing();
+        Waves(Scenes.warriorPrefab, GameObject.Find("WarriorPath"));
+
+        Seconds(1.9f);
+        Assert.Empty(Warriors());
+        Seconds(0.2f);
+        Assert.Single(Warriors());
+        Assert.Contains(Warriors()[0].gameObject, levelState.enemies);
+        Seconds(4f);
+        Assert.Equal(3, Warriors().Length);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void NoWaveComesOnceTheLevelIsLost()
+    {
+        LevelState levelState = Playing();
+        LevelState.levelLife = 0;
+        Host.Frame(TestEngine.frameTime);
+        Assert.True(levelState.LooseObject.activeSelf);
+        Waves(Scenes.warriorPrefab, GameObject.Find("WarriorPath"));
+
+        Seconds(3f);
+        Assert.Empty(Warriors());
+    }
+
+    [Fact]
+    public void AShipSailsItsRouteAndLandsItsWarriorsOnTheirWay()
+    {
+        Playing();
+        GameObject route = null;
+        Host.Build(() =>
+        {
+            route = new GameObject("ShipRoute");
+            new GameObject("Point0").transform.SetParent(route.transform, false);
+            new GameObject("Point1").transform.SetParent(route.transform, false);
+            route.transform.GetChild(0).position = new Vector3(700f, -300f, 0f);
+            route.transform.GetChild(1).position = new Vector3(450f, -200f, 0f);
+        });
+        SpawnWarriorsControled spawner = Waves(Scenes.shipPrefab, route);
+
+        Assert.True(Until(() => GameObject.Find("HumanShip(Clone)") != null, 2.5f));
+        Assert.Equal("2", spawner.cantWarriorsToSpawn.GetComponent<Text>().text);
+        Assert.Empty(Warriors());
+        Assert.True(Until(() => Warriors().Length == 2, 6f));
+        Assert.True(GameObject.Find("HumanShip(Clone)").GetComponent<Animator>().GetBool("Stop"));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AWarriorPastTheEndOfItsPathCostsItsLifeAndTheLastLifeLosesTheLevel()
+    {
+        // Drunk warriors walk by the tavern, so nothing stops these on the way.
+        LevelState levelState = Playing();
+        HumanWarrior first = Warrior(Scenes.drunkWarriorPrefab, -600f);
+        Assert.True(Until(() => first == null, 15f));
+        Host.Frame(TestEngine.frameTime);
+        Assert.Equal("4", GameObject.Find("LifeText").GetComponent<Text>().text);
+        Assert.False(levelState.LooseObject.activeSelf);
+
+        HumanWarrior last = Warrior(Scenes.drunkWarriorPrefab, -600f);
+        last.lifeLose = 4;
+        Assert.True(Until(() => last == null, 15f));
+        Host.Frame(TestEngine.frameTime);
+        Assert.True(levelState.LooseObject.activeSelf);
+    }
+
+    [Fact]
+    public void AWarriorFightsTheGoblinThatEngagesIt()
+    {
+        Playing();
+        HumanWarrior warrior = Warrior(Scenes.warriorPrefab, -130f);
+        Goblin shielder = OnRoad(Scenes.shielderPrefab, -230f);
+
+        Assert.True(Until(() => warrior.currentState == warrior.GetAttackTargetState(), 3f));
+        Host.Send(warrior.gameObject, "HitGoblin");
+        Assert.Equal(90f - 8f, shielder.hp);
+        Assert.True(Until(() => warrior.hp < 60f, 2f));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AWarriorPassingATavernWithRoomGoesInAndComesOutDrunkToGuardAPost()
+    {
+        Playing();
+        HumanWarrior warrior = Warrior(Scenes.warriorPrefab, -270f);
+
+        Assert.True(Until(() => warrior == null, 8f));
+        TabernControll tabern = GameObject.Find("Tabern").GetComponent<TabernControll>();
+        Assert.True(Until(() => tabern.warriorIcon.activeSelf, 0.2f));
+        Assert.True(Until(() => GameObject.Find("DrunkWarrior(Clone)") != null, tabern.timeToSpawn + 0.5f));
+        GameObject drunk = GameObject.Find("DrunkWarrior(Clone)");
+        Vector3 post = GameObject.Find("Post0").transform.position;
+        Assert.True(Until(() => (drunk.transform.position - post).magnitude < 5f, 5f));
+        Assert.Equal(5, LevelState.levelLife);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void AnArcherShootsAGoblinInRange()
+    {
+        Playing();
+        Place(Scenes.archerPrefab, -200f, -100f);
+        Goblin looter = OnRoad(Scenes.looterPrefab, -150f);
+
+        Assert.True(Until(() => GameObject.Find("HumanArrow(Clone)") != null, 1f));
+        Assert.True(Until(() => looter.hp < 40f, 2f));
+        Assert.Equal(40f - 6f, looter.hp);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheHeroComesWhenTheGateFallsToItsThresholdAndFightsOnItsPatrol()
+    {
+        Playing();
+        Host.Build(() =>
+        {
+            GameObject go = new GameObject("HeroeSpawn");
+            go.transform.position = new Vector3(450f, 0f, 0f);
+            HeroeSpawn spawn = go.AddComponent<HeroeSpawn>();
+            spawn.objectToSpawn = Scenes.garrenPrefab;
+            spawn.positionSpawn = go.transform;
+            spawn.cantObjects = 1;
+            spawn.hpPorcentToSpawnTower = 50f;
+            spawn.pathHeroe = GameObject.Find("WarriorPath");
+        });
+        CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
+        gate.Hit(gate.hp * 0.4f);
+        Seconds(0.5f);
+        Assert.Null(GameObject.Find("Garren(Clone)"));
+
+        gate.Hit(gate.hp * 0.2f);
+        Host.Frames(2, TestEngine.frameTime);
+        Assert.NotNull(GameObject.Find("Garren(Clone)"));
+        Assert.Null(GameObject.Find("HeroeSpawn"));
+        Goblin shielder = OnRoad(Scenes.shielderPrefab, 380f);
+        Assert.True(Until(() => shielder.hp < 90f, 4f));
+        Assert.Equal(90f - 15f, shielder.hp);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void VariusPatrolsAndFightsOnItsCooldown()
+    {
+        Playing();
+        Varius varius = Place(Scenes.variusPrefab, 450f, 0f).GetComponent<Varius>();
+        varius.pathPatrol = GameObject.Find("WarriorPath");
+        Goblin shielder = OnRoad(Scenes.shielderPrefab, 380f);
+
+        Assert.True(Until(() => shielder.hp < 90f, 4f));
+        Assert.Equal(90f - 15f, shielder.hp);
+        Assert.True(Until(() => shielder.hp < 75f, 2f));
+        Assert.Equal(75f - 15f, shielder.hp);
+        Assert.Empty(Host.errors);
+    }
+
+    private static Barricade AcrossTheRoad()
+    {
+        Barricade barricade = Place(Scenes.barricadePrefab, -50f, 0f).GetComponent<Barricade>();
+        barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
+        return barricade;
+    }
+
+    [Fact]
+    public void ABarricadeOnAGoblinsRoadDrawsItsAttack()
+    {
+        Playing();
+        Barricade barricade = AcrossTheRoad();
+        Goblin shielder = OnRoad(Scenes.shielderPrefab, -150f);
+
+        Assert.True(Until(() => barricade.hp < 120f, 4f));
+        Assert.Equal(120f - 6f, barricade.hp);
+        Seconds(1f);
+        Assert.Equal(120f - 12f, barricade.hp);
+        Assert.True(shielder.transform.position.x < -40f);
+    }
+
+    [Fact]
+    public void ABarricadeHoldsTheWarriorsThatReachItUntilItFalls()
+    {
+        Playing();
+        Barricade barricade = AcrossTheRoad();
+        HumanWarrior warrior = Warrior(Scenes.warriorPrefab, 30f);
+
+        Assert.True(Until(() => warrior.velocity == 0f, 3f));
+        float x = warrior.transform.position.x;
+        Seconds(1f);
+        Assert.Equal(x, warrior.transform.position.x);
+
+        barricade.Hit(barricade.hp);
+        Assert.True(Until(() => barricade == null, 0.2f));
+        Assert.Equal(50f, warrior.velocity);
+        Seconds(1f);
+        Assert.True(warrior.transform.position.x < x - 20f);
+    }
+
+    [Fact]
+    public void ABarrelDrawsAGoblinAndPaysItsBeerWhenBroken()
+    {
+        Playing();
+        GameObject barrel = Place(Scenes.barrelPrefab, -60f, -70f);
+        OnRoad(Scenes.shielderPrefab, -150f);
+        float beer = LevelState.levelBeer;
+
+        Assert.True(Until(() => barrel == null, 4f));
+        Assert.Equal(beer + 3f, LevelState.levelBeer);
+        Assert.Equal(" + 3", GameObject.Find("BeerAdware(Clone)").GetComponent<Text>().text);
+        Assert.Empty(Host.errors);
+    }
+
+    [Theory]
+    [InlineData("heroPrefab")]
+    [InlineData("garrenPrefab")]
+    [InlineData("variusPrefab")]
+    [InlineData("barricadePrefab")]
+    [InlineData("barrelPrefab")]
+    public void AUnitsHpBarHidesAtFullHp(string aUnit)
+    {
+        Playing();
+        GameObject unit = Place((GameObject)typeof(Scenes).GetField(aUnit).GetValue(null), -600f, -300f);
+        if (unit.GetComponent<HumanHero>() != null)
+        {
+            unit.GetComponent<HumanHero>().pathPatrol = GameObject.Find("WarriorPath");
+        }
+        Host.Frames(2, TestEngine.frameTime);
+        Assert.False(unit.GetComponentInChildren<HpBar>().progressBarGreen.activeSelf);
+    }
+}
