@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,29 +15,7 @@ public class AbilityTests
     /// </summary>
     private static LevelState Playing(int aCatapultUpgrades)
     {
-        TestEngine.Scene(Scenes.First);
-        GameController.gameController.catapultUpgrades = aCatapultUpgrades;
-        SceneManager.LoadScene("Level04");
-        Host.Frames(2, TestEngine.frameTime);
-        LevelState levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
-        DialogueManager dialogues = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            foreach (GameObject box in new GameObject[] { dialogues.dBoxLeft, dialogues.dBoxRight })
-            {
-                if (box.activeInHierarchy && box.GetComponent<DialogueBox>().textDialogue.IsWaitForClick())
-                {
-                    box.GetComponent<DialogueBox>().OnPointerDown(new PointerEventData(EventSystem.current));
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
-    private static void Seconds(float aSeconds)
-    {
-        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
+        return TestEngine.Playing("Level04", () => GameController.gameController.catapultUpgrades = aCatapultUpgrades);
     }
 
     /// <summary>
@@ -56,9 +33,8 @@ public class AbilityTests
     /// </summary>
     private static Goblin Looter(LevelState aLevelState)
     {
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
-        Seconds(1.5f);
+        TestEngine.Summon(0);
+        TestEngine.Seconds(1.5f);
         return aLevelState.goblins[0].GetComponent<Goblin>();
     }
 
@@ -77,9 +53,9 @@ public class AbilityTests
         Assert.Equal(Color.red, button.GetComponent<Image>().color);
         Assert.False(button.GetComponent<EventTrigger>().enabled);
 
-        Seconds(3.1f);
+        TestEngine.Seconds(3.1f);
         Assert.Equal(80f, looter.velocityNow);
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.Equal(Color.white, button.GetComponent<Image>().color);
         Assert.True(button.GetComponent<EventTrigger>().enabled);
         Assert.Empty(Host.errors);
@@ -100,12 +76,12 @@ public class AbilityTests
         Assert.NotNull(rock);
         Assert.Equal(hp, gate.hp);
 
-        Seconds(1.6f);
+        TestEngine.Seconds(1.6f);
         Assert.True(((Vector2)rock.transform.position - target).magnitude < 30f);
         Assert.Equal(hp - 50f, gate.hp);
         Assert.True(gate.hitCatapult);
         Assert.Equal(Color.red, button.GetComponent<Image>().color);
-        Seconds(19f);
+        TestEngine.Seconds(19f);
         Assert.Equal(Color.white, button.GetComponent<Image>().color);
         Assert.Empty(Host.errors);
     }
@@ -131,9 +107,9 @@ public class AbilityTests
         Assert.Equal(Color.red, warrior.GetComponent<SpriteRenderer>().color);
         Assert.Equal(20f, barricade.hp);
         Assert.False(barricade.hitCatapult);
-        Seconds(27f);
+        TestEngine.Seconds(27f);
         Assert.Equal(Color.red, button.GetComponent<Image>().color);
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.Equal(Color.white, button.GetComponent<Image>().color);
         Assert.Empty(Host.errors);
     }
@@ -151,9 +127,9 @@ public class AbilityTests
         Host.Frame(TestEngine.frameTime);
         Assert.Equal(200f, looter.velocityNow);
         Assert.Equal(hp + 10f, looter.hp);
-        Seconds(4.7f);
+        TestEngine.Seconds(4.7f);
         Assert.Equal(200f, looter.velocityNow);
-        Seconds(0.4f);
+        TestEngine.Seconds(0.4f);
         Assert.Equal(80f, looter.velocityNow);
     }
 

@@ -1,6 +1,4 @@
-using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,42 +8,12 @@ using Xunit;
 public class GoblinSpecialsTests
 {
     /// <summary>
-    /// Level04 with its opening dialogue clicked through, the level running.
-    /// </summary>
-    static LevelState Playing()
-    {
-        LevelState levelState = TestEngine.Level("Level04");
-        DialogueManager dialogues = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            foreach (GameObject box in new GameObject[] { dialogues.dBoxLeft, dialogues.dBoxRight })
-            {
-                if (box.activeInHierarchy && box.GetComponent<DialogueBox>().textDialogue.IsWaitForClick())
-                {
-                    box.GetComponent<DialogueBox>().OnPointerDown(new PointerEventData(EventSystem.current));
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
-    /// <summary>
     /// What a goblin button of the menu does: SpawnGoblins with its cost.
     /// </summary>
     static T Summon<T>(GameObject aPrefab) where T : Component
     {
         GameObject.Find("Spawn").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, 1, 2f);
         return GameObject.Find(aPrefab.name + "(Clone)").GetComponent<T>();
-    }
-
-    static void RunUntil(Func<bool> aDone, float aSeconds)
-    {
-        for (float t = 0f; t < aSeconds && !aDone(); t += TestEngine.frameTime)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        Assert.True(aDone());
     }
 
     static T Find<T>(string aName) where T : Component
@@ -56,15 +24,15 @@ public class GoblinSpecialsTests
     [Fact]
     public void LooterHidesInTheTavernAndBanksItsBeerBackAtTheStart()
     {
-        Playing();
-        EventManager events = Find<EventManager>("EventManager");
+        TestEngine.Playing("Level04");
+        EventManager events = TestEngine.Events();
         Goblin looter = Summon<Goblin>(Scenes.looterPrefab);
         float beer = LevelState.levelBeer;
 
-        RunUntil(() => !looter.GetComponent<SpriteRenderer>().enabled, 20f);
+        Assert.True(TestEngine.Until(() => !looter.GetComponent<SpriteRenderer>().enabled, 20f));
         Assert.Contains(looter.gameObject, Find<TabernControll>("Tabern").lootersList);
         Assert.Equal(beer, LevelState.levelBeer);
-        RunUntil(() => events.cervezaDeTabernas > 0, 20f);
+        Assert.True(TestEngine.Until(() => events.cervezaDeTabernas > 0, 20f));
 
         Assert.Equal(beer + events.cervezaDeTabernas, LevelState.levelBeer);
         Assert.True(looter.transform.position.x < Scenes.pathPoints[1].x);
@@ -76,14 +44,14 @@ public class GoblinSpecialsTests
     [InlineData(3, 120f)]
     public void LooterRunsFasterOnlyOnTheWayBack(int aUpgrades, float aReturnSpeed)
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameController.gameController.looterUpgrades = aUpgrades;
-        EventManager events = Find<EventManager>("EventManager");
+        EventManager events = TestEngine.Events();
         Goblin looter = Summon<Goblin>(Scenes.looterPrefab);
 
-        RunUntil(() => looter.velocityNow != looter.velocity, 20f);
+        Assert.True(TestEngine.Until(() => looter.velocityNow != looter.velocity, 20f));
         Assert.Equal(aReturnSpeed, looter.velocityNow);
-        RunUntil(() => events.cervezaDeTabernas > 0, 20f);
+        Assert.True(TestEngine.Until(() => events.cervezaDeTabernas > 0, 20f));
         Host.Frame(TestEngine.frameTime);
 
         Assert.Equal(looter.velocity, looter.velocityNow);
@@ -92,16 +60,16 @@ public class GoblinSpecialsTests
     [Fact]
     public void ShielderButtonPaysAndSendsShieldersToStandAtTheTavernPosts()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameController.gameController.shielderUpgrades = 4;
         StopShielders posts = Find<TabernControll>("Tabern").GetComponentInChildren<StopShielders>();
         Summon<Goblin>(Scenes.looterPrefab);
-        RunUntil(() => posts.button.activeInHierarchy, 20f);
+        Assert.True(TestEngine.Until(() => posts.button.activeInHierarchy, 20f));
         float beer = LevelState.levelBeer;
 
         Host.Click(posts.button.transform.position, TestEngine.frameTime);
         Assert.Equal(beer - 4 * posts.shielderCost, LevelState.levelBeer);
-        RunUntil(() => posts.shieldersList.TrueForAll(s => s.GetComponent<Goblin>().habilityAnimation), 10f);
+        Assert.True(TestEngine.Until(() => posts.shieldersList.TrueForAll(s => s.GetComponent<Goblin>().habilityAnimation), 10f));
 
         for (int i = 0; i < 4; i++)
         {
@@ -117,11 +85,11 @@ public class GoblinSpecialsTests
     [Fact]
     public void ShielderButtonWithTooLittleBeerSendsNoneAndBlinksTheAlert()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         StopShielders posts = Find<TabernControll>("Tabern").GetComponentInChildren<StopShielders>();
         Summon<Goblin>(Scenes.looterPrefab);
         Summon<Goblin>(Scenes.vulturePrefab);
-        RunUntil(() => posts.button.activeInHierarchy, 20f);
+        Assert.True(TestEngine.Until(() => posts.button.activeInHierarchy, 20f));
         float beer = LevelState.levelBeer;
 
         Host.Click(posts.button.transform.position, TestEngine.frameTime);
@@ -134,35 +102,35 @@ public class GoblinSpecialsTests
     [Fact]
     public void ChiefHandsItsTargetToTheGoblinsAroundIt()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Goblin chief = Summon<Goblin>(Scenes.chiefPrefab);
         Goblin cooper = Summon<Goblin>(Scenes.cooperPrefab);
         FirstEnemy tower = Find<FirstEnemy>("Tower");
-        RunUntil(() => chief.nearEnemy == tower.transform, 20f);
+        Assert.True(TestEngine.Until(() => chief.nearEnemy == tower.transform, 20f));
 
         chief.GetComponentInChildren<HabilityChief>().StartHability();
-        RunUntil(() => cooper.currentState == cooper.GetAttackTargetState(), 8f);
+        Assert.True(TestEngine.Until(() => cooper.currentState == cooper.GetAttackTargetState(), 8f));
 
         Assert.Equal(tower.transform, cooper.enemyAttacking);
-        Assert.Equal(1, Find<EventManager>("EventManager").ChiefsInvocados);
+        Assert.Equal(1, TestEngine.Events().ChiefsInvocados);
     }
 
     [Fact]
     public void ChiefOrderEndsAfterItsDurationAndCoolsDownAsLong()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Goblin chief = Summon<Goblin>(Scenes.chiefPrefab);
         Goblin cooper = Summon<Goblin>(Scenes.cooperPrefab);
         HabilityChief order = chief.GetComponentInChildren<HabilityChief>();
-        RunUntil(() => chief.nearEnemy != null, 20f);
+        Assert.True(TestEngine.Until(() => chief.nearEnemy != null, 20f));
         order.StartHability();
 
-        RunUntil(() => !order.chiefAttacking, order.durationAttack + 1f);
+        Assert.True(TestEngine.Until(() => !order.chiefAttacking, order.durationAttack + 1f));
         Host.Frame(TestEngine.frameTime);
         Assert.Null(cooper.enemyAttacking);
         order.StartHability();
         Assert.False(order.chiefAttacking);
-        RunUntil(() => order.attackTimer <= 0f, order.durationAttack + 1f);
+        Assert.True(TestEngine.Until(() => order.attackTimer <= 0f, order.durationAttack + 1f));
         order.StartHability();
         Assert.True(order.chiefAttacking);
     }
@@ -170,17 +138,17 @@ public class GoblinSpecialsTests
     [Fact]
     public void HarasserShootsAnArrowThatHitsItsTargetAtItsUpgradedPace()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameController.gameController.harasserUpgrades = 2;
         Harasser harasser = Summon<Harasser>(Scenes.harasserPrefab);
         CastleGate gate = Find<CastleGate>("Gate");
-        RunUntil(() => harasser.currentState == harasser.GetAttackTargetState(), 40f);
+        Assert.True(TestEngine.Until(() => harasser.currentState == harasser.GetAttackTargetState(), 40f));
         Assert.Equal(1.5f, harasser.GetComponent<Animator>().speed);
         float hp = gate.hp;
 
         Host.Send(harasser.gameObject, "Shoot");
         Assert.NotNull(GameObject.Find("GoblinArrow(Clone)"));
-        RunUntil(() => gate.hp < hp, 2f);
+        Assert.True(TestEngine.Until(() => gate.hp < hp, 2f));
 
         Assert.Equal(hp - harasser.damage, gate.hp);
         Assert.Empty(Host.errors);
@@ -189,15 +157,15 @@ public class GoblinSpecialsTests
     [Fact]
     public void VultureHitsStructuresHarderWithItsUpgradeAndCallsOut()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameController.gameController.vultureUpgrades = 1;
         Goblin vulture = Summon<Goblin>(Scenes.vulturePrefab);
         FirstEnemy tower = Find<FirstEnemy>("Tower");
         AudioManager audio = Find<AudioManager>("AudioManager");
 
-        RunUntil(() => vulture.enemyAttacking == tower.transform, 30f);
+        Assert.True(TestEngine.Until(() => vulture.enemyAttacking == tower.transform, 30f));
         Assert.True(audio.IsPlayingFx("Rak") || audio.IsPlayingFx("Jokoo") || audio.IsPlayingFx("LarTan"));
-        RunUntil(() => tower.hp < 200f, 10f);
+        Assert.True(TestEngine.Until(() => tower.hp < 200f, 10f));
 
         Assert.Equal(170f, tower.hp);
     }
@@ -205,7 +173,7 @@ public class GoblinSpecialsTests
     [Fact]
     public void WolfTakesOverThePathFasterWhenItsRiderDies()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         OnlyRider rider = Summon<OnlyRider>(Scenes.riderPrefab);
         OnlyWolf wolf = rider.wolf.GetComponent<OnlyWolf>();
         Host.Frames(40, TestEngine.frameTime);
@@ -219,20 +187,20 @@ public class GoblinSpecialsTests
         Assert.Null(wolf.transform.parent);
         Assert.Equal(wolf.velocity + 100f, wolf.velocityNow);
         Assert.Equal(x + wolf.velocityNow, wolf.transform.position.x, 1f);
-        Assert.Equal(1, Find<EventManager>("EventManager").RidersDie);
+        Assert.Equal(1, TestEngine.Events().RidersDie);
     }
 
     [Fact]
     public void WolfFightsOnWhenItsRiderReachesTheGate()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         OnlyRider rider = Summon<OnlyRider>(Scenes.riderPrefab);
         OnlyWolf wolf = rider.wolf.GetComponent<OnlyWolf>();
         CastleGate gate = Find<CastleGate>("Gate");
 
-        RunUntil(() => rider == null, 30f);
+        Assert.True(TestEngine.Until(() => rider == null, 30f));
         Assert.Equal(300f, gate.hp);
-        RunUntil(() => gate.hp < 300f, 5f);
+        Assert.True(TestEngine.Until(() => gate.hp < 300f, 5f));
 
         Assert.Equal(300f - wolf.damage, gate.hp);
     }
@@ -240,30 +208,30 @@ public class GoblinSpecialsTests
     [Fact]
     public void CheaterWifeGoesOnFightingOnceHerHusbandFalls()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         CheaterHousband husband = Summon<CheaterHousband>(Scenes.cheaterPrefab);
         CheaterWife wife = husband.wife.GetComponent<CheaterWife>();
         CastleGate gate = Find<CastleGate>("Gate");
-        RunUntil(() => husband.transform.position.x >= Scenes.pathPoints[4].x - 30f, 30f);
+        Assert.True(TestEngine.Until(() => husband.transform.position.x >= Scenes.pathPoints[4].x - 30f, 30f));
         Host.Frames(40, TestEngine.frameTime);
         Assert.Equal(300f, gate.hp);
 
         husband.Hit(1000f, 0);
-        RunUntil(() => gate.hp < 300f, 10f);
+        Assert.True(TestEngine.Until(() => gate.hp < 300f, 10f));
 
         Assert.True(husband == null);
         Assert.Equal(300f - wife.damage, gate.hp);
-        Assert.Equal(1, Find<EventManager>("EventManager").CheatersDie);
+        Assert.Equal(1, TestEngine.Events().CheatersDie);
     }
 
     [Fact]
     public void CooperBarrelBlowsUpOnTheEnemiesAroundAfterItsFuse()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Goblin cooper = Summon<Goblin>(Scenes.cooperPrefab);
         BarrelCooper barrel = cooper.GetComponentInChildren<BarrelCooper>();
         CastleGate gate = Find<CastleGate>("Gate");
-        RunUntil(() => cooper.currentState == cooper.GetAttackTargetState(), 40f);
+        Assert.True(TestEngine.Until(() => cooper.currentState == cooper.GetAttackTargetState(), 40f));
 
         cooper.Hit(1000f, 1);
         Host.Frame(TestEngine.frameTime);
@@ -299,7 +267,7 @@ public class GoblinSpecialsTests
     [Fact]
     public void GrumnikComesAfterItsCooldownAndTheNextOnlyOnceItIsGone()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GrumnikSpawner();
         Host.Frames(55, TestEngine.frameTime);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grumnik>());
@@ -310,7 +278,7 @@ public class GoblinSpecialsTests
         Host.Frames(100, TestEngine.frameTime);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Grumnik>());
         first.Hit(1000f, 1);
-        RunUntil(() => first == null, 1f);
+        Assert.True(TestEngine.Until(() => first == null, 1f));
         Host.Frames(50, TestEngine.frameTime);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grumnik>());
         Host.Frames(20, TestEngine.frameTime);
@@ -321,16 +289,16 @@ public class GoblinSpecialsTests
     [Fact]
     public void GoblinsHitHarderOnlyWhileInsideAGrumniksArea()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GrumnikSpawner();
-        RunUntil(() => GameObject.Find("Grumnik(Clone)") != null, 4f);
+        Assert.True(TestEngine.Until(() => GameObject.Find("Grumnik(Clone)") != null, 4f));
         Goblin grumnik = Find<Goblin>("Grumnik(Clone)");
-        RunUntil(() => grumnik.wayPointIndex > 0, 20f);
+        Assert.True(TestEngine.Until(() => grumnik.wayPointIndex > 0, 20f));
 
         Goblin chief = Summon<Goblin>(Scenes.chiefPrefab);
         Host.Frames(2, TestEngine.frameTime);
         Assert.Equal(18f, chief.damage);
-        RunUntil(() => chief.transform.position.x > grumnik.transform.position.x + 200f, 20f);
+        Assert.True(TestEngine.Until(() => chief.transform.position.x > grumnik.transform.position.x + 200f, 20f));
 
         Assert.Equal(8f, chief.damage);
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
@@ -10,40 +9,12 @@ using Xunit;
 public class GoblinTests
 {
     /// <summary>
-    /// Level01 with its opening dialogue clicked through, so the level runs unpaused.
-    /// </summary>
-    private static LevelState Playing()
-    {
-        LevelState levelState = TestEngine.Level("Level01");
-        DialogueBox box = GameObject.Find("DialogueManager").GetComponent<DialogueManager>().dBoxLeft.GetComponent<DialogueBox>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            if (box.gameObject.activeInHierarchy && box.textDialogue.IsWaitForClick())
-            {
-                box.OnPointerDown(new PointerEventData(EventSystem.current));
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
-    private static EventManager Events()
-    {
-        return GameObject.Find("EventManager").GetComponent<EventManager>();
-    }
-
-    /// <summary>
     /// The goblins the spawn point puts on the path, as SelectGoblin asks for them.
     /// </summary>
     private static List<GameObject> Summon(LevelState aLevelState, GameObject aPrefab, int aCant)
     {
         GameObject.Find("Spawn").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, aCant, 0f);
         return new List<GameObject>(aLevelState.goblins);
-    }
-
-    private static void Seconds(float aSeconds)
-    {
-        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
     }
 
     /// <summary>
@@ -60,12 +31,12 @@ public class GoblinTests
     [Fact]
     public void AGoblinWalksItsPathAndHitsAWarriorInRangeEveryCooldownUntilItDies()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         Goblin shielder = Summon(levelState, Scenes.shielderPrefab, 1)[0].GetComponent<Goblin>();
         HumanWarrior warrior = Warrior(new Vector2(-550f, 50f));
         float hp = warrior.hp;
 
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.Equal(1, shielder.wayPointIndex);
         Assert.True(shielder.transform.position.x > Scenes.pathPoints[0].x);
 
@@ -75,18 +46,18 @@ public class GoblinTests
         }
         Assert.Same(warrior.transform, shielder.enemyAttacking);
         Assert.Equal(hp - 6f, warrior.hp);
-        Seconds(0.9f);
+        TestEngine.Seconds(0.9f);
         Assert.Equal(hp - 6f, warrior.hp);
-        Seconds(0.2f);
+        TestEngine.Seconds(0.2f);
         Assert.Equal(hp - 12f, warrior.hp);
 
         for (int i = 0; i < 400 && warrior.tag != "Die"; i++)
         {
             Host.Frame(TestEngine.frameTime);
         }
-        Assert.Equal(6f * (float)System.Math.Ceiling(hp / 6f), Events().TotalDamageShielders);
+        Assert.Equal(6f * (float)System.Math.Ceiling(hp / 6f), TestEngine.Events().TotalDamageShielders);
         float x = shielder.transform.position.x;
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Null(shielder.enemyAttacking);
         Assert.True(shielder.transform.position.x > x + 30f);
         Assert.Empty(Host.errors);
@@ -95,7 +66,7 @@ public class GoblinTests
     [Fact]
     public void ArrowAndMeleeHitsAreCutByTheirDefenceAndByPenetration()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         Goblin shielder = Summon(levelState, Scenes.shielderPrefab, 1)[0].GetComponent<Goblin>();
         shielder.defenceVsMele = 20f;
 
@@ -115,31 +86,31 @@ public class GoblinTests
     [Fact]
     public void AGoblinAtZeroHpIsTaggedDieCountedOnceAndDestroyed()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         GameObject shielder = Summon(levelState, Scenes.shielderPrefab, 1)[0];
         Host.Frame(TestEngine.frameTime);
 
         shielder.GetComponent<Goblin>().Hit(200f, 1);
         shielder.GetComponent<Goblin>().Hit(200f, 1);
         Assert.Equal("Die", shielder.tag);
-        Assert.Equal(1, Events().ShieldersDie);
+        Assert.Equal(1, TestEngine.Events().ShieldersDie);
 
         Host.Frame(TestEngine.frameTime);
         Assert.True(shielder == null);
         Host.Frame(TestEngine.frameTime);
         Assert.Empty(levelState.goblins);
-        Assert.Equal(1, Events().ShieldersDie);
+        Assert.Equal(1, TestEngine.Events().ShieldersDie);
         Assert.Empty(Host.errors);
     }
 
     [Fact]
     public void GoblinsWalkingToTheSameWaypointKeepTheirDistance()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         List<GameObject> shielders = Summon(levelState, Scenes.shielderPrefab, 2);
         shielders[1].transform.position = new Vector3(Scenes.spawnPoint.x, Scenes.spawnPoint.y + 4f, 0f);
 
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Equal(0, shielders[0].GetComponent<Goblin>().wayPointIndex);
         Assert.True(Vector3.Distance(shielders[0].transform.position, shielders[1].transform.position) > 8f);
         Assert.Empty(Host.errors);
@@ -148,7 +119,7 @@ public class GoblinTests
     [Fact]
     public void AHarassersRangeSeesAWarriorByItsStopGoblinMove()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         Goblin harasser = Summon(levelState, Scenes.harasserPrefab, 1)[0].GetComponent<Goblin>();
         HumanWarrior warrior = Warrior(new Vector2(-700f, 150f));
 
@@ -160,14 +131,14 @@ public class GoblinTests
     [Fact]
     public void APausedLevelHoldsTheGoblinAndStopsItsAnimator()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         Goblin shielder = Summon(levelState, Scenes.shielderPrefab, 1)[0].GetComponent<Goblin>();
-        Seconds(0.5f);
+        TestEngine.Seconds(0.5f);
         Host.PressKey(KeyCode.Escape);
         Host.Frame(TestEngine.frameTime);
         Vector3 at = shielder.transform.position;
 
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Equal(at, shielder.transform.position);
         Assert.False(shielder.GetComponent<Animator>().enabled);
     }
@@ -175,10 +146,10 @@ public class GoblinTests
     [Fact]
     public void ACheaterHousbandWalksItsPathWithHisWifeBehind()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         CheaterHousband cheater = Summon(levelState, Scenes.cheaterPrefab, 1)[0].GetComponent<CheaterHousband>();
 
-        Seconds(3f);
+        TestEngine.Seconds(3f);
         Assert.Equal(1, cheater.wayPointIndex);
         Assert.True(cheater.transform.position.x > Scenes.pathPoints[0].x + 30f);
         Assert.True(cheater.wife.transform.position.x > Scenes.spawnPoint.x + 30f);

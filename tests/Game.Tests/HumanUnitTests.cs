@@ -1,6 +1,4 @@
-using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,58 +9,11 @@ using Xunit;
 public class HumanUnitTests
 {
     /// <summary>
-    /// Level04 with its opening dialogue clicked through, so the level runs unpaused.
-    /// </summary>
-    private static LevelState Playing()
-    {
-        LevelState levelState = TestEngine.Level("Level04");
-        DialogueBox box = GameObject.Find("DialogueManager").GetComponent<DialogueManager>().dBoxLeft.GetComponent<DialogueBox>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            if (box.gameObject.activeInHierarchy && box.textDialogue.IsWaitForClick())
-            {
-                box.OnPointerDown(new PointerEventData(EventSystem.current));
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
-    private static bool Until(Func<bool> aDone, float aSeconds)
-    {
-        for (float t = 0f; t < aSeconds && !aDone(); t += TestEngine.frameTime)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        return aDone();
-    }
-
-    private static void Seconds(float aSeconds)
-    {
-        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
-    }
-
-    private static GameObject Place(GameObject aPrefab, float aX, float aY)
-    {
-        return UnityEngine.Object.Instantiate(aPrefab, new Vector2(aX, aY), Quaternion.identity);
-    }
-
-    /// <summary>
-    /// A goblin on the road at aX, walking its path toward the gate.
-    /// </summary>
-    private static Goblin OnRoad(GameObject aPrefab, float aX)
-    {
-        Goblin goblin = Place(aPrefab, aX, 0f).GetComponent<Goblin>();
-        goblin.SetPathObject(GameObject.Find("Path"));
-        return goblin;
-    }
-
-    /// <summary>
     /// A warrior at aX on the warriors' way, walking it as a spawner sets it off.
     /// </summary>
     private static HumanWarrior Warrior(GameObject aPrefab, float aX)
     {
-        HumanWarrior warrior = Place(aPrefab, aX, 0f).GetComponent<HumanWarrior>();
+        HumanWarrior warrior = TestEngine.Place(aPrefab, new Vector2(aX, 0f)).GetComponent<HumanWarrior>();
         warrior.SetPathObject(GameObject.Find("WarriorPath"));
         return warrior;
     }
@@ -102,7 +53,7 @@ public class HumanUnitTests
     [Fact]
     public void TheSpawnerSendsItsWarriorsOnTheirWayAfterItsCooldown()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         SpawnWarriors spawner = null;
         Host.Build(() =>
         {
@@ -119,13 +70,13 @@ public class HumanUnitTests
             spawner.alertIcon = new GameObject("AlertIcon");
         });
 
-        Seconds(2.9f);
+        TestEngine.Seconds(2.9f);
         Assert.Empty(Warriors());
-        Seconds(0.2f);
+        TestEngine.Seconds(0.2f);
         HumanWarrior[] warriors = Warriors();
         Assert.Equal(2, warriors.Length);
         Vector3 start = warriors[0].transform.position;
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.True((warriors[0].transform.position - start).magnitude > 60f);
         Assert.Empty(Host.errors);
     }
@@ -133,15 +84,15 @@ public class HumanUnitTests
     [Fact]
     public void ControlledWavesComeAfterTheirTimersAndGrow()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level04");
         Waves(Scenes.warriorPrefab, GameObject.Find("WarriorPath"));
 
-        Seconds(1.9f);
+        TestEngine.Seconds(1.9f);
         Assert.Empty(Warriors());
-        Seconds(0.2f);
+        TestEngine.Seconds(0.2f);
         Assert.Single(Warriors());
         Assert.Contains(Warriors()[0].gameObject, levelState.enemies);
-        Seconds(4f);
+        TestEngine.Seconds(4f);
         Assert.Equal(3, Warriors().Length);
         Assert.Empty(Host.errors);
     }
@@ -149,20 +100,20 @@ public class HumanUnitTests
     [Fact]
     public void NoWaveComesOnceTheLevelIsLost()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level04");
         LevelState.levelLife = 0;
         Host.Frame(TestEngine.frameTime);
         Assert.True(levelState.LooseObject.activeSelf);
         Waves(Scenes.warriorPrefab, GameObject.Find("WarriorPath"));
 
-        Seconds(3f);
+        TestEngine.Seconds(3f);
         Assert.Empty(Warriors());
     }
 
     [Fact]
     public void AShipSailsItsRouteAndLandsItsWarriorsOnTheirWay()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameObject route = null;
         Host.Build(() =>
         {
@@ -174,10 +125,10 @@ public class HumanUnitTests
         });
         SpawnWarriorsControled spawner = Waves(Scenes.shipPrefab, route);
 
-        Assert.True(Until(() => GameObject.Find("HumanShip(Clone)") != null, 2.5f));
+        Assert.True(TestEngine.Until(() => GameObject.Find("HumanShip(Clone)") != null, 2.5f));
         Assert.Equal("2", spawner.cantWarriorsToSpawn.GetComponent<Text>().text);
         Assert.Empty(Warriors());
-        Assert.True(Until(() => Warriors().Length == 2, 6f));
+        Assert.True(TestEngine.Until(() => Warriors().Length == 2, 6f));
         Assert.True(GameObject.Find("HumanShip(Clone)").GetComponent<Animator>().GetBool("Stop"));
         Assert.Empty(Host.errors);
     }
@@ -186,16 +137,16 @@ public class HumanUnitTests
     public void AWarriorPastTheEndOfItsPathCostsItsLifeAndTheLastLifeLosesTheLevel()
     {
         // Drunk warriors walk by the tavern, so nothing stops these on the way.
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level04");
         HumanWarrior first = Warrior(Scenes.drunkWarriorPrefab, -600f);
-        Assert.True(Until(() => first == null, 15f));
+        Assert.True(TestEngine.Until(() => first == null, 15f));
         Host.Frame(TestEngine.frameTime);
         Assert.Equal("4", GameObject.Find("LifeText").GetComponent<Text>().text);
         Assert.False(levelState.LooseObject.activeSelf);
 
         HumanWarrior last = Warrior(Scenes.drunkWarriorPrefab, -600f);
         last.lifeLose = 4;
-        Assert.True(Until(() => last == null, 15f));
+        Assert.True(TestEngine.Until(() => last == null, 15f));
         Host.Frame(TestEngine.frameTime);
         Assert.True(levelState.LooseObject.activeSelf);
     }
@@ -203,30 +154,30 @@ public class HumanUnitTests
     [Fact]
     public void AWarriorFightsTheGoblinThatEngagesIt()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         HumanWarrior warrior = Warrior(Scenes.warriorPrefab, -130f);
-        Goblin shielder = OnRoad(Scenes.shielderPrefab, -230f);
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, -230f);
 
-        Assert.True(Until(() => warrior.currentState == warrior.GetAttackTargetState(), 3f));
+        Assert.True(TestEngine.Until(() => warrior.currentState == warrior.GetAttackTargetState(), 3f));
         Host.Send(warrior.gameObject, "HitGoblin");
         Assert.Equal(90f - 8f, shielder.hp);
-        Assert.True(Until(() => warrior.hp < 60f, 2f));
+        Assert.True(TestEngine.Until(() => warrior.hp < 60f, 2f));
         Assert.Empty(Host.errors);
     }
 
     [Fact]
     public void AWarriorPassingATavernWithRoomGoesInAndComesOutDrunkToGuardAPost()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         HumanWarrior warrior = Warrior(Scenes.warriorPrefab, -270f);
 
-        Assert.True(Until(() => warrior == null, 8f));
+        Assert.True(TestEngine.Until(() => warrior == null, 8f));
         TabernControll tabern = GameObject.Find("Tabern").GetComponent<TabernControll>();
-        Assert.True(Until(() => tabern.warriorIcon.activeSelf, 0.2f));
-        Assert.True(Until(() => GameObject.Find("DrunkWarrior(Clone)") != null, tabern.timeToSpawn + 0.5f));
+        Assert.True(TestEngine.Until(() => tabern.warriorIcon.activeSelf, 0.2f));
+        Assert.True(TestEngine.Until(() => GameObject.Find("DrunkWarrior(Clone)") != null, tabern.timeToSpawn + 0.5f));
         GameObject drunk = GameObject.Find("DrunkWarrior(Clone)");
         Vector3 post = GameObject.Find("Post0").transform.position;
-        Assert.True(Until(() => (drunk.transform.position - post).magnitude < 5f, 5f));
+        Assert.True(TestEngine.Until(() => (drunk.transform.position - post).magnitude < 5f, 5f));
         Assert.Equal(5, LevelState.levelLife);
         Assert.Empty(Host.errors);
     }
@@ -234,12 +185,12 @@ public class HumanUnitTests
     [Fact]
     public void AnArcherShootsAGoblinInRange()
     {
-        Playing();
-        Place(Scenes.archerPrefab, -200f, -100f);
-        Goblin looter = OnRoad(Scenes.looterPrefab, -150f);
+        TestEngine.Playing("Level04");
+        TestEngine.Place(Scenes.archerPrefab, new Vector2(-200f, -100f));
+        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, -150f);
 
-        Assert.True(Until(() => GameObject.Find("HumanArrow(Clone)") != null, 1f));
-        Assert.True(Until(() => looter.hp < 40f, 2f));
+        Assert.True(TestEngine.Until(() => GameObject.Find("HumanArrow(Clone)") != null, 1f));
+        Assert.True(TestEngine.Until(() => looter.hp < 40f, 2f));
         Assert.Equal(40f - 6f, looter.hp);
         Assert.Empty(Host.errors);
     }
@@ -247,7 +198,7 @@ public class HumanUnitTests
     [Fact]
     public void TheHeroComesWhenTheGateFallsToItsThresholdAndFightsOnItsPatrol()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Host.Build(() =>
         {
             GameObject go = new GameObject("HeroeSpawn");
@@ -261,15 +212,15 @@ public class HumanUnitTests
         });
         CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
         gate.Hit(gate.hp * 0.4f);
-        Seconds(0.5f);
+        TestEngine.Seconds(0.5f);
         Assert.Null(GameObject.Find("Garren(Clone)"));
 
         gate.Hit(gate.hp * 0.2f);
         Host.Frames(2, TestEngine.frameTime);
         Assert.NotNull(GameObject.Find("Garren(Clone)"));
         Assert.Null(GameObject.Find("HeroeSpawn"));
-        Goblin shielder = OnRoad(Scenes.shielderPrefab, 380f);
-        Assert.True(Until(() => shielder.hp < 90f, 4f));
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, 380f);
+        Assert.True(TestEngine.Until(() => shielder.hp < 90f, 4f));
         Assert.Equal(90f - 15f, shielder.hp);
         Assert.Empty(Host.errors);
     }
@@ -277,21 +228,21 @@ public class HumanUnitTests
     [Fact]
     public void VariusPatrolsAndFightsOnItsCooldown()
     {
-        Playing();
-        Varius varius = Place(Scenes.variusPrefab, 450f, 0f).GetComponent<Varius>();
+        TestEngine.Playing("Level04");
+        Varius varius = TestEngine.Place(Scenes.variusPrefab, new Vector2(450f, 0f)).GetComponent<Varius>();
         varius.pathPatrol = GameObject.Find("WarriorPath");
-        Goblin shielder = OnRoad(Scenes.shielderPrefab, 380f);
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, 380f);
 
-        Assert.True(Until(() => shielder.hp < 90f, 4f));
+        Assert.True(TestEngine.Until(() => shielder.hp < 90f, 4f));
         Assert.Equal(90f - 15f, shielder.hp);
-        Assert.True(Until(() => shielder.hp < 75f, 2f));
+        Assert.True(TestEngine.Until(() => shielder.hp < 75f, 2f));
         Assert.Equal(75f - 15f, shielder.hp);
         Assert.Empty(Host.errors);
     }
 
     private static Barricade AcrossTheRoad()
     {
-        Barricade barricade = Place(Scenes.barricadePrefab, -50f, 0f).GetComponent<Barricade>();
+        Barricade barricade = TestEngine.Place(Scenes.barricadePrefab, new Vector2(-50f, 0f)).GetComponent<Barricade>();
         barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
         return barricade;
     }
@@ -299,13 +250,13 @@ public class HumanUnitTests
     [Fact]
     public void ABarricadeOnAGoblinsRoadDrawsItsAttack()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Barricade barricade = AcrossTheRoad();
-        Goblin shielder = OnRoad(Scenes.shielderPrefab, -150f);
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, -150f);
 
-        Assert.True(Until(() => barricade.hp < 120f, 4f));
+        Assert.True(TestEngine.Until(() => barricade.hp < 120f, 4f));
         Assert.Equal(120f - 6f, barricade.hp);
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Equal(120f - 12f, barricade.hp);
         Assert.True(shielder.transform.position.x < -40f);
     }
@@ -313,31 +264,31 @@ public class HumanUnitTests
     [Fact]
     public void ABarricadeHoldsTheWarriorsThatReachItUntilItFalls()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Barricade barricade = AcrossTheRoad();
         HumanWarrior warrior = Warrior(Scenes.warriorPrefab, 30f);
 
-        Assert.True(Until(() => warrior.velocity == 0f, 3f));
+        Assert.True(TestEngine.Until(() => warrior.velocity == 0f, 3f));
         float x = warrior.transform.position.x;
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Equal(x, warrior.transform.position.x);
 
         barricade.Hit(barricade.hp);
-        Assert.True(Until(() => barricade == null, 0.2f));
+        Assert.True(TestEngine.Until(() => barricade == null, 0.2f));
         Assert.Equal(50f, warrior.velocity);
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.True(warrior.transform.position.x < x - 20f);
     }
 
     [Fact]
     public void ABarrelDrawsAGoblinAndPaysItsBeerWhenBroken()
     {
-        Playing();
-        GameObject barrel = Place(Scenes.barrelPrefab, -60f, -70f);
-        OnRoad(Scenes.shielderPrefab, -150f);
+        TestEngine.Playing("Level04");
+        GameObject barrel = TestEngine.Place(Scenes.barrelPrefab, new Vector2(-60f, -70f));
+        TestEngine.OnRoad(Scenes.shielderPrefab, -150f);
         float beer = LevelState.levelBeer;
 
-        Assert.True(Until(() => barrel == null, 4f));
+        Assert.True(TestEngine.Until(() => barrel == null, 4f));
         Assert.Equal(beer + 3f, LevelState.levelBeer);
         Assert.Equal(" + 3", GameObject.Find("BeerAdware(Clone)").GetComponent<Text>().text);
         Assert.Empty(Host.errors);
@@ -351,8 +302,8 @@ public class HumanUnitTests
     [InlineData("barrelPrefab")]
     public void AUnitsHpBarHidesAtFullHp(string aUnit)
     {
-        Playing();
-        GameObject unit = Place((GameObject)typeof(Scenes).GetField(aUnit).GetValue(null), -600f, -300f);
+        TestEngine.Playing("Level04");
+        GameObject unit = TestEngine.Place(TestEngine.Prefab(aUnit), new Vector2(-600f, -300f));
         if (unit.GetComponent<HumanHero>() != null)
         {
             unit.GetComponent<HumanHero>().pathPatrol = GameObject.Find("WarriorPath");

@@ -15,19 +15,7 @@ public class InfoPanelTests
     /// </summary>
     private static HudStats RunningLevel()
     {
-        LevelState levelState = TestEngine.Level("Level04");
-        for (int i = 0; i < 200 && levelState.gamePaused; i++)
-        {
-            foreach (DialogueBox box in Object.FindObjectsOfType<DialogueBox>())
-            {
-                if (box.textDialogue.IsWaitForClick())
-                {
-                    box.OnPointerDown(null);
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        Assert.False(levelState.gamePaused);
+        TestEngine.Playing("Level04");
         return Object.FindObjectOfType<HudStats>();
     }
 
@@ -43,18 +31,11 @@ public class InfoPanelTests
         return shown;
     }
 
-    private static Goblin SummonLooter()
-    {
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
-        return GameObject.Find("Looter(Clone)").GetComponent<Goblin>();
-    }
-
     [Fact]
     public void AGoblinsStatsShowFollowItsHpAndThePanelClosesOnAClick()
     {
         HudStats hud = RunningLevel();
-        Goblin looter = SummonLooter();
+        Goblin looter = TestEngine.SummonLooter();
 
         Host.Click(looter.transform.position, TestEngine.frameTime);
         Assert.Equal(new[] { "Looter", "40/40", "5", "0%", "0%" }, Shown(hud.InfoGoblins));

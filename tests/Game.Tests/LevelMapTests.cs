@@ -5,18 +5,6 @@ using Xunit;
 public class LevelMapTests
 {
     /// <summary>
-    /// Frames until the scene has loaded, then one more for its Starts.
-    /// </summary>
-    private static void RunUntil(string aScene)
-    {
-        for (int i = 0; i < 100 && SceneManager.GetActiveScene().name != aScene; i++)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        Host.Frame(TestEngine.frameTime);
-    }
-
-    /// <summary>
     /// The campaign map reached from the main menu, with the slot at aUnlocked levels and 3, 1 and
     /// 2 candies won on the first three.
     /// </summary>
@@ -29,7 +17,7 @@ public class LevelMapTests
         game.candiesLvl2 = 1;
         game.candiesLvl3 = 2;
         GameObject.Find("MainMenu").GetComponent<MainMenu>().ChangeSceneTo("Campaign");
-        RunUntil("Campaign");
+        TestEngine.UntilScene("Campaign");
         return GameObject.Find("LevelSelector").GetComponent<LevelSelector>();
     }
 
@@ -63,7 +51,7 @@ public class LevelMapTests
         Assert.True(selector.Upgrades.activeInHierarchy);
 
         selector.SelectLevel("Level04");
-        RunUntil("Level04");
+        TestEngine.UntilScene("Level04");
         Assert.Equal("Level04", SceneManager.GetActiveScene().name);
         Assert.NotNull(GameObject.Find("LevelState"));
         Assert.Empty(Host.errors);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,27 +12,6 @@ using Xunit;
 /// </summary>
 public class LevelRunTests
 {
-    /// <summary>
-    /// A level whose opening dialogue the player has clicked through, so it runs unpaused.
-    /// </summary>
-    private static LevelState RunningLevel(string aLevel)
-    {
-        LevelState levelState = TestEngine.Level(aLevel);
-        for (int i = 0; i < 200 && levelState.gamePaused; i++)
-        {
-            foreach (DialogueBox box in Object.FindObjectsOfType<DialogueBox>())
-            {
-                if (box.textDialogue.IsWaitForClick())
-                {
-                    box.OnPointerDown(null);
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        Assert.False(levelState.gamePaused);
-        return levelState;
-    }
-
     private static string Label(string aName)
     {
         return GameObject.Find(aName).GetComponent<Text>().text;
@@ -43,13 +21,6 @@ public class LevelRunTests
     {
         GameObject.Find("Gate").GetComponent<CastleGate>().Hit(1000f);
         Host.Frames(3, TestEngine.frameTime);
-    }
-
-    private static Goblin SummonLooter()
-    {
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
-        return GameObject.Find("Looter(Clone)").GetComponent<Goblin>();
     }
 
     /// <summary>
@@ -90,15 +61,6 @@ public class LevelRunTests
         return metrics.Root.Elements("Row").Where(r => r.Element("Nivel").Value == aLevel).ToList();
     }
 
-    private static int Saved(string aField)
-    {
-        string file = Path.Combine(Application.persistentDataPath, "playerData1.dat");
-        using (JsonDocument save = JsonDocument.Parse(File.ReadAllText(file)))
-        {
-            return save.RootElement.GetProperty(aField).GetInt32();
-        }
-    }
-
     private static int CandiesShown(LevelState aLevelState)
     {
         return new[] { aLevelState.candy1Object, aLevelState.candy2Object, aLevelState.candy3Object }.Count(c => c.activeInHierarchy);
@@ -107,7 +69,7 @@ public class LevelRunTests
     [Fact]
     public void TheTimerCountsWhileUnpausedAndStandsWhilePaused()
     {
-        LevelState levelState = RunningLevel("Level02");
+        LevelState levelState = TestEngine.Playing("Level02");
         Host.Frame(59.75f - levelState.GetLevelTimer());
         Assert.Equal("00 : 59", Label("LevelTimer"));
 
@@ -124,7 +86,7 @@ public class LevelRunTests
     [Fact]
     public void TheGateFallingWinsAndRecordsTheLevelOnce()
     {
-        LevelState levelState = RunningLevel("Level02");
+        LevelState levelState = TestEngine.Playing("Level02");
         Host.Frames(40, TestEngine.frameTime);
         int seconds = Mathf.RoundToInt(levelState.GetLevelTimer());
 
@@ -137,7 +99,7 @@ public class LevelRunTests
         Assert.False(levelState.LooseObject.activeInHierarchy);
         GameController game = GameController.gameController;
         Assert.Equal(new[] { 3, seconds, 3 }, new[] { game.candiesLvl2, game.timeLvl2, game.lvlsUnlocked });
-        Assert.Equal(new[] { 3, seconds, 3 }, new[] { Saved("candiesLvl2"), Saved("timeLvl2"), Saved("lvlsUnlocked") });
+        Assert.Equal(new[] { 3, seconds, 3 }, new[] { TestEngine.Saved("candiesLvl2"), TestEngine.Saved("timeLvl2"), TestEngine.Saved("lvlsUnlocked") });
         XElement row = Assert.Single(MetricsRows("Level02"));
         Assert.Equal(new[] { "True", "False" }, new[] { row.Element("Win").Value, row.Element("Loose").Value });
         Assert.Empty(Host.errors);
@@ -146,7 +108,7 @@ public class LevelRunTests
     [Fact]
     public void AReplayKeepsTheBestTimeAndCandiesAndGivesNoTimeCandyFromThreeMinutes()
     {
-        LevelState levelState = RunningLevel("Level02");
+        LevelState levelState = TestEngine.Playing("Level02");
         GameController game = GameController.gameController;
         game.timeLvl2 = 100;
         game.candiesLvl2 = 3;
@@ -162,8 +124,8 @@ public class LevelRunTests
     [Fact]
     public void AWarriorAtItsEndCostsTheLifeTheHudEventsAndMetricsReport()
     {
-        LevelState levelState = RunningLevel("Level02");
-        SummonLooter();
+        LevelState levelState = TestEngine.Playing("Level02");
+        TestEngine.SummonLooter();
         Assert.Equal("8", Label("BeerText"));
         Assert.Equal("8", Label("BeerTextShadow"));
         Assert.Equal(-550f + 8f / 50f * 93f, GameObject.Find("BeerBar").transform.localPosition.y, 2);
@@ -174,7 +136,7 @@ public class LevelRunTests
         Assert.Equal("2", Label("LifeTextShadow"));
         Assert.True(heart > 1.1f);
         Assert.Equal(1f, GameObject.Find("Heart").transform.localScale.x, 3);
-        Assert.Equal(2f, GameObject.Find("EventManager").GetComponent<EventManager>().PlayerHP);
+        Assert.Equal(2f, TestEngine.Events().PlayerHP);
         Assert.False(levelState.LooseObject.activeInHierarchy);
 
         // Under 3 lives the win gives no life candy.
@@ -187,7 +149,7 @@ public class LevelRunTests
     [Fact]
     public void LifeAtZeroLosesShowsTheLoseScreenAndItsRowRecordsIt()
     {
-        LevelState levelState = RunningLevel("Level02");
+        LevelState levelState = TestEngine.Playing("Level02");
 
         WarriorReachesItsEnd(5);
 
@@ -208,7 +170,7 @@ public class LevelRunTests
     [Fact]
     public void TheBeerAFallenTowerPaysPopsUpAndStopsAtTheMaximum()
     {
-        RunningLevel("Level02");
+        TestEngine.Playing("Level02");
         // Near the maximum, once the gauge's own pop-up for that rise is gone.
         LevelState.levelBeer = 48f;
         Host.Frames(25, TestEngine.frameTime);
@@ -223,7 +185,7 @@ public class LevelRunTests
         GameObject popUp = GameObject.Find("BeerAdware(Clone)");
         Assert.Equal("+2", popUp.GetComponent<Text>().text);
         Assert.Equal("+2", popUp.GetComponent<TextBeerAdware>().shadow.GetComponent<Text>().text);
-        Assert.Equal(5f, GameObject.Find("EventManager").GetComponent<EventManager>().cervezaAgregada);
+        Assert.Equal(5f, TestEngine.Events().cervezaAgregada);
         Host.Frames(25, TestEngine.frameTime);
         Assert.Null(GameObject.Find("BeerAdware(Clone)"));
         Assert.Empty(Host.errors);
@@ -232,14 +194,14 @@ public class LevelRunTests
     [Fact]
     public void NoBeerWithNoGoblinsLeftLosesOnAnyLevelButLevel01()
     {
-        LevelState levelState = RunningLevel("Level01");
+        LevelState levelState = TestEngine.Playing("Level01");
         LevelState.levelBeer = 0f;
         Host.Frames(5, TestEngine.frameTime);
         Assert.False(levelState.LooseObject.activeInHierarchy);
 
-        levelState = RunningLevel("Level02");
+        levelState = TestEngine.Playing("Level02");
         LevelState.levelBeer = 2f;
-        Goblin looter = SummonLooter();
+        Goblin looter = TestEngine.SummonLooter();
         Host.Frames(5, TestEngine.frameTime);
         Assert.False(GameObject.Find("BeerBar").GetComponent<Image>().enabled);
         Assert.False(levelState.LooseObject.activeInHierarchy);

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,27 +9,6 @@ using Xunit;
 /// </summary>
 public class SoundOptionsTests
 {
-    /// <summary>
-    /// A level whose opening dialogue the player has clicked through, so it runs unpaused.
-    /// </summary>
-    private static LevelState RunningLevel()
-    {
-        LevelState levelState = TestEngine.Level("Level02");
-        for (int i = 0; i < 200 && levelState.gamePaused; i++)
-        {
-            foreach (DialogueBox box in Object.FindObjectsOfType<DialogueBox>())
-            {
-                if (box.textDialogue.IsWaitForClick())
-                {
-                    box.OnPointerDown(null);
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        Assert.False(levelState.gamePaused);
-        return levelState;
-    }
-
     private static bool MenuShown()
     {
         GameObject menu = GameObject.Find("Menu");
@@ -109,7 +86,7 @@ public class SoundOptionsTests
     [Fact]
     public void PauseButtonAndEscapeOpenAndCloseThePauseMenu()
     {
-        LevelState levelState = RunningLevel();
+        LevelState levelState = TestEngine.Playing("Level02");
 
         Buttons().Pause();
         Host.Frame(TestEngine.frameTime);
@@ -150,7 +127,7 @@ public class SoundOptionsTests
     [Fact]
     public void OptionsOpenAndCloseFromThePauseMenuAndCloseOnResume()
     {
-        RunningLevel();
+        TestEngine.Playing("Level02");
         GameObject options = Buttons().options;
         Buttons().Pause();
         Host.Frame(TestEngine.frameTime);
@@ -175,21 +152,12 @@ public class SoundOptionsTests
     /// </summary>
     private static void FromPauseMenu(System.Action<ButtonsController> aClick)
     {
-        RunningLevel();
+        TestEngine.Playing("Level02");
         GameController.gameController.lvlsUnlocked = 3;
         Buttons().Pause();
         Host.Frame(TestEngine.frameTime);
         aClick(Buttons());
         Host.Frames(30, TestEngine.frameTime);
-    }
-
-    private static int SavedLevelsUnlocked()
-    {
-        string file = Path.Combine(Application.persistentDataPath, "playerData1.dat");
-        using (JsonDocument save = JsonDocument.Parse(File.ReadAllText(file)))
-        {
-            return save.RootElement.GetProperty("lvlsUnlocked").GetInt32();
-        }
     }
 
     [Fact]
@@ -202,7 +170,7 @@ public class SoundOptionsTests
             b.RestartLevel();
         });
 
-        Assert.Equal(3, SavedLevelsUnlocked());
+        Assert.Equal(3, TestEngine.Saved("lvlsUnlocked"));
         Assert.Equal("Level02", SceneManager.GetActiveScene().name);
         Assert.NotSame(before, GameObject.Find("LevelState"));
         Assert.Empty(Host.errors);
@@ -213,7 +181,7 @@ public class SoundOptionsTests
     {
         FromPauseMenu(b => b.MenuCampaign());
 
-        Assert.Equal(3, SavedLevelsUnlocked());
+        Assert.Equal(3, TestEngine.Saved("lvlsUnlocked"));
         Assert.Equal("Campaign", SceneManager.GetActiveScene().name);
         Assert.True(AudioManager.audioManager.IsPlayingSound("Menu"));
         Assert.Empty(Host.errors);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,32 +9,6 @@ using Xunit;
 public class StructureTests
 {
     /// <summary>
-    /// Level04 with its opening dialogue clicked through, so the level runs unpaused.
-    /// </summary>
-    private static LevelState Playing()
-    {
-        LevelState levelState = TestEngine.Level("Level04");
-        DialogueManager dialogues = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            foreach (GameObject box in new GameObject[] { dialogues.dBoxLeft, dialogues.dBoxRight })
-            {
-                if (box.activeInHierarchy && box.GetComponent<DialogueBox>().textDialogue.IsWaitForClick())
-                {
-                    box.GetComponent<DialogueBox>().OnPointerDown(new PointerEventData(EventSystem.current));
-                }
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
-    private static void Seconds(float aSeconds)
-    {
-        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
-    }
-
-    /// <summary>
     /// Clicks the build spot, then its button aButton (0 the watchtower, 1 the chaman tower), and
     /// waits out the countdown; the structure it built.
     /// </summary>
@@ -43,7 +16,7 @@ public class StructureTests
     {
         Host.Click(Scenes.buildPoint, TestEngine.frameTime);
         Host.Click(Scenes.StructureButtonPoint(aButton), TestEngine.frameTime);
-        Seconds(3.2f);
+        TestEngine.Seconds(3.2f);
         return GameObject.Find(aButton == 0 ? "GoblinWatchtower(Clone)" : "GoblinChamanTower(Clone)");
     }
 
@@ -59,19 +32,10 @@ public class StructureTests
         return warrior;
     }
 
-    private static void RunUntil(System.Func<bool> aDone, float aSeconds)
-    {
-        for (float t = 0f; t < aSeconds && !aDone(); t += TestEngine.frameTime)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        Assert.True(aDone());
-    }
-
     [Fact]
     public void ABuildSpotShowsItsButtonsAndOnePaysAndBuildsItsStructure()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level04");
         Assert.False(levelState.gamePaused);
         BuildEstructure spot = GameObject.Find("BuildEstructure").GetComponent<BuildEstructure>();
         Assert.False(spot.btnTower.activeSelf);
@@ -87,7 +51,7 @@ public class StructureTests
         Assert.False(spot.btnChamanTower.activeSelf);
         Assert.Null(GameObject.Find("GoblinWatchtower(Clone)"));
 
-        Seconds(3.2f);
+        TestEngine.Seconds(3.2f);
         GameObject tower = GameObject.Find("GoblinWatchtower(Clone)");
         Assert.NotNull(tower);
         Assert.Equal((Vector3)Scenes.buildPoint, tower.transform.position);
@@ -98,7 +62,7 @@ public class StructureTests
     [Fact]
     public void WithTooLittleBeerTheButtonBlinksTheAlertAndNothingIsBuilt()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         LevelState.levelBeer = 5f;
         Host.Click(Scenes.buildPoint, TestEngine.frameTime);
         InstanseEstructure button = GameObject.Find("GoblinTowerButton").GetComponent<InstanseEstructure>();
@@ -107,7 +71,7 @@ public class StructureTests
 
         Host.Click(Scenes.StructureButtonPoint(0), TestEngine.frameTime);
         Assert.True(GameObject.Find("Alert").GetComponent<Text>().enabled);
-        Seconds(4f);
+        TestEngine.Seconds(4f);
         Assert.Equal(5f, LevelState.levelBeer);
         Assert.Null(GameObject.Find("GoblinWatchtower(Clone)"));
         Assert.True(button.gameObject.activeSelf);
@@ -117,7 +81,7 @@ public class StructureTests
     [Fact]
     public void ASelectedWatchtowerOffersACatchTowerThatReplacesItForLess()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameObject tower = Build(0);
         GameObject change = tower.GetComponent<ChangeStructure>().structures[0];
         Assert.False(change.activeSelf);
@@ -128,7 +92,7 @@ public class StructureTests
         LevelState.levelBeer = 10f;
         Host.Click(change.transform.position, TestEngine.frameTime);
         Assert.Equal(7f, LevelState.levelBeer);
-        Seconds(3.2f);
+        TestEngine.Seconds(3.2f);
         Assert.True(tower == null);
         Assert.Equal((Vector3)Scenes.buildPoint, GameObject.Find("GoblinCatchTower(Clone)").transform.position);
         Assert.Empty(Host.errors);
@@ -137,13 +101,13 @@ public class StructureTests
     [Fact]
     public void AtTheLastTierTheWatchtowerCostsSevenAndHitsHarderLongerAndFaster()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GameController.gameController.watchtowerUpgrades = 4;
         Host.Click(Scenes.buildPoint, TestEngine.frameTime);
         Assert.Equal("7", GameObject.Find("GoblinTowerButton").GetComponent<InstanseEstructure>().costButtonText.text);
         Host.Click(Scenes.StructureButtonPoint(0), TestEngine.frameTime);
         Assert.Equal(3f, LevelState.levelBeer);
-        Seconds(3.2f);
+        TestEngine.Seconds(3.2f);
         GoblinWatchtower tower = GameObject.Find("GoblinWatchtower(Clone)").GetComponent<GoblinWatchtower>();
         Assert.Equal(25f, tower.damage);
         Assert.Equal(300f, tower.hpMax);
@@ -153,18 +117,18 @@ public class StructureTests
     [Fact]
     public void TheWatchtowerShootsAWarriorInRangeAndNotAStructure()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         GoblinWatchtower tower = Build(0).GetComponent<GoblinWatchtower>();
         Barricade barricade = Object.Instantiate(Scenes.barricadePrefab, Scenes.buildPoint + new Vector2(120f, 0f), Quaternion.identity).GetComponent<Barricade>();
         barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.Null(GameObject.Find("ArrowGoblinWatchtower(Clone)"));
 
         HumanWarrior warrior = Warrior(Scenes.buildPoint + new Vector2(-400f, 0f), Scenes.buildPoint + new Vector2(-100f, 0f));
-        RunUntil(() => GameObject.Find("ArrowGoblinWatchtower(Clone)") != null, 8f);
-        RunUntil(() => warrior.hp < 60f, 1f);
+        Assert.True(TestEngine.Until(() => GameObject.Find("ArrowGoblinWatchtower(Clone)") != null, 8f));
+        Assert.True(TestEngine.Until(() => warrior.hp < 60f, 1f));
         Assert.Equal(60f - tower.damage, warrior.hp);
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.Equal(60f - 2f * tower.damage, warrior.hp);
         Assert.Equal(120f, barricade.hp);
         Assert.Empty(Host.errors);
@@ -173,10 +137,10 @@ public class StructureTests
     [Fact]
     public void AWatchtowerBuiltBesideAWarriorShootsOncePerCooldown()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         HumanWarrior warrior = Warrior(Scenes.buildPoint + new Vector2(-100f, 0f), Scenes.buildPoint + new Vector2(-100f, 0f));
         Build(0);
-        Seconds(0.8f);
+        TestEngine.Seconds(0.8f);
         Assert.Equal(45f, warrior.hp);
         Assert.Empty(Host.errors);
     }
@@ -187,13 +151,12 @@ public class StructureTests
     /// </summary>
     private static Goblin LooterInside(int aChamanUpgrades, out GoblinChamanTower aChaman)
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level04");
         GameController.gameController.chamanUpgrades = aChamanUpgrades;
         GoblinChamanTower chaman = Object.Instantiate(Scenes.chamanTowerPrefab, new Vector2(-650f, -100f), Quaternion.identity).GetComponent<GoblinChamanTower>();
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
+        TestEngine.Summon(0);
         Goblin looter = levelState.goblins[0].GetComponent<Goblin>();
-        RunUntil(() => chaman.goblinList.Contains(looter.gameObject), 3f);
+        Assert.True(TestEngine.Until(() => chaman.goblinList.Contains(looter.gameObject), 3f));
         Host.Frame(TestEngine.frameTime);
         aChaman = chaman;
         return looter;
@@ -209,10 +172,10 @@ public class StructureTests
         Assert.Equal(10, looter.defence);
         looter.Hit(20f, 0);
         float hp = looter.hp;
-        RunUntil(() => looter.hp > hp, 2.1f);
+        Assert.True(TestEngine.Until(() => looter.hp > hp, 2.1f));
         Assert.Equal(hp + 5f, looter.hp);
 
-        RunUntil(() => !chaman.goblinList.Contains(looter.gameObject), 10f);
+        Assert.True(TestEngine.Until(() => !chaman.goblinList.Contains(looter.gameObject), 10f));
         Host.Frame(TestEngine.frameTime);
         Assert.Equal(looter.velocity, looter.velocityNow);
         Assert.Equal(looter.damage, looter.damageNow);
@@ -228,26 +191,26 @@ public class StructureTests
         Assert.Equal(looter.velocity + 27f, looter.velocityNow);
         looter.Hit(30f, 0);
         float hp = looter.hp;
-        RunUntil(() => looter.hp > hp, 2.1f);
+        Assert.True(TestEngine.Until(() => looter.hp > hp, 2.1f));
         Assert.Equal(hp + 15f, looter.hp);
     }
 
     [Fact]
     public void TheCatchTowerRootsAWarriorInRangeForItsTimeThenLetsItGo()
     {
-        Playing();
+        TestEngine.Playing("Level04");
         Vector2 point = new Vector2(-100f, -350f);
         Object.Instantiate(Scenes.catchTowerPrefab, point, Quaternion.identity);
         HumanWarrior warrior = Warrior(point + new Vector2(-150f, 0f), point + new Vector2(400f, 0f));
 
-        RunUntil(() => warrior.GetComponentInChildren<RootPlant>() != null, 4.2f);
+        Assert.True(TestEngine.Until(() => warrior.GetComponentInChildren<RootPlant>() != null, 4.2f));
         Host.Frame(TestEngine.frameTime);
         float x = warrior.transform.position.x;
         Assert.Equal(0f, warrior.velocity);
-        Seconds(1.5f);
+        TestEngine.Seconds(1.5f);
         Assert.Equal(x, warrior.transform.position.x);
         Assert.Equal(0f, warrior.velocity);
-        Seconds(0.6f);
+        TestEngine.Seconds(0.6f);
         Assert.Null(warrior.GetComponentInChildren<RootPlant>());
         Assert.Equal(50f, warrior.velocity);
         Host.Frame(TestEngine.frameTime);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,24 +8,6 @@ using Xunit;
 /// </summary>
 public class SummonTests
 {
-    /// <summary>
-    /// Level01 with its opening dialogue clicked through, so the level runs unpaused.
-    /// </summary>
-    private static LevelState Playing()
-    {
-        LevelState levelState = TestEngine.Level("Level01");
-        DialogueBox box = GameObject.Find("DialogueManager").GetComponent<DialogueManager>().dBoxLeft.GetComponent<DialogueBox>();
-        for (int i = 0; i < 2000 && levelState.gamePaused; i++)
-        {
-            if (box.gameObject.activeInHierarchy && box.textDialogue.IsWaitForClick())
-            {
-                box.OnPointerDown(new PointerEventData(EventSystem.current));
-            }
-            Host.Frame(TestEngine.frameTime);
-        }
-        return levelState;
-    }
-
     private static GameObject Menu()
     {
         return GameObject.Find("SquareHUD(Clone)");
@@ -37,15 +18,10 @@ public class SummonTests
         return GameObject.Find("Spawn").GetComponent<SpawnObjects>();
     }
 
-    private static void Seconds(float aSeconds)
-    {
-        Host.Frames(Mathf.RoundToInt(aSeconds / TestEngine.frameTime), TestEngine.frameTime);
-    }
-
     [Fact]
     public void TheSpawnPointSummonsGoblinsOnThePathAndTheBarFillsOverTheCooldown()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         float beer = LevelState.levelBeer;
         Image bar = GameObject.Find("ProgressBarSpawn").GetComponent<Image>();
         Assert.Equal(1f, bar.fillAmount);
@@ -67,7 +43,7 @@ public class SummonTests
         Assert.True(Menu() == null);
         Assert.Equal(beer - looters.goblinCost, LevelState.levelBeer);
         Assert.Equal(3, levelState.goblins.Count);
-        Assert.Equal(3, GameObject.Find("EventManager").GetComponent<EventManager>().LootersInvocados);
+        Assert.Equal(3, TestEngine.Events().LootersInvocados);
         GameObject path = GameObject.Find("Path");
         foreach (GameObject goblin in levelState.goblins)
         {
@@ -76,13 +52,13 @@ public class SummonTests
             Assert.Contains(goblin, GameObject.Find("DistanceManager").GetComponent<KeepDistance>().listPlayers);
         }
 
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.True(levelState.goblins[0].transform.position.x > Scenes.spawnPoint.x + 30f);
         float third = bar.fillAmount;
         Assert.InRange(third, 0.2f, 0.5f);
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Assert.True(bar.fillAmount > third);
-        Seconds(1.1f);
+        TestEngine.Seconds(1.1f);
         Assert.Equal(0f, Spawn().GetTimer());
         Assert.Equal(1f, bar.fillAmount);
         Assert.Empty(Host.errors);
@@ -91,14 +67,14 @@ public class SummonTests
     [Fact]
     public void EachKindIsCountedInItsOwnCounter()
     {
-        Playing();
+        TestEngine.Playing("Level01");
         GameObject[] prefabs = { Scenes.shielderPrefab, Scenes.chiefPrefab, Scenes.cheaterPrefab, Scenes.cooperPrefab, Scenes.harasserPrefab, Scenes.vulturePrefab, Scenes.riderPrefab };
         foreach (GameObject prefab in prefabs)
         {
             Spawn().SpawnGoblins(prefab, 1, 0f);
         }
 
-        EventManager events = GameObject.Find("EventManager").GetComponent<EventManager>();
+        EventManager events = TestEngine.Events();
         int[] counters = { events.ShieldersInvocados, events.ChiefsInvocados, events.CheatersInvocados, events.CoopersInvocados, events.HarasserInvocados, events.VulturesInvocados, events.RidersInvocados };
         Assert.Equal(new int[] { 1, 1, 1, 1, 1, 1, 1 }, counters);
     }
@@ -106,15 +82,14 @@ public class SummonTests
     [Fact]
     public void AClickDuringTheCooldownOpensNoMenu()
     {
-        Playing();
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
+        TestEngine.Playing("Level01");
+        TestEngine.Summon(0);
 
-        Seconds(1f);
+        TestEngine.Seconds(1f);
         Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
         Assert.True(Menu() == null);
 
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
         Assert.NotNull(Menu());
     }
@@ -122,7 +97,7 @@ public class SummonTests
     [Fact]
     public void TooLittleBeerSpawnsNothingBlinksTheAlertAndStartsNoCooldown()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         LevelState.levelBeer = 1f;
         Text alert = GameObject.Find("Alert").GetComponent<Text>();
 
@@ -135,7 +110,7 @@ public class SummonTests
         Assert.True(Menu() == null);
         Assert.True(alert.enabled);
         Assert.Equal(0f, Spawn().GetTimer());
-        Seconds(2f);
+        TestEngine.Seconds(2f);
         Assert.False(alert.enabled);
         Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
         Assert.NotNull(Menu());
@@ -144,7 +119,7 @@ public class SummonTests
     [Fact]
     public void AClickOffTheMenuClosesItAndSummonsNothing()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         float beer = LevelState.levelBeer;
         Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
         Host.Click(Scenes.spawnPoint + new Vector2(0f, -300f), TestEngine.frameTime);
@@ -157,7 +132,7 @@ public class SummonTests
     [Fact]
     public void WhilePausedTheSpawnPointOpensNoMenuAndTheCooldownWaits()
     {
-        LevelState levelState = Playing();
+        LevelState levelState = TestEngine.Playing("Level01");
         Host.PressKey(KeyCode.Escape);
         Host.Frame(TestEngine.frameTime);
         Assert.True(levelState.gamePaused);
@@ -166,12 +141,11 @@ public class SummonTests
 
         Host.PressKey(KeyCode.Escape);
         Host.Frame(TestEngine.frameTime);
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(0), TestEngine.frameTime);
+        TestEngine.Summon(0);
         Host.PressKey(KeyCode.Escape);
         Host.Frame(TestEngine.frameTime);
         float timer = Spawn().GetTimer();
-        Seconds(5f);
+        TestEngine.Seconds(5f);
         Assert.True(timer > 0f);
         Assert.Equal(timer, Spawn().GetTimer());
     }

@@ -20,16 +20,7 @@ public class TutorialTests
     {
         level = TestEngine.Level(aLevel);
         dialogues = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
-        events = GameObject.Find("EventManager").GetComponent<EventManager>();
-    }
-
-    private static bool RunUntil(Func<bool> aCondition, float aSeconds)
-    {
-        for (float t = 0f; t < aSeconds && !aCondition(); t += TestEngine.frameTime)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        return aCondition();
+        events = TestEngine.Events();
     }
 
     /// <summary>
@@ -54,7 +45,7 @@ public class TutorialTests
         string[] line = Line(aEvent, aDialogue);
         GameObject box = Box(line[0]);
         TypeWriterEffect writer = box.GetComponent<DialogueBox>().textDialogue;
-        Assert.True(RunUntil(() => box.activeInHierarchy && writer.IsWaitForClick(), 10f));
+        Assert.True(TestEngine.Until(() => box.activeInHierarchy && writer.IsWaitForClick(), 10f));
         Assert.Equal(line[1], writer.GetComponent<Text>().text);
         Assert.False(Box(line[0] == "1" ? "2" : "1").activeInHierarchy);
         Assert.Equal(aDialogue, dialogues.GetCurrentDialogue());
@@ -91,7 +82,7 @@ public class TutorialTests
     /// </summary>
     private void NewUnitPanel(int aUnit)
     {
-        Assert.True(RunUntil(() => GameObject.Find("ShowNewUnity(Clone)") != null, 5f));
+        Assert.True(TestEngine.Until(() => GameObject.Find("ShowNewUnity(Clone)") != null, 5f));
         GameObject panel = GameObject.Find("ShowNewUnity(Clone)");
         Assert.Equal(panel.GetComponent<ShowNewUnity>().spritesUnitys[aUnit - 1], panel.GetComponent<SpriteRenderer>().sprite);
         Host.Frame(TestEngine.frameTime);
@@ -101,23 +92,17 @@ public class TutorialTests
         Assert.False(level.gamePaused);
     }
 
-    private static void Summon(int aButton)
-    {
-        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
-        Host.Click(Scenes.ButtonPoint(aButton), TestEngine.frameTime);
-    }
-
     /// <summary>
     /// Summons goblin aButton whenever the spawn point is ready and the beer pays, until aCondition.
     /// </summary>
     private bool SummonUntil(int aButton, Func<bool> aCondition, float aSeconds)
     {
         SpawnObjects spawn = GameObject.Find("Spawn").GetComponent<SpawnObjects>();
-        return RunUntil(() =>
+        return TestEngine.Until(() =>
         {
             if (!aCondition() && !level.gamePaused && spawn.GetTimer() == 0f && LevelState.levelBeer >= Scenes.goblinCosts[aButton])
             {
-                Summon(aButton);
+                TestEngine.Summon(aButton);
             }
             return aCondition();
         }, aSeconds);
@@ -139,13 +124,13 @@ public class TutorialTests
         GameObject arrow = GameObject.Find("FirstArrow");
         Assert.NotNull(arrow);
 
-        Summon(0);
+        TestEngine.Summon(0);
         Assert.Equal(1, events.LootersInvocados);
         Assert.False(arrow.activeInHierarchy);
         // Event 1 is not paused: unclicked, its first line moves on after its delay.
         Assert.Equal(1, events.GetCurrentEvent());
         Typed(1, 0);
-        Assert.True(RunUntil(() => dialogues.GetCurrentDialogue() == 1, 3f * Line(1, 0)[1].Length + 1f));
+        Assert.True(TestEngine.Until(() => dialogues.GetCurrentDialogue() == 1, 3f * Line(1, 0)[1].Length + 1f));
         Click(Typed(1, 1));
         Assert.Equal(2, events.GetCurrentEvent());
         NewUnitPanel(1);
@@ -173,12 +158,12 @@ public class TutorialTests
         Assert.True(level.gamePaused);
         ReadEvent(0, 2);
         // The first tower aims at the first shielder: event 1.
-        Summon(1);
-        Assert.True(RunUntil(dialogues.EventAbailable, 60f));
+        TestEngine.Summon(1);
+        Assert.True(TestEngine.Until(dialogues.EventAbailable, 60f));
         ReadEvent(1, 1);
         // Once two shielders have fallen, event 3 unlocks the vulture's button and its panel.
-        Summon(1);
-        Assert.True(RunUntil(dialogues.EventAbailable, 90f));
+        TestEngine.Summon(1);
+        Assert.True(TestEngine.Until(dialogues.EventAbailable, 90f));
         Assert.Equal(2, events.ShieldersDie);
         Assert.Equal(0, events.LootersDie);
         Assert.Equal(3, LevelState.cantButtonsSquareHUD);
@@ -194,12 +179,12 @@ public class TutorialTests
         Assert.True(level.gamePaused);
         ReadEvent(0, 2);
         // The first wave of warriors: event 1.
-        Assert.True(RunUntil(dialogues.EventAbailable, 30f));
+        Assert.True(TestEngine.Until(dialogues.EventAbailable, 30f));
         Assert.True(level.enemies.Count > 1);
         ReadEvent(1, 2);
         // A warrior goes into the first tavern to drink: event 2.
         TabernControll tabern = GameObject.Find("Tabern").GetComponent<TabernControll>();
-        Assert.True(RunUntil(dialogues.EventAbailable, 90f));
+        Assert.True(TestEngine.Until(dialogues.EventAbailable, 90f));
         Assert.True(tabern.GetCantDrunkWarriorsToSpawn() > 0);
         ReadEvent(2, 2);
         // A ship brings more warriors: event 3 opens the taverns to shielders and points at one.

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,17 +23,8 @@ public class UpgradesTests
         game.candiesLvl4 = aCandies - game.candiesLvl1 - game.candiesLvl2 - game.candiesLvl3;
         game.SaveFile();
         GameObject.Find("MainMenu").GetComponent<MainMenu>().ChangeSceneTo("Campaign");
-        RunUntil("Campaign");
+        TestEngine.UntilScene("Campaign");
         return GameObject.Find("UpgradesPanel").GetComponent<UpgradesController>();
-    }
-
-    private static void RunUntil(string aScene)
-    {
-        for (int i = 0; i < 100 && SceneManager.GetActiveScene().name != aScene; i++)
-        {
-            Host.Frame(TestEngine.frameTime);
-        }
-        Host.Frame(TestEngine.frameTime);
     }
 
     /// <summary>
@@ -63,11 +53,8 @@ public class UpgradesTests
         Assert.Equal("0 | Disponibles: 6", Shown(upgrades));
         upgrades.Upgrade1();
         upgrades.SelectLevel("Level02");
-        using (JsonDocument save = JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerData1.dat"))))
-        {
-            Assert.Equal(1, save.RootElement.GetProperty("looterUpgrades").GetInt32());
-        }
-        RunUntil("Level02");
+        Assert.Equal(1, TestEngine.Saved("looterUpgrades"));
+        TestEngine.UntilScene("Level02");
         Assert.Equal("Level02", SceneManager.GetActiveScene().name);
         Assert.Empty(Host.errors);
     }
