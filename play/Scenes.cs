@@ -181,6 +181,17 @@ public static class Scenes
         return renderer;
     }
 
+    /// <summary>
+    /// A prefab's body: its sprite and animator.
+    /// </summary>
+    static GameObject Animated(string aName)
+    {
+        GameObject go = Make(aName, null);
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        return go;
+    }
+
     static Sprite Blank(string aName)
     {
         Sprite sprite = new Sprite();
@@ -242,21 +253,16 @@ public static class Scenes
             Sprite2D(go).bounds = new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
             return go;
         });
-        arrowPrefab = Host.Prefab(() => Projectile("Arrow").gameObject);
+        arrowPrefab = Host.Prefab(() => Flying("Arrow").AddComponent<Arrow>().gameObject);
         arrowExplotionPrefab = Host.Prefab(() =>
         {
-            GameObject go = Make("ArrowExplotion", null);
-            Sprite2D(go);
-            go.AddComponent<Animator>();
+            GameObject go = Animated("ArrowExplotion");
             go.AddComponent<DestroyInTime>().CD = 0.5f;
             return go;
         });
         goblinArrowPrefab = Host.Prefab(() =>
         {
-            GameObject go = Make("GoblinArrow", null);
-            Sprite2D(go);
-            go.AddComponent<Animator>();
-            go.AddComponent<SpriteOrder>().enabled = false;
+            GameObject go = Flying("GoblinArrow");
             go.AddComponent<GoblinArrow>().explotionBulletEffect = arrowExplotionPrefab;
             return go;
         });
@@ -296,14 +302,8 @@ public static class Scenes
         });
         harasserPrefab = Host.Prefab(() =>
         {
-            GameObject go = Make("Harasser", null);
-            go.tag = "Player";
-            Sprite2D(Make("Shadow", go));
-            Sprite2D(go);
-            go.AddComponent<Animator>();
-            Box(go, 40f, 40f, true);
-            Harasser harasser = go.AddComponent<Harasser>();
-            GoblinStats(harasser, "Harasser", 35f, 6f, 70f, 10f, 1);
+            GameObject go = GoblinFrame<Harasser>("Harasser", null, 35f, 6f, 70f, 10f, 1);
+            Harasser harasser = go.GetComponent<Harasser>();
             harasser.tipoGobinsRango = 1;
             harasser.arrowPrefab = goblinArrowPrefab;
             harasser.firePoint = Make("FirePoint", go, 28.4f, 20f).transform;
@@ -339,13 +339,7 @@ public static class Scenes
         cheaterPrefab = Host.Prefab(() =>
         {
             // The husband only walks, with no EnemyManager; the wife, his second child, follows him.
-            GameObject go = Make("Cheater", null);
-            go.tag = "Player";
-            Sprite2D(Make("Shadow", go));
-            Sprite2D(go);
-            go.AddComponent<Animator>();
-            Box(go, 40f, 40f, true);
-            GoblinStats(go.AddComponent<CheaterHousband>(), "Cheater", 60f, 0f, 70f, 0f, 0);
+            GameObject go = GoblinFrame<CheaterHousband>("Cheater", null, 60f, 0f, 70f, 0f, 0);
             go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
             GameObject wife = GoblinBody<CheaterWife>("CheaterWife", null, 50f, 8f, 70f, 0f, 2);
             wife.transform.SetParent(go.transform, false);
@@ -357,9 +351,7 @@ public static class Scenes
         cooperPrefab = Host.Prefab(() =>
         {
             // The barrel is the cooper's first child; it finds enemies by their StopGoblinMove boxes.
-            GameObject barrel = Make("BarrelCooper", null);
-            Sprite2D(barrel);
-            barrel.AddComponent<Animator>();
+            GameObject barrel = Animated("BarrelCooper");
             Circle(barrel, 100f);
             barrel.AddComponent<BarrelCooper>();
             GameObject go = GoblinBody<Cooper>("Cooper", barrel, 50f, 6f, 70f, 10f, 2);
@@ -416,8 +408,7 @@ public static class Scenes
         });
         catchTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = Structure("GoblinCatchTower", 200f);
-            Box(Make("Info", go), 80f, 120f, false).tag = "InfoEstructure";
+            GameObject go = Structure("GoblinCatchTower", 200f, "InfoEstructure");
             GoblinCatchTower catchTower = go.AddComponent<GoblinCatchTower>();
             catchTower.nameTower = "Atrapadora";
             catchTower.effect = "Atrapa con raíces a los humanos cercanos";
@@ -426,11 +417,10 @@ public static class Scenes
             catchTower.rootPlant = rootPlant;
             return go;
         });
-        GameObject watchtowerArrow = Host.Prefab(() => Projectile("ArrowGoblinWatchtower").gameObject);
+        GameObject watchtowerArrow = Host.Prefab(() => Flying("ArrowGoblinWatchtower").AddComponent<Arrow>().gameObject);
         watchtowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = Structure("GoblinWatchtower", 200f);
-            Box(Make("Info", go), 80f, 120f, false).tag = "InfoTower";
+            GameObject go = Structure("GoblinWatchtower", 200f, "InfoTower");
             GoblinWatchtower tower = go.AddComponent<GoblinWatchtower>();
             tower.nameTower = "Atalaya";
             tower.hp = 150f;
@@ -448,8 +438,7 @@ public static class Scenes
         });
         chamanTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = Structure("GoblinChamanTower", 150f);
-            Box(Make("Info", go), 80f, 120f, false).tag = "InfoEstructure";
+            GameObject go = Structure("GoblinChamanTower", 150f, "InfoEstructure");
             go.AddComponent<StopDrinkChaman>();
             GoblinChamanTower chaman = go.AddComponent<GoblinChamanTower>();
             chaman.nameTower = "Chaman";
@@ -480,10 +469,7 @@ public static class Scenes
         });
         catapultRockPrefab = Host.Prefab(() =>
         {
-            GameObject go = Make("CatapultRock", null);
-            Sprite2D(go);
-            go.AddComponent<Animator>();
-            go.AddComponent<SpriteOrder>().enabled = false;
+            GameObject go = Flying("CatapultRock");
             Circle(go, 100f);
             CatapultRock rock = go.AddComponent<CatapultRock>();
             rock.nearEnemies = new List<GameObject>();
@@ -500,14 +486,14 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A goblin structure's body: its sprite, animator and range trigger.
+    /// A goblin structure's body: its sprite, animator and range trigger, and its info box tagged
+    /// aInfoTag.
     /// </summary>
-    static GameObject Structure(string aName, float aRange)
+    static GameObject Structure(string aName, float aRange, string aInfoTag)
     {
-        GameObject go = Make(aName, null);
-        Sprite2D(go);
-        go.AddComponent<Animator>();
+        GameObject go = Animated(aName);
         Circle(go, aRange);
+        Box(Make("Info", go), 80f, 120f, false).tag = aInfoTag;
         return go;
     }
 
@@ -536,9 +522,7 @@ public static class Scenes
         });
         shipPrefab = Host.Prefab(() =>
         {
-            GameObject go = Make("HumanShip", null);
-            Sprite2D(go);
-            go.AddComponent<Animator>();
+            GameObject go = Animated("HumanShip");
             HumanShip ship = go.AddComponent<HumanShip>();
             ship.velocity = 150f;
             ship.positionSpawn = Make("DropPoint", go, 0f, -40f);
@@ -590,9 +574,7 @@ public static class Scenes
         {
             // A beam that grows along x from the fire point; the area at its tip gathers the goblins
             // its blast hits.
-            GameObject go = Make("MagicArrow", null);
-            Sprite2D(go);
-            go.AddComponent<Animator>();
+            GameObject go = Animated("MagicArrow");
             Box(go, 1f, 10f, true).offset = new Vector2(0.5f, 0f);
             MagicArrow magic = go.AddComponent<MagicArrow>();
             magic.nearGoblins = new List<GameObject>();
@@ -603,68 +585,60 @@ public static class Scenes
         });
         godTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = TowerBody("GodTower", 220f);
-            GodTower tower = go.AddComponent<GodTower>();
-            EnemyStats(tower, "Torre divina", 0, 300f, 10f, 0f, 1.5f);
+            GodTower tower = TowerBody<GodTower>("GodTower", 220f, "Torre divina", 300f, 10f, 1.5f);
             tower.arrowPrefab = godArrowPrefab;
-            tower.firePoint = go.transform.GetChild(0);
+            tower.firePoint = tower.transform.GetChild(0);
             tower.velocityArrow = 500f;
-            return go;
+            return tower.gameObject;
         });
         squareTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = TowerBody("SquareTower", 200f);
-            SquareTower tower = go.AddComponent<SquareTower>();
-            EnemyStats(tower, "Torre cuadrada", 0, 150f, 8f, 0f, 1f);
+            SquareTower tower = TowerBody<SquareTower>("SquareTower", 200f, "Torre cuadrada", 150f, 8f, 1f);
             tower.spritesTower = Blanks("SquareTower", 3);
             tower.arrowPrefab = godArrowPrefab;
-            tower.firePoint = go.transform.GetChild(0);
+            tower.firePoint = tower.transform.GetChild(0);
             tower.velocityArrow = 500f;
-            tower.positionSpawn = go.transform;
+            tower.positionSpawn = tower.transform;
             tower.beerAdware = 4;
             tower.amountHpLvl = 50f;
             tower.amountDamageLvl = 4f;
             tower.amountCdAttackLvl = 0.2f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(go);
-            return go;
+            tower.spawnTower = RebuildSite(tower.gameObject);
+            return tower.gameObject;
         });
         circleTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = TowerBody("CircleTower", 200f);
-            CircleTower tower = go.AddComponent<CircleTower>();
-            EnemyStats(tower, "Torre circular", 0, 180f, 12f, 0f, 1.5f);
+            CircleTower tower = TowerBody<CircleTower>("CircleTower", 200f, "Torre circular", 180f, 12f, 1.5f);
             tower.spritesTower = Blanks("CircleTower", 3);
             tower.arrowPrefab = circleArrowPrefab;
-            tower.firePoint = go.transform.GetChild(0);
+            tower.firePoint = tower.transform.GetChild(0);
             tower.heightParabola = 60f;
             tower.velocityArrow = 0.6f;
             tower.armorPenetration = 50f;
-            tower.positionSpawn = go.transform;
+            tower.positionSpawn = tower.transform;
             tower.beerAdware = 5;
             tower.amountHpLvl = 60f;
             tower.amountDamageLvl = 4f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(go);
-            return go;
+            tower.spawnTower = RebuildSite(tower.gameObject);
+            return tower.gameObject;
         });
         magicTowerPrefab = Host.Prefab(() =>
         {
-            GameObject go = TowerBody("MagicTower", 200f);
-            MagicTower tower = go.AddComponent<MagicTower>();
-            EnemyStats(tower, "Torre mágica", 0, 200f, 15f, 0f, 2f);
+            MagicTower tower = TowerBody<MagicTower>("MagicTower", 200f, "Torre mágica", 200f, 15f, 2f);
             tower.spritesTower = Blanks("MagicTower", 3);
             tower.velocitySpell = 600f;
             tower.arrowPrefab = magicArrowPrefab;
-            tower.firePoint = go.transform.GetChild(0);
-            tower.fallParticle = go.transform.GetChild(1).gameObject;
-            tower.positionSpawn = go.transform;
+            tower.firePoint = tower.transform.GetChild(0);
+            tower.fallParticle = tower.transform.GetChild(1).gameObject;
+            tower.positionSpawn = tower.transform;
             tower.beerAdware = 6;
             tower.amountHpLvl = 50f;
             tower.amountDamageLvl = 5f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(go);
-            return go;
+            tower.spawnTower = RebuildSite(tower.gameObject);
+            return tower.gameObject;
         });
     }
 
@@ -679,17 +653,33 @@ public static class Scenes
     }
 
     /// <summary>
+    /// What the goblins attack: the "Enemy" tag, its sprite and animator, the shake a hit gives a
+    /// building (aShakes), and its range or sight as a trigger circle.
+    /// </summary>
+    static GameObject EnemyBody(string aName, Vector2 aPosition, float aRange, bool aShakes)
+    {
+        GameObject go = Make(aName, aPosition);
+        go.tag = "Enemy";
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        if (aShakes)
+        {
+            ShakeOject shake = go.AddComponent<ShakeOject>();
+            shake.delay = 0.2f;
+            shake.move = 2f;
+        }
+        Circle(go, aRange);
+        return go;
+    }
+
+    /// <summary>
     /// A human unit: the "Enemy" tag, its sight as a trigger circle, and its first child, the
     /// StopGoblinMove box that halts it on its target and by which goblins, taverns and barricades
     /// find it.
     /// </summary>
     static GameObject HumanBody(string aName, float aSight)
     {
-        GameObject go = Make(aName, null);
-        go.tag = "Enemy";
-        Sprite2D(go);
-        go.AddComponent<Animator>();
-        Circle(go, aSight);
+        GameObject go = EnemyBody(aName, Vector2.zero, aSight, false);
         GameObject stop = Make("StopGoblinMove", go);
         Box(stop, 30f, 30f, true);
         stop.AddComponent<StopHumanMove>();
@@ -728,24 +718,19 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A tower's body: the "Enemy" tag, its range, and the four children the tower scripts read by
-    /// index: the fire point, the fall particle, the flag and the hp bar.
+    /// A tower: the "Enemy" tag, its range, the four children the tower scripts read by index (the
+    /// fire point, the fall particle, the flag and the hp bar) and its script T with its stats.
     /// </summary>
-    static GameObject TowerBody(string aName, float aRange)
+    static T TowerBody<T>(string aName, float aRange, string aNameObject, float aHp, float aDamage, float aAttackCoolDown) where T : Enemy
     {
-        GameObject go = Make(aName, null);
-        go.tag = "Enemy";
-        Sprite2D(go);
-        go.AddComponent<Animator>();
-        ShakeOject shake = go.AddComponent<ShakeOject>();
-        shake.delay = 0.2f;
-        shake.move = 2f;
-        Circle(go, aRange);
+        GameObject go = EnemyBody(aName, Vector2.zero, aRange, true);
         Make("FirePoint", go, 0f, 60f);
         Inactive(Make("FallParticle", go));
         Sprite2D(Make("Flag", go, 0f, 90f));
         Bar(go, 100f);
-        return go;
+        T tower = go.AddComponent<T>();
+        EnemyStats(tower, aNameObject, 0, aHp, aDamage, 0f, aAttackCoolDown);
+        return tower;
     }
 
     /// <summary>
@@ -754,9 +739,7 @@ public static class Scenes
     /// </summary>
     static GameObject RebuildSite(GameObject aTower)
     {
-        GameObject go = Make("TowerSpawn", null);
-        Sprite2D(go);
-        go.AddComponent<Animator>();
+        GameObject go = Animated("TowerSpawn");
         TowerSpawn spawn = go.AddComponent<TowerSpawn>();
         spawn.timeToSpawn = 10f;
         spawn.objectToSpawn = aTower;
@@ -787,9 +770,7 @@ public static class Scenes
     /// </summary>
     static GameObject Flying(string aName)
     {
-        GameObject go = Make(aName, null);
-        Sprite2D(go);
-        go.AddComponent<Animator>();
+        GameObject go = Animated(aName);
         go.AddComponent<SpriteOrder>().enabled = false;
         return go;
     }
@@ -802,37 +783,16 @@ public static class Scenes
         return go;
     }
 
-    static Arrow Projectile(string aName)
-    {
-        GameObject go = Make(aName, null);
-        Sprite2D(go);
-        go.AddComponent<Animator>();
-        go.AddComponent<SpriteOrder>().enabled = false;
-        return go.AddComponent<Arrow>();
-    }
-
-    static void GoblinStats(Goblin aGoblin, string aName, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack)
-    {
-        aGoblin.nameGoblin = aName;
-        aGoblin.hp = aHp;
-        aGoblin.damage = aDamage;
-        aGoblin.velocity = aVelocity;
-        aGoblin.attackCoolDown = 1f;
-        aGoblin.defenceVsArrows = aDefenceVsArrows;
-        aGoblin.typeAttack = aTypeAttack;
-    }
-
     static GameObject GoblinBody(string aName, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack)
     {
         return GoblinBody<Goblin>(aName, null, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
     }
 
     /// <summary>
-    /// A melee goblin: the "Player" tag, the shadow as first child (after aFirstChild, the wolf or
-    /// barrel its script reads as child 0, if any), a trigger box, the script T, EnemyManager and
-    /// DistanceManager.
+    /// A goblin: the "Player" tag, the shadow as first child (after aFirstChild, the wolf or barrel
+    /// its script reads as child 0, if any), a trigger box and the script T with its stats.
     /// </summary>
-    static GameObject GoblinBody<T>(string aName, GameObject aFirstChild, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack) where T : Goblin
+    static GameObject GoblinFrame<T>(string aName, GameObject aFirstChild, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack) where T : Goblin
     {
         GameObject go = Make(aName, null);
         if (aFirstChild != null)
@@ -844,7 +804,23 @@ public static class Scenes
         Sprite2D(go);
         go.AddComponent<Animator>();
         Box(go, 40f, 40f, true);
-        GoblinStats(go.AddComponent<T>(), aName, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
+        T goblin = go.AddComponent<T>();
+        goblin.nameGoblin = aName;
+        goblin.hp = aHp;
+        goblin.damage = aDamage;
+        goblin.velocity = aVelocity;
+        goblin.attackCoolDown = 1f;
+        goblin.defenceVsArrows = aDefenceVsArrows;
+        goblin.typeAttack = aTypeAttack;
+        return go;
+    }
+
+    /// <summary>
+    /// A melee goblin: its frame (GoblinFrame), EnemyManager, DistanceManager and its info box.
+    /// </summary>
+    static GameObject GoblinBody<T>(string aName, GameObject aFirstChild, float aHp, float aDamage, float aVelocity, float aDefenceVsArrows, int aTypeAttack) where T : Goblin
+    {
+        GameObject go = GoblinFrame<T>(aName, aFirstChild, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
         go.AddComponent<EnemyManager>().nearEnemies = new List<GameObject>();
         go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
         Box(Make("Info", go), 40f, 40f, false).tag = "InfoObject";
@@ -1410,33 +1386,17 @@ public static class Scenes
     /// </summary>
     static FirstEnemy Tower(string aName, Vector2 aPosition, GameObject aRoad)
     {
-        GameObject go = Make(aName, aPosition);
-        go.tag = "Enemy";
-        Sprite2D(go);
-        go.AddComponent<Animator>();
-        ShakeOject shake = go.AddComponent<ShakeOject>();
-        shake.delay = 0.2f;
-        shake.move = 2f;
-        Circle(go, 220f);
+        GameObject go = EnemyBody(aName, aPosition, 220f, true);
         GameObject firePoint = Make("FirePoint", go, 0f, 60f);
         // The info collider, on the tower's body: FirstEnemy counts exactly four children.
         Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
         firePoint.tag = "InfoTower";
         GameObject fall = Inactive(Make("FallParticle", go));
         GameObject fall2 = Inactive(Make("FallParticle2", go));
-        GameObject barHp = Make("BarHp", go, 0f, 100f);
-        HpBar hpBar = barHp.AddComponent<HpBar>();
-        hpBar.progressBarRed = Make("Red", barHp);
-        hpBar.progressBarRed.AddComponent<Image>();
-        hpBar.progressBarGreen = Make("Green", barHp);
-        hpBar.progressBarGreen.AddComponent<Image>();
+        Bar(go, 100f);
 
         FirstEnemy tower = go.AddComponent<FirstEnemy>();
-        tower.nameObject = "Torre";
-        tower.typeEnemy = 0;
-        tower.hp = 200f;
-        tower.damage = 10f;
-        tower.attackCoolDown = 2f;
+        EnemyStats(tower, "Torre", 0, 200f, 10f, 0f, 2f);
         tower.spritesTower = Blanks("Tower", 1);
         tower.spritesDestroy = Blanks("TowerDestroy", 3);
         tower.spriteTowerForBuildEstructure = Blanks("TowerSite", 1);
@@ -1458,19 +1418,10 @@ public static class Scenes
     /// </summary>
     static CastleGate Gate(int aNumber)
     {
-        GameObject go = Make("Gate", gatePoint);
-        go.tag = "Enemy";
-        Sprite2D(go);
-        go.AddComponent<Animator>();
-        ShakeOject shake = go.AddComponent<ShakeOject>();
-        shake.delay = 0.2f;
-        shake.move = 2f;
-        Circle(go, 150f);
+        GameObject go = EnemyBody("Gate", gatePoint, 150f, true);
         Box(Make("StopGoblinMove", go, -60f, 0f), 20f, 120f, true);
         CastleGate gate = go.AddComponent<CastleGate>();
-        gate.nameObject = "Puerta";
-        gate.typeEnemy = 1;
-        gate.hp = 100f + 50f * aNumber;
+        EnemyStats(gate, "Puerta", 1, 100f + 50f * aNumber, 0f, 0f, 0f);
         gate.spritesDestroy = Blanks("GateDestroy", 8);
         return gate;
     }
