@@ -50,11 +50,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent(aType);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return gameObjectValue.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectValue.GetComponentInChildren<T>();
@@ -96,11 +91,6 @@ namespace UnityEngine
                     World.EnabledChanged(this, value);
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && gameObjectValue != null && gameObjectValue.activeInHierarchy; }
         }
     }
 
@@ -210,16 +200,6 @@ namespace UnityEngine
         public void CancelInvoke(string aMethodName)
         {
             timers.RemoveAll(t => t.method == aMethodName);
-        }
-
-        public bool IsInvoking(string aMethodName)
-        {
-            return timers.Exists(t => t.method == aMethodName);
-        }
-
-        public static void print(object aMessage)
-        {
-            Debug.Log(aMessage);
         }
     }
 

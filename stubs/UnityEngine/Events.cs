@@ -3,28 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     public delegate void UnityAction<T0>(T0 aArg0);
-
-    /// <summary>
-    /// Calls its listeners in the order they were added.
-    /// </summary>
-    public class UnityEvent
-    {
-        private List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction aCall) { listeners.Add(aCall); }
-        public void RemoveListener(UnityAction aCall) { listeners.Remove(aCall); }
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in listeners.ToArray())
-            {
-                call();
-            }
-        }
-    }
 
     /// <summary>
     /// Calls its listeners with one argument, in the order they were added.
@@ -34,7 +13,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> aCall) { listeners.Add(aCall); }
-        public void RemoveListener(UnityAction<T0> aCall) { listeners.Remove(aCall); }
 
         public void Invoke(T0 aArg0)
         {

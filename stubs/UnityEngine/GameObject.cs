@@ -197,10 +197,5 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static GameObject FindWithTag(string aTag)
-        {
-            GameObject[] found = FindGameObjectsWithTag(aTag);
-            return found.Length > 0 ? found[0] : null;
-        }
     }
 }

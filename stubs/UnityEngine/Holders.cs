@@ -72,7 +72,6 @@ namespace UnityEngine
         public void SetInteger(string aName, int aValue) { parameters[aName] = aValue; }
         public int GetInteger(string aName) { return (int)GetFloat(aName); }
         public void SetFloat(string aName, float aValue) { parameters[aName] = aValue; }
-        public void SetTrigger(string aName) { parameters[aName] = 1f; }
 
         public float GetFloat(string aName)
         {

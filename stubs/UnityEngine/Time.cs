@@ -14,9 +14,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Escape = 27,
-        Space = 32,
-        Mouse0 = 323
+        Escape = 27
     }
 
     public static class Input
@@ -56,9 +54,6 @@ namespace UnityEngine
         /// </summary>
         public static string persistentDataPath { get; set; }
 
-        public static void Quit()
-        {
-        }
     }
 
     public sealed class Camera : Behaviour

@@ -89,12 +89,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
         public void SetParent(Transform aParent)
         {
             SetParent(aParent, true);
@@ -151,11 +145,6 @@ namespace UnityEngine
             Translate(new Vector3(aX, aY, aZ), Space.Self);
         }
 
-        public void Translate(float aX, float aY, float aZ, Space aRelativeTo)
-        {
-            Translate(new Vector3(aX, aY, aZ), aRelativeTo);
-        }
-
         public void Rotate(Vector3 aEulers)
         {
             Rotate(aEulers, Space.Self);
@@ -172,11 +161,6 @@ namespace UnityEngine
             {
                 rotation = turn * rotation;
             }
-        }
-
-        public void Rotate(float aX, float aY, float aZ)
-        {
-            Rotate(new Vector3(aX, aY, aZ), Space.Self);
         }
 
         public Transform Find(string aName)

@@ -53,12 +53,4 @@ namespace UnityEngine.UI
             }
         }
     }
-
-    /// <summary>
-    /// Raises onClick when the host clicks it.
-    /// </summary>
-    public class Button : MonoBehaviour
-    {
-        public UnityEvent onClick = new UnityEvent();
-    }
 }

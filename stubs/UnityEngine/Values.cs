@@ -389,9 +389,5 @@ namespace UnityEngine
             center = aCenter;
             size = aSize;
         }
-
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 }
