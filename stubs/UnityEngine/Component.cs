@@ -35,11 +35,6 @@ namespace UnityEngine
             set { gameObjectValue.tag = value; }
         }
 
-        public bool CompareTag(string aTag)
-        {
-            return gameObjectValue.tag == aTag;
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectValue.GetComponent<T>();
@@ -152,28 +147,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator aRoutine)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.routine == aRoutine)
-                {
-                    StopCoroutine(co);
-                }
-            }
-        }
-
-        public void StopCoroutine(string aMethodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.routine.GetType().Name.Contains("<" + aMethodName + ">"))
-                {
-                    StopCoroutine(co);
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -190,16 +163,6 @@ namespace UnityEngine
         public void InvokeRepeating(string aMethodName, float aTime, float aRepeatRate)
         {
             timers.Add(new InvokeTimer { method = aMethodName, at = World.now + aTime, rate = aRepeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            timers.Clear();
-        }
-
-        public void CancelInvoke(string aMethodName)
-        {
-            timers.RemoveAll(t => t.method == aMethodName);
         }
     }
 

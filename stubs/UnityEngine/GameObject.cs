@@ -14,7 +14,6 @@ namespace UnityEngine
         private readonly Transform transformValue;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object")
         {
@@ -72,11 +71,6 @@ namespace UnityEngine
             {
                 World.ActivityChanged(this, activeInHierarchy);
             }
-        }
-
-        public bool CompareTag(string aTag)
-        {
-            return tag == aTag;
         }
 
         public T AddComponent<T>() where T : Component
@@ -196,6 +190,5 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
     }
 }
