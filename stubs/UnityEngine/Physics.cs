@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: colliders measured plainly in x and y (no physics simulation),
-// the point query of Physics2D, and the 3D box used as a click target.
+// Stand-in for the Unity engine: colliders measured plainly in the plane, boxes turned with their
+// object (no physics simulation), the point query of Physics2D, and the 3D box used as a click
+// target.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,9 +40,35 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                Vector3 p = transform.position;
-                return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
+                return (Vector2)transform.position + (Vector2)(transform.rotation * new Vector3(offset.x * s.x, offset.y * s.y, 0f));
             }
+        }
+
+        /// <summary>
+        /// The collider's own x axis in the world: a box turns with its object's world rotation.
+        /// </summary>
+        internal Vector2 Axis
+        {
+            get { return transform.rotation * new Vector3(1f, 0f, 0f); }
+        }
+
+        /// <summary>
+        /// aPoint in the box's own frame, from its center along its turned axes.
+        /// </summary>
+        internal Vector2 Local(Vector2 aPoint)
+        {
+            Vector2 d = aPoint - Center;
+            Vector2 a = Axis;
+            return new Vector2(d.x * a.x + d.y * a.y, d.y * a.x - d.x * a.y);
+        }
+
+        /// <summary>
+        /// Half the box's width measured along the unit direction aDirection.
+        /// </summary>
+        private float Extent(Vector2 aDirection)
+        {
+            Vector2 a = Axis;
+            return HalfSize.x * Mathf.Abs(a.x * aDirection.x + a.y * aDirection.y) + HalfSize.y * Mathf.Abs(a.x * aDirection.y - a.y * aDirection.x);
         }
 
         internal virtual Vector2 HalfSize
@@ -72,7 +99,8 @@ namespace UnityEngine
                 return (aPoint - c).magnitude <= Radius;
             }
             Vector2 h = HalfSize;
-            return Mathf.Abs(aPoint.x - c.x) <= h.x && Mathf.Abs(aPoint.y - c.y) <= h.y;
+            Vector2 local = Local(aPoint);
+            return Mathf.Abs(local.x) <= h.x && Mathf.Abs(local.y) <= h.y;
         }
 
         internal bool Overlaps(Collider2D aOther)
@@ -83,16 +111,26 @@ namespace UnityEngine
             }
             if (Radius < 0f && aOther.Radius < 0f)
             {
+                // Two boxes meet unless one of their four axes separates them.
                 Vector2 d = Center - aOther.Center;
-                return Mathf.Abs(d.x) <= HalfSize.x + aOther.HalfSize.x && Mathf.Abs(d.y) <= HalfSize.y + aOther.HalfSize.y;
+                foreach (Vector2 a in new Vector2[] { Axis, aOther.Axis })
+                {
+                    foreach (Vector2 direction in new Vector2[] { a, new Vector2(-a.y, a.x) })
+                    {
+                        if (Mathf.Abs(d.x * direction.x + d.y * direction.y) > Extent(direction) + aOther.Extent(direction))
+                        {
+                            return false;
+                        }
+                    }
+                }
+                return true;
             }
             Collider2D circle = Radius >= 0f ? this : aOther;
             Collider2D box = Radius >= 0f ? aOther : this;
-            Vector2 bc = box.Center;
             Vector2 bh = box.HalfSize;
-            Vector2 cc = circle.Center;
-            Vector2 nearest = new Vector2(Mathf.Clamp(cc.x, bc.x - bh.x, bc.x + bh.x), Mathf.Clamp(cc.y, bc.y - bh.y, bc.y + bh.y));
-            return (cc - nearest).magnitude <= circle.Radius;
+            Vector2 local = box.Local(circle.Center);
+            Vector2 nearest = new Vector2(Mathf.Clamp(local.x, -bh.x, bh.x), Mathf.Clamp(local.y, -bh.y, bh.y));
+            return (local - nearest).magnitude <= circle.Radius;
         }
     }
 
