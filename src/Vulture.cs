@@ -141,9 +141,9 @@ public class Vulture : MonoBehaviour
             }
 
             
-                // A structure on this vulture's path gives attack type 3. Everything else gives
-                // type 2.
-                if (goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == 0 && goblinComponent.nearEnemy.GetComponent<FirstEnemy>().IsInPath(goblinComponent.pathObject))
+                // A structure gives attack type 3, an arrow tower only when it covers this
+                // vulture's path. Everything else gives type 2.
+                if (goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == 0 && (!goblinComponent.nearEnemy.GetComponent<FirstEnemy>() || goblinComponent.nearEnemy.GetComponent<FirstEnemy>().IsInPath(goblinComponent.pathObject)))
                 {
                     goblinComponent.typeAttack = 3;
                 }
