@@ -80,7 +80,7 @@ public static class Scenes
     /// <summary>
     /// Goblin cost per SquareHUD button, in button order.
     /// </summary>
-    public static readonly float[] goblinCosts = { 2f, 3f, 4f, 4f };
+    public static readonly float[] goblinCosts = { 2f, 3f, 4f, 4f, 5f, 4f, 6f, 5f };
 
     static readonly Dictionary<string, TextAsset> data = new Dictionary<string, TextAsset>();
 
@@ -114,11 +114,12 @@ public static class Scenes
     }
 
     /// <summary>
-    /// World point of the SquareHUD button aIndex once the menu opens on the spawn point.
+    /// World point of the SquareHUD button aIndex once the menu opens on the spawn point: two rows
+    /// of four.
     /// </summary>
     public static Vector2 ButtonPoint(int aIndex)
     {
-        return new Vector2(spawnPoint.x - 90f + aIndex * 60f, spawnPoint.y + 120f);
+        return new Vector2(spawnPoint.x - 90f + aIndex % 4 * 60f, spawnPoint.y + 120f + aIndex / 4 * 60f);
     }
 
     static void OnSceneLoaded(Scene aScene, LoadSceneMode aMode)
@@ -313,6 +314,7 @@ public static class Scenes
             GameObject range = Make("Range", go);
             Circle(range, 200f);
             range.AddComponent<RangeGoblins>();
+            InfoObject(go);
             return go;
         });
         chiefPrefab = Host.Prefab(() =>
@@ -344,6 +346,7 @@ public static class Scenes
             GameObject wife = GoblinBody<CheaterWife>("CheaterWife", null, 50f, 8f, 70f, 0f, 2);
             wife.transform.SetParent(go.transform, false);
             wife.transform.localPosition = new Vector3(-20f, 0f, 0f);
+            InfoObject(go);
             go.GetComponent<CheaterHousband>().wife = wife;
             wife.GetComponent<CheaterWife>().housband = go;
             return go;
@@ -372,7 +375,7 @@ public static class Scenes
             GameObject go = Make("SquareHUD", null);
             go.tag = "SquareHUD";
             go.AddComponent<SquareHUD>();
-            GameObject[] goblins = { looterPrefab, shielderPrefab, vulturePrefab, harasserPrefab };
+            GameObject[] goblins = { looterPrefab, shielderPrefab, vulturePrefab, harasserPrefab, riderPrefab, cooperPrefab, chiefPrefab, cheaterPrefab };
             for (int i = 0; i < goblins.Length; i++)
             {
                 Vector2 point = ButtonPoint(i) - spawnPoint;
@@ -508,7 +511,9 @@ public static class Scenes
         humanArrowPrefab = Host.Prefab(() => Flying("HumanArrow").AddComponent<HumanArrow>().gameObject);
         archerPrefab = Host.Prefab(() =>
         {
-            GameObject go = HumanBody("HumanArcher", 250f);
+            // No Animator: HumanArcher runs without one, and Enemy.Hit removes a unit that has none
+            // once its hp reaches 0.
+            GameObject go = HumanBody("HumanArcher", 250f, false);
             EnemyStats(go.AddComponent<Enemy>(), "Arquero", 1, 40f, 0f, 0f, 0f);
             HumanArcher archer = go.AddComponent<HumanArcher>();
             archer.velocity = 40f;
@@ -653,15 +658,18 @@ public static class Scenes
     }
 
     /// <summary>
-    /// What the goblins attack: the "Enemy" tag, its sprite and animator, the shake a hit gives a
-    /// building (aShakes), and its range or sight as a trigger circle.
+    /// What the goblins attack: the "Enemy" tag, its sprite and animator (if aAnimated), the shake
+    /// a hit gives a building (aShakes), and its range or sight as a trigger circle.
     /// </summary>
-    static GameObject EnemyBody(string aName, Vector2 aPosition, float aRange, bool aShakes)
+    static GameObject EnemyBody(string aName, Vector2 aPosition, float aRange, bool aShakes, bool aAnimated)
     {
         GameObject go = Make(aName, aPosition);
         go.tag = "Enemy";
         Sprite2D(go);
-        go.AddComponent<Animator>();
+        if (aAnimated)
+        {
+            go.AddComponent<Animator>();
+        }
         if (aShakes)
         {
             ShakeOject shake = go.AddComponent<ShakeOject>();
@@ -677,9 +685,9 @@ public static class Scenes
     /// StopGoblinMove box that halts it on its target and by which goblins, taverns and barricades
     /// find it.
     /// </summary>
-    static GameObject HumanBody(string aName, float aSight)
+    static GameObject HumanBody(string aName, float aSight, bool aAnimated)
     {
-        GameObject go = EnemyBody(aName, Vector2.zero, aSight, false);
+        GameObject go = EnemyBody(aName, Vector2.zero, aSight, false, aAnimated);
         GameObject stop = Make("StopGoblinMove", go);
         Box(stop, 30f, 30f, true);
         stop.AddComponent<StopHumanMove>();
@@ -693,7 +701,7 @@ public static class Scenes
     /// </summary>
     static GameObject WarriorBody(string aName, bool aDrunk)
     {
-        GameObject go = HumanBody(aName, 60f);
+        GameObject go = HumanBody(aName, 60f, true);
         GameObject stop = go.transform.GetChild(0).gameObject;
         stop.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
         stop.AddComponent<TabernDetectWarriors>();
@@ -708,7 +716,7 @@ public static class Scenes
 
     static GameObject HeroBody<T>(string aName) where T : HumanHero
     {
-        GameObject go = HumanBody(aName, 80f);
+        GameObject go = HumanBody(aName, 80f, true);
         Bar(go, 60f);
         T hero = go.AddComponent<T>();
         EnemyStats(hero, aName, 1, 300f, 15f, 40f, 1f);
@@ -723,7 +731,7 @@ public static class Scenes
     /// </summary>
     static T TowerBody<T>(string aName, float aRange, string aNameObject, float aHp, float aDamage, float aAttackCoolDown) where T : Enemy
     {
-        GameObject go = EnemyBody(aName, Vector2.zero, aRange, true);
+        GameObject go = EnemyBody(aName, Vector2.zero, aRange, true, true);
         Make("FirePoint", go, 0f, 60f);
         Inactive(Make("FallParticle", go));
         Sprite2D(Make("Flag", go, 0f, 90f));
@@ -823,8 +831,16 @@ public static class Scenes
         GameObject go = GoblinFrame<T>(aName, aFirstChild, aHp, aDamage, aVelocity, aDefenceVsArrows, aTypeAttack);
         go.AddComponent<EnemyManager>().nearEnemies = new List<GameObject>();
         go.AddComponent<DistanceManager>().nearObjects = new List<GameObject>();
-        Box(Make("Info", go), 40f, 40f, false).tag = "InfoObject";
+        InfoObject(go);
         return go;
+    }
+
+    /// <summary>
+    /// The box a click on a goblin finds for the info panel.
+    /// </summary>
+    static void InfoObject(GameObject aGoblin)
+    {
+        Box(Make("Info", aGoblin), 40f, 40f, false).tag = "InfoObject";
     }
 
     static GameObject ShielderBody(string aName)
@@ -893,11 +909,18 @@ public static class Scenes
         Make("AudioMenu", null).AddComponent<AudioMenu>();
         FadeScene fade = Fade();
         Make("MainMenu", null).AddComponent<MainMenu>().fadeScene = fade;
-        GameObject options = Make("Options", null);
-        GameObject music = Make("MusicSlider", options);
+        VolumeSliders(Make("Options", null));
+    }
+
+    /// <summary>
+    /// The music and effects volume sliders of an options panel.
+    /// </summary>
+    static void VolumeSliders(GameObject aOptions)
+    {
+        GameObject music = Make("MusicSlider", aOptions);
         music.AddComponent<Slider>();
         music.AddComponent<SliderController>().mainSound = true;
-        GameObject effects = Make("FxSlider", options);
+        GameObject effects = Make("FxSlider", aOptions);
         effects.AddComponent<Slider>();
         effects.AddComponent<SliderController>().mainSound = false;
     }
@@ -958,7 +981,7 @@ public static class Scenes
 
     /// <summary>
     /// Every level has the same ground: spawn point, one path, the tavern, one arrow tower and the
-    /// gate; each adds its own tutorial with what that script points at.
+    /// gate; each adds its own tutorial with what that script points at, and the humans it holds.
     /// </summary>
     static void BuildLevel(int aNumber)
     {
@@ -1015,7 +1038,7 @@ public static class Scenes
         levelState.levelTimerTxt = timer;
         levelState.StartLevel = true;
         levelState.timeForCandie = 3f;
-        levelState.cantButtonHUD = aNumber == 1 ? 1 : aNumber == 2 ? 2 : aNumber < 5 ? 3 : 4;
+        levelState.cantButtonHUD = aNumber == 1 ? 1 : aNumber == 2 ? 2 : aNumber < 5 ? 3 : aNumber == 5 ? 4 : 8;
         levelState.SquareHUD = squareHUDPrefab;
         levelState.goblins = new List<GameObject>();
         levelState.enemies = new List<GameObject>();
@@ -1057,6 +1080,8 @@ public static class Scenes
         spawn.tag = "Respawn";
         Sprite2D(spawn);
         spawn.AddComponent<BoxCollider>().size = new Vector3(80f, 80f, 1f);
+        // The 2D box the abilities and the info panel skip the spawn point by.
+        Box(spawn, 80f, 80f, false);
         SpawnObjects spawnObjects = spawn.AddComponent<SpawnObjects>();
         spawnObjects.pathes = new GameObject[] { path };
         spawnObjects.positionSpawn = 0;
@@ -1086,6 +1111,7 @@ public static class Scenes
         menu.AddComponent<Menu>().blackImage = Inactive(Make("BlackImage", null));
         GameObject options = Inactive(Make("Options", menu));
         options.AddComponent<OptionMenu>();
+        VolumeSliders(options);
         Make("ButtonsController", null).AddComponent<ButtonsController>().options = options;
 
         GameObject arrow = Inactive(Make("FirstArrow", null, spawnPoint.x, spawnPoint.y + 100f));
@@ -1137,6 +1163,8 @@ public static class Scenes
             level.dBoxLeft = boxLeft;
             level.dBoxRight = boxRight;
             level.arrowRoyalWhip = Make("ArrowRoyalWhip", null);
+            // The first wave comes down the road from the gate after 20 seconds.
+            WarriorSpawner("WarriorSpawn", gatePoint + new Vector2(-100f, -200f), warriorPrefab, warriorPath, 20f);
         }
         else if (aNumber == 5)
         {
@@ -1144,6 +1172,23 @@ public static class Scenes
             level.dBoxLeft = boxLeft;
             level.dBoxRight = boxRight;
             level.showNewUinty = showNewUnityPrefab;
+            // Warriors come down the road from the gate in pairs, sooner as the gate falls; three
+            // tower kinds watch the road and a barrel of beer stands by it.
+            SpawnWarriors warriors = Make("WarriorSpawn", gatePoint + new Vector2(-100f, 200f)).AddComponent<SpawnWarriors>();
+            warriors.objectToSpawn = warriorPrefab;
+            warriors.cantWarriors = 2;
+            warriors.pathes = new GameObject[] { warriorPath };
+            warriors.positionSpawn = 7;
+            warriors.cDSpawnUnit = 20f;
+            warriors.cDMinSpawn = 10f;
+            warriors.delayIcon = 2f;
+            warriors.maxWarriorsInScene = 4;
+            warriors.porcentToChangeCD = 10f;
+            warriors.alertIcon = Make("AlertIcon", warriors.gameObject);
+            Placed(squareTowerPrefab, new Vector2(-550f, -180f)).GetComponent<SquareTower>().pathAttack = new GameObject[] { road };
+            Placed(circleTowerPrefab, new Vector2(-150f, -180f)).GetComponent<CircleTower>().pathAttack = new GameObject[] { road };
+            Placed(magicTowerPrefab, new Vector2(420f, -180f)).GetComponent<MagicTower>().pathAttack = new GameObject[] { road };
+            Placed(barrelPrefab, new Vector2(-250f, -70f));
         }
         else if (aNumber == 6)
         {
@@ -1151,7 +1196,63 @@ public static class Scenes
             level.dBoxLeft = boxLeft;
             level.dBoxRight = boxRight;
             level.showNewUinty = showNewUnityPrefab;
+            // Waves from the gate; the god tower, a barricade, the old turret and an archer on the
+            // road; a hero for each quarter the gate loses; a Grumnik from the goblins' side.
+            WarriorSpawner("WarriorSpawn", gatePoint + new Vector2(-100f, -200f), warriorPrefab, warriorPath, 20f);
+            Placed(godTowerPrefab, new Vector2(-550f, -180f));
+            Placed(barricadePrefab, new Vector2(250f, 0f)).GetComponent<Barricade>().pathAttack = new GameObject[] { road };
+            Turret(new Vector2(-100f, -230f));
+            Placed(archerPrefab, new Vector2(420f, -200f));
+            HeroSpawn(heroPrefab, new Vector2(560f, 120f), 75f, warriorPath);
+            HeroSpawn(variusPrefab, new Vector2(560f, -120f), 50f, warriorPath);
+            HeroSpawn(garrenPrefab, new Vector2(600f, 0f), 25f, warriorPath);
+            SpawnGrumnik grumnik = Make("SpawnGrumnik", spawnPoint).AddComponent<SpawnGrumnik>();
+            grumnik.objectToSpawn = grumnikPrefab;
+            grumnik.pathes = new GameObject[] { path };
+            grumnik.positionSpawn = 4;
+            grumnik.coolDownSpawnUnit = 15f;
         }
+    }
+
+    /// <summary>
+    /// An instance of aPrefab that the scene holds at aPosition, named as the prefab.
+    /// </summary>
+    static GameObject Placed(GameObject aPrefab, Vector2 aPosition)
+    {
+        GameObject go = Object.Instantiate(aPrefab, aPosition, Quaternion.identity);
+        go.name = aPrefab.name;
+        return go;
+    }
+
+    /// <summary>
+    /// The old turret: it turns to the nearest goblin in its range and shoots it an arrow a second.
+    /// </summary>
+    static void Turret(Vector2 aPosition)
+    {
+        GameObject go = Make("Turret", aPosition);
+        Sprite2D(go);
+        go.AddComponent<Animator>();
+        Tower turret = go.AddComponent<Tower>();
+        turret.range = 250f;
+        turret.arrowPrefab = arrowPrefab;
+        turret.firePoint = Make("FirePoint", go, 0f, 30f).transform;
+        turret.heightParabola = 40f;
+        turret.velocityArrow = 0.5f;
+        turret.damage = 7f;
+    }
+
+    /// <summary>
+    /// Where aHero comes once the gate's hp falls to aGateHp percent, to patrol aPath.
+    /// </summary>
+    static void HeroSpawn(GameObject aHero, Vector2 aPosition, float aGateHp, GameObject aPath)
+    {
+        GameObject go = Make("HeroeSpawn" + aHero.name, aPosition);
+        HeroeSpawn spawn = go.AddComponent<HeroeSpawn>();
+        spawn.objectToSpawn = aHero;
+        spawn.positionSpawn = go.transform;
+        spawn.cantObjects = 1;
+        spawn.hpPorcentToSpawnTower = aGateHp;
+        spawn.pathHeroe = aPath;
     }
 
     /// <summary>
@@ -1319,6 +1420,7 @@ public static class Scenes
         TabernControll tabern = go.AddComponent<TabernControll>();
         tabern.nameTower = "Taberna";
         tabern.effect = "Los Looters roban su cerveza";
+        tabern.hp = 200f;
         tabern.timeToSpawn = 10f;
         tabern.positionSpawn = Make("Door", go, 0f, -50f).transform;
         tabern.humanWarriorList = new List<GameObject>();
@@ -1363,6 +1465,7 @@ public static class Scenes
         StopShielders stop = posts.AddComponent<StopShielders>();
         stop.withoutShielders = aWithoutShielders;
         stop.button = Make("ShielderButton", posts, 0f, 120f);
+        stop.button.tag = "ButtonTabern";
         stop.button.AddComponent<Animator>();
         Box(stop.button, 60f, 60f, false);
         stop.button.AddComponent<ButtonShielder>().stopShielder = stop;
@@ -1386,7 +1489,7 @@ public static class Scenes
     /// </summary>
     static FirstEnemy Tower(string aName, Vector2 aPosition, GameObject aRoad)
     {
-        GameObject go = EnemyBody(aName, aPosition, 220f, true);
+        GameObject go = EnemyBody(aName, aPosition, 220f, true, true);
         GameObject firePoint = Make("FirePoint", go, 0f, 60f);
         // The info collider, on the tower's body: FirstEnemy counts exactly four children.
         Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
@@ -1418,7 +1521,7 @@ public static class Scenes
     /// </summary>
     static CastleGate Gate(int aNumber)
     {
-        GameObject go = EnemyBody("Gate", gatePoint, 150f, true);
+        GameObject go = EnemyBody("Gate", gatePoint, 150f, true, true);
         Box(Make("StopGoblinMove", go, -60f, 0f), 20f, 120f, true);
         CastleGate gate = go.AddComponent<CastleGate>();
         EnemyStats(gate, "Puerta", 1, 100f + 50f * aNumber, 0f, 0f, 0f);

@@ -89,10 +89,10 @@ public class AbilityTests
     [Fact]
     public void AtTierOneTheRockHitsAStructureWithHitAndAWarriorWithHitCatapultAndCoolsDownLonger()
     {
-        Playing(1);
-        Vector2 target = new Vector2(-300f, -300f);
-        Barricade barricade = Object.Instantiate(Scenes.barricadePrefab, target + new Vector2(-40f, 0f), Quaternion.identity).GetComponent<Barricade>();
-        barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
+        // Level06's barricade and a warrior beside it.
+        TestEngine.Playing("Level06", () => GameController.gameController.catapultUpgrades = 1);
+        Barricade barricade = GameObject.Find("Barricade").GetComponent<Barricade>();
+        Vector2 target = barricade.transform.position + new Vector3(40f, 0f, 0f);
         HumanWarrior warrior = Object.Instantiate(Scenes.warriorPrefab, target + new Vector2(50f, 0f), Quaternion.identity).GetComponent<HumanWarrior>();
         warrior.setDestinyPoint(warrior.transform);
 
@@ -131,6 +131,24 @@ public class AbilityTests
         Assert.Equal(200f, looter.velocityNow);
         TestEngine.Seconds(0.4f);
         Assert.Equal(80f, looter.velocityNow);
+    }
+
+    [Fact]
+    public void WithTheWhipSelectedTheTavernsButtonAndTheSpawnPointStillTakeTheirClicks()
+    {
+        Playing(0);
+        StopShielders posts = GameObject.Find("Tabern").GetComponentInChildren<StopShielders>();
+        TestEngine.Summon(0);
+        Assert.True(TestEngine.Until(() => posts.button.activeInHierarchy, 20f));
+        Select("RoyalWhip");
+
+        Host.Click(posts.button.transform.position, TestEngine.frameTime);
+        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
+
+        Assert.True(posts.CountShieldersList() > 0);
+        Assert.NotNull(GameObject.Find("SquareHUD(Clone)"));
+        Assert.Null(GameObject.Find("Whip(Clone)"));
+        Assert.NotNull(GameObject.Find("PlayerHabilities").GetComponent<PlayerHabilities>().activeButton);
     }
 
     [Fact]

@@ -22,6 +22,22 @@ public class GoblinSpecialsTests
     }
 
     [Fact]
+    public void Level06sMenuSummonsTheRiderTheCooperTheChiefAndTheCheaterCouple()
+    {
+        LevelState levelState = TestEngine.Playing("Level06");
+        LevelState.levelBeer = 20f;
+        string[] names = { "Rider", "Cooper", "Chief", "Cheater" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            TestEngine.Summon(4 + i);
+            Assert.Equal(names[i] + "(Clone)", levelState.goblins[levelState.goblins.Count - 1].name);
+            TestEngine.Seconds(3.1f);
+        }
+        Assert.Equal(0f, LevelState.levelBeer);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void LooterHidesInTheTavernAndBanksItsBeerBackAtTheStart()
     {
         TestEngine.Playing("Level04");
@@ -141,16 +157,16 @@ public class GoblinSpecialsTests
         TestEngine.Playing("Level04");
         GameController.gameController.harasserUpgrades = 2;
         Harasser harasser = Summon<Harasser>(Scenes.harasserPrefab);
-        CastleGate gate = Find<CastleGate>("Gate");
         Assert.True(TestEngine.Until(() => harasser.currentState == harasser.GetAttackTargetState(), 40f));
         Assert.Equal(1.5f, harasser.GetComponent<Animator>().speed);
-        float hp = gate.hp;
+        Enemy target = harasser.enemyAttacking.GetComponent<Enemy>();
+        float hp = target.hp;
 
         Host.Send(harasser.gameObject, "Shoot");
         Assert.NotNull(GameObject.Find("GoblinArrow(Clone)"));
-        Assert.True(TestEngine.Until(() => gate.hp < hp, 2f));
+        Assert.True(TestEngine.Until(() => target.hp < hp, 2f));
 
-        Assert.Equal(hp - harasser.damage, gate.hp);
+        Assert.Equal(hp - harasser.damage, target.hp);
         Assert.Empty(Host.errors);
     }
 
@@ -168,6 +184,18 @@ public class GoblinSpecialsTests
         Assert.True(TestEngine.Until(() => tower.hp < 200f, 10f));
 
         Assert.Equal(170f, tower.hp);
+    }
+
+    [Fact]
+    public void VultureAttacksATowerThatIsNotAnArrowTower()
+    {
+        TestEngine.Playing("Level05");
+        Goblin vulture = Summon<Goblin>(Scenes.vulturePrefab);
+        Enemy tower = Find<Enemy>("SquareTower");
+
+        Assert.True(TestEngine.Until(() => vulture.enemyAttacking == tower.transform, 20f));
+        Assert.True(TestEngine.Until(() => tower.hp < 150f, 10f));
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
@@ -245,61 +273,41 @@ public class GoblinSpecialsTests
         Assert.Empty(Host.errors);
     }
 
-    /// <summary>
-    /// A Grumnik spawner by the spawn point, as the editor's scene holds one.
-    /// </summary>
-    static SpawnGrumnik GrumnikSpawner()
-    {
-        SpawnGrumnik spawner = null;
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("SpawnGrumnik");
-            go.transform.position = Scenes.spawnPoint;
-            spawner = go.AddComponent<SpawnGrumnik>();
-            spawner.objectToSpawn = Scenes.grumnikPrefab;
-            spawner.pathes = new GameObject[] { GameObject.Find("Path") };
-            spawner.positionSpawn = 4;
-            spawner.coolDownSpawnUnit = 3f;
-        });
-        return spawner;
-    }
-
     [Fact]
     public void GrumnikComesAfterItsCooldownAndTheNextOnlyOnceItIsGone()
     {
-        TestEngine.Playing("Level04");
-        GrumnikSpawner();
-        Host.Frames(55, TestEngine.frameTime);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grumnik>());
-        Host.Frames(10, TestEngine.frameTime);
+        TestEngine.Playing("Level06");
+        SpawnGrumnik spawner = Find<SpawnGrumnik>("SpawnGrumnik");
+        TestEngine.Seconds(spawner.GetCooldownSpawn() - spawner.GetTimer() - 0.2f);
+        Assert.Empty(Object.FindObjectsOfType<Grumnik>());
+        TestEngine.Seconds(0.4f);
         Goblin first = Find<Goblin>("Grumnik(Clone)");
         Assert.Equal(GameObject.Find("Path"), first.pathObject);
 
-        Host.Frames(100, TestEngine.frameTime);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<Grumnik>());
+        TestEngine.Seconds(5f);
+        Assert.Single(Object.FindObjectsOfType<Grumnik>());
         first.Hit(1000f, 1);
         Assert.True(TestEngine.Until(() => first == null, 1f));
-        Host.Frames(50, TestEngine.frameTime);
-        Assert.Empty(UnityEngine.Object.FindObjectsOfType<Grumnik>());
-        Host.Frames(20, TestEngine.frameTime);
+        TestEngine.Seconds(spawner.GetCooldownSpawn() - 0.5f);
+        Assert.Empty(Object.FindObjectsOfType<Grumnik>());
+        TestEngine.Seconds(1f);
 
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<Grumnik>());
+        Assert.Single(Object.FindObjectsOfType<Grumnik>());
     }
 
     [Fact]
     public void GoblinsHitHarderOnlyWhileInsideAGrumniksArea()
     {
-        TestEngine.Playing("Level04");
-        GrumnikSpawner();
-        Assert.True(TestEngine.Until(() => GameObject.Find("Grumnik(Clone)") != null, 4f));
+        TestEngine.Playing("Level06");
+        Assert.True(TestEngine.Until(() => GameObject.Find("Grumnik(Clone)") != null, 16f));
         Goblin grumnik = Find<Goblin>("Grumnik(Clone)");
         Assert.True(TestEngine.Until(() => grumnik.wayPointIndex > 0, 20f));
 
-        Goblin chief = Summon<Goblin>(Scenes.chiefPrefab);
+        Goblin rider = Summon<Goblin>(Scenes.riderPrefab);
         Host.Frames(2, TestEngine.frameTime);
-        Assert.Equal(18f, chief.damage);
-        Assert.True(TestEngine.Until(() => chief.transform.position.x > grumnik.transform.position.x + 200f, 20f));
+        Assert.Equal(18f, rider.damage);
+        Assert.True(TestEngine.Until(() => rider.transform.position.x > grumnik.transform.position.x + 200f, 20f));
 
-        Assert.Equal(8f, chief.damage);
+        Assert.Equal(8f, rider.damage);
     }
 }

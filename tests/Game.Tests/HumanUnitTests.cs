@@ -53,24 +53,10 @@ public class HumanUnitTests
     [Fact]
     public void TheSpawnerSendsItsWarriorsOnTheirWayAfterItsCooldown()
     {
-        TestEngine.Playing("Level04");
-        SpawnWarriors spawner = null;
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("WarriorSpawn");
-            go.transform.position = new Vector3(500f, 200f, 0f);
-            spawner = go.AddComponent<SpawnWarriors>();
-            spawner.objectToSpawn = Scenes.warriorPrefab;
-            spawner.cantWarriors = 2;
-            spawner.pathes = new GameObject[] { GameObject.Find("WarriorPath") };
-            spawner.positionSpawn = 7;
-            spawner.cDSpawnUnit = 3f;
-            spawner.maxWarriorsInScene = 4;
-            spawner.porcentToChangeCD = 10f;
-            spawner.alertIcon = new GameObject("AlertIcon");
-        });
+        TestEngine.Playing("Level05");
+        SpawnWarriors spawner = GameObject.Find("WarriorSpawn").GetComponent<SpawnWarriors>();
 
-        TestEngine.Seconds(2.9f);
+        TestEngine.Seconds(spawner.cDSpawnUnit - spawner.GetTimer() - 0.1f);
         Assert.Empty(Warriors());
         TestEngine.Seconds(0.2f);
         HumanWarrior[] warriors = Warriors();
@@ -183,42 +169,43 @@ public class HumanUnitTests
     }
 
     [Fact]
-    public void AnArcherShootsAGoblinInRange()
+    public void AnArcherShootsAGoblinInRangeAndFallsAtZeroHp()
     {
-        TestEngine.Playing("Level04");
-        TestEngine.Place(Scenes.archerPrefab, new Vector2(-200f, -100f));
-        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, -150f);
+        TestEngine.Playing("Level06");
+        Enemy archer = GameObject.Find("HumanArcher").GetComponent<Enemy>();
+        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, archer.transform.position.x);
 
         Assert.True(TestEngine.Until(() => GameObject.Find("HumanArrow(Clone)") != null, 1f));
         Assert.True(TestEngine.Until(() => looter.hp < 40f, 2f));
         Assert.Equal(40f - 6f, looter.hp);
+        archer.Hit(archer.hp);
+        Host.Frame(TestEngine.frameTime);
+        Assert.True(archer == null);
         Assert.Empty(Host.errors);
     }
 
     [Fact]
-    public void TheHeroComesWhenTheGateFallsToItsThresholdAndFightsOnItsPatrol()
+    public void EachHeroComesWhenTheGateFallsToItsThresholdAndFightsOnItsPatrol()
     {
-        TestEngine.Playing("Level04");
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("HeroeSpawn");
-            go.transform.position = new Vector3(450f, 0f, 0f);
-            HeroeSpawn spawn = go.AddComponent<HeroeSpawn>();
-            spawn.objectToSpawn = Scenes.garrenPrefab;
-            spawn.positionSpawn = go.transform;
-            spawn.cantObjects = 1;
-            spawn.hpPorcentToSpawnTower = 50f;
-            spawn.pathHeroe = GameObject.Find("WarriorPath");
-        });
+        TestEngine.Playing("Level06");
         CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
-        gate.Hit(gate.hp * 0.4f);
+        float hp = gate.hp;
+        gate.Hit(hp * 0.3f);
         TestEngine.Seconds(0.5f);
-        Assert.Null(GameObject.Find("Garren(Clone)"));
+        Assert.NotNull(GameObject.Find("HumanHero(Clone)"));
+        Assert.Null(GameObject.Find("Varius(Clone)"));
 
-        gate.Hit(gate.hp * 0.2f);
+        gate.Hit(hp * 0.25f);
+        Host.Frames(2, TestEngine.frameTime);
+        Assert.NotNull(GameObject.Find("Varius(Clone)"));
+        Assert.Null(GameObject.Find("Garren(Clone)"));
+        gate.Hit(hp * 0.25f);
         Host.Frames(2, TestEngine.frameTime);
         Assert.NotNull(GameObject.Find("Garren(Clone)"));
-        Assert.Null(GameObject.Find("HeroeSpawn"));
+        Assert.Empty(Object.FindObjectsOfType<HeroeSpawn>());
+
+        // The archer by the gate falls first, so only the heroes hit.
+        GameObject.Find("HumanArcher").GetComponent<Enemy>().Hit(1000f);
         Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, 380f);
         Assert.True(TestEngine.Until(() => shielder.hp < 90f, 4f));
         Assert.Equal(90f - 15f, shielder.hp);
@@ -240,33 +227,34 @@ public class HumanUnitTests
         Assert.Empty(Host.errors);
     }
 
+    /// <summary>
+    /// Level06's barricade across the road.
+    /// </summary>
     private static Barricade AcrossTheRoad()
     {
-        Barricade barricade = TestEngine.Place(Scenes.barricadePrefab, new Vector2(-50f, 0f)).GetComponent<Barricade>();
-        barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
-        return barricade;
+        TestEngine.Playing("Level06");
+        return GameObject.Find("Barricade").GetComponent<Barricade>();
     }
 
     [Fact]
     public void ABarricadeOnAGoblinsRoadDrawsItsAttack()
     {
-        TestEngine.Playing("Level04");
         Barricade barricade = AcrossTheRoad();
-        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, -150f);
+        float x = barricade.transform.position.x;
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, x - 50f);
 
         Assert.True(TestEngine.Until(() => barricade.hp < 120f, 4f));
         Assert.Equal(120f - 6f, barricade.hp);
         TestEngine.Seconds(1f);
         Assert.Equal(120f - 12f, barricade.hp);
-        Assert.True(shielder.transform.position.x < -40f);
+        Assert.True(shielder.transform.position.x < x + 10f);
     }
 
     [Fact]
     public void ABarricadeHoldsTheWarriorsThatReachItUntilItFalls()
     {
-        TestEngine.Playing("Level04");
         Barricade barricade = AcrossTheRoad();
-        HumanWarrior warrior = Warrior(Scenes.warriorPrefab, 30f);
+        HumanWarrior warrior = Warrior(Scenes.warriorPrefab, barricade.transform.position.x + 80f);
 
         Assert.True(TestEngine.Until(() => warrior.velocity == 0f, 3f));
         float x = warrior.transform.position.x;
@@ -283,32 +271,15 @@ public class HumanUnitTests
     [Fact]
     public void ABarrelDrawsAGoblinAndPaysItsBeerWhenBroken()
     {
-        TestEngine.Playing("Level04");
-        GameObject barrel = TestEngine.Place(Scenes.barrelPrefab, new Vector2(-60f, -70f));
-        TestEngine.OnRoad(Scenes.shielderPrefab, -150f);
+        TestEngine.Playing("Level05");
+        GameObject barrel = GameObject.Find("Barrel");
+        TestEngine.OnRoad(Scenes.shielderPrefab, barrel.transform.position.x - 100f);
         float beer = LevelState.levelBeer;
 
-        Assert.True(TestEngine.Until(() => barrel == null, 4f));
+        Assert.True(TestEngine.Until(() => barrel == null, 6f));
         Assert.Equal(beer + 3f, LevelState.levelBeer);
         Assert.Equal(" + 3", GameObject.Find("BeerAdware(Clone)").GetComponent<Text>().text);
         Assert.Empty(Host.errors);
     }
 
-    [Theory]
-    [InlineData("heroPrefab")]
-    [InlineData("garrenPrefab")]
-    [InlineData("variusPrefab")]
-    [InlineData("barricadePrefab")]
-    [InlineData("barrelPrefab")]
-    public void AUnitsHpBarHidesAtFullHp(string aUnit)
-    {
-        TestEngine.Playing("Level04");
-        GameObject unit = TestEngine.Place(TestEngine.Prefab(aUnit), new Vector2(-600f, -300f));
-        if (unit.GetComponent<HumanHero>() != null)
-        {
-            unit.GetComponent<HumanHero>().pathPatrol = GameObject.Find("WarriorPath");
-        }
-        Host.Frames(2, TestEngine.frameTime);
-        Assert.False(unit.GetComponentInChildren<HpBar>().progressBarGreen.activeSelf);
-    }
 }

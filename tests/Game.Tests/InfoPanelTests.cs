@@ -36,6 +36,7 @@ public class InfoPanelTests
     {
         HudStats hud = RunningLevel();
         Goblin looter = TestEngine.SummonLooter();
+        TestEngine.Seconds(1f);
 
         Host.Click(looter.transform.position, TestEngine.frameTime);
         Assert.Equal(new[] { "Looter", "40/40", "5", "0%", "0%" }, Shown(hud.InfoGoblins));
@@ -91,6 +92,27 @@ public class InfoPanelTests
         Assert.False(hud.InfoEstructure.activeInHierarchy);
         Assert.Equal(new[] { "Atalaya", "15", "1.0/s", "150/150" }, Shown(hud.InfoTower));
         Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void TheHarasserTheCheaterAndTheTavernShowTheirStatsAndTheSpawnPointNone()
+    {
+        TestEngine.Playing("Level06");
+        HudStats hud = Object.FindObjectOfType<HudStats>();
+        LevelState.levelBeer = 20f;
+        TestEngine.Summon(3);
+        TestEngine.Seconds(3.1f);
+        TestEngine.Summon(7);
+        Host.Click(Scenes.spawnPoint, TestEngine.frameTime);
+        Assert.False(hud.InfoGoblins.activeInHierarchy);
+        TestEngine.Seconds(1f);
+
+        Host.Click(GameObject.Find("Harasser(Clone)").transform.position, TestEngine.frameTime);
+        Assert.Equal("Harasser", Shown(hud.InfoGoblins)[0]);
+        Host.Click(GameObject.Find("Cheater(Clone)").transform.position + new Vector3(15f, 0f, 0f), TestEngine.frameTime);
+        Assert.Equal("Cheater", Shown(hud.InfoGoblins)[0]);
+        Host.Click(Scenes.tabernPoint, TestEngine.frameTime);
+        Assert.Equal(new[] { "Taberna", "200/200", "Los Looters roban su cerveza" }, Shown(hud.InfoEstructure));
     }
 
     [Fact]

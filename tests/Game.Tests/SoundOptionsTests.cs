@@ -135,6 +135,10 @@ public class SoundOptionsTests
         Buttons().OptionsLevel();
         Host.Frames(2, TestEngine.frameTime);
         Assert.True(options.activeInHierarchy);
+        options.transform.Find("MusicSlider").GetComponent<Slider>().value = 0.5f;
+        options.transform.Find("FxSlider").GetComponent<Slider>().value = 0.25f;
+        Assert.All(AudioManager.audioManager.sounds, s => Assert.Equal(0.5f, s.source.volume));
+        Assert.All(AudioManager.audioManager.fxs, s => Assert.Equal(0.25f, s.source.volume));
         Buttons().OptionsLevel();
         Host.Frame(TestEngine.frameTime);
         Assert.False(options.activeInHierarchy);

@@ -117,10 +117,10 @@ public class StructureTests
     [Fact]
     public void TheWatchtowerShootsAWarriorInRangeAndNotAStructure()
     {
-        TestEngine.Playing("Level04");
+        // Level06's barricade stands in the watchtower's range.
+        TestEngine.Playing("Level06");
         GoblinWatchtower tower = Build(0).GetComponent<GoblinWatchtower>();
-        Barricade barricade = Object.Instantiate(Scenes.barricadePrefab, Scenes.buildPoint + new Vector2(120f, 0f), Quaternion.identity).GetComponent<Barricade>();
-        barricade.pathAttack = new GameObject[] { GameObject.Find("Road") };
+        Barricade barricade = GameObject.Find("Barricade").GetComponent<Barricade>();
         TestEngine.Seconds(2f);
         Assert.Null(GameObject.Find("ArrowGoblinWatchtower(Clone)"));
 

@@ -55,7 +55,8 @@ public static class TestEngine
     }
 
     /// <summary>
-    /// A level whose opening dialogue the player has clicked through, so it runs unpaused.
+    /// A level whose opening dialogue (and the new-unit panel that follows it) the player has
+    /// clicked through, so it runs unpaused.
     /// </summary>
     public static LevelState Playing(string aLevel, Action aBeforeLoad = null)
     {
@@ -70,6 +71,11 @@ public static class TestEngine
                 }
             }
             Host.Frame(frameTime);
+        }
+        GameObject newUnit = GameObject.Find("ShowNewUnity(Clone)");
+        if (newUnit != null)
+        {
+            Host.Click(newUnit.transform.position, frameTime);
         }
         Assert.False(levelState.gamePaused);
         return levelState;
@@ -131,14 +137,6 @@ public static class TestEngine
     {
         Summon(0);
         return GameObject.Find("Looter(Clone)").GetComponent<Goblin>();
-    }
-
-    /// <summary>
-    /// The prefab of Scenes' field aField, as a test's InlineData names it.
-    /// </summary>
-    public static GameObject Prefab(string aField)
-    {
-        return (GameObject)typeof(Scenes).GetField(aField).GetValue(null);
     }
 
     /// <summary>

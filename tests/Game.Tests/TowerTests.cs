@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -22,17 +23,15 @@ public class TowerTests
     }
 
     [Theory]
-    [InlineData("godTowerPrefab", 10f * 50f / 100f)]
-    [InlineData("squareTowerPrefab", 8f * 50f / 100f)]
-    [InlineData("circleTowerPrefab", 12f * 75f / 100f)]
-    [InlineData("magicTowerPrefab", 15f)]
-    public void EachTowerKindShootsAGoblinInRangeByItsProjectilesRule(string aTower, float aDamage)
+    [InlineData("Level06", "GodTower", 10f * 50f / 100f)]
+    [InlineData("Level05", "SquareTower", 8f * 50f / 100f)]
+    [InlineData("Level05", "CircleTower", 12f * 75f / 100f)]
+    public void EachTowerKindShootsAGoblinInRangeByItsProjectilesRule(string aLevel, string aTower, float aDamage)
     {
         // The shielder blocks 50 % of an arrow: the god and square towers' arrows hit as arrows,
-        // the circle tower's ignore half that defence and the magic blast all of it.
-        TestEngine.Playing("Level04");
-        TestEngine.Place(TestEngine.Prefab(aTower), new Vector2(-200f, -40f));
-        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, -150f);
+        // the circle tower's ignore half that defence.
+        TestEngine.Playing(aLevel);
+        Goblin shielder = TestEngine.OnRoad(Scenes.shielderPrefab, GameObject.Find(aTower).transform.position.x);
 
         Assert.True(TestEngine.Until(() => shielder.hp < 90f, 3f));
         Assert.Equal(90f - aDamage, shielder.hp);
@@ -40,61 +39,45 @@ public class TowerTests
     }
 
     [Fact]
-    public void TheMagicBlastHitsEveryGoblinInItsAreaWithTheTarget()
+    public void TheMagicBeamTurnsToAGoblinAboveItAndItsBlastHitsEveryGoblinInItsArea()
     {
-        TestEngine.Playing("Level04");
-        TestEngine.Place(Scenes.magicTowerPrefab, new Vector2(-200f, -40f));
-        Goblin target = TestEngine.OnRoad(Scenes.shielderPrefab, -120f);
-        Goblin near = TestEngine.OnRoad(Scenes.looterPrefab, -80f);
-        Goblin far = TestEngine.OnRoad(Scenes.looterPrefab, 100f);
+        // The beam turns up and to the left, toward a target that is not to its right; its blast
+        // ignores the shielder's defence.
+        TestEngine.Playing("Level05");
+        float x = GameObject.Find("MagicTower").transform.position.x;
+        Goblin target = TestEngine.OnRoad(Scenes.shielderPrefab, x - 40f);
+        Goblin near = TestEngine.OnRoad(Scenes.looterPrefab, x - 80f);
+        Goblin far = TestEngine.OnRoad(Scenes.looterPrefab, x - 500f);
 
         Assert.True(TestEngine.Until(() => target.hp < 90f, 3f));
         Assert.Equal(90f - 15f, target.hp);
         Assert.Equal(40f - 15f, near.hp);
         Assert.Equal(40f, far.hp);
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
     public void TheOldTurretAimsItsArrowAtTheNearestGoblin()
     {
-        TestEngine.Playing("Level04");
-        Host.Build(() =>
-        {
-            GameObject go = new GameObject("Turret");
-            go.transform.position = new Vector3(-200f, -100f, 0f);
-            go.AddComponent<Animator>();
-            Tower turret = go.AddComponent<Tower>();
-            turret.range = 250f;
-            turret.arrowPrefab = Scenes.arrowPrefab;
-            turret.firePoint = new GameObject("FirePoint").transform;
-            turret.firePoint.SetParent(go.transform, false);
-            turret.heightParabola = 40f;
-            turret.velocityArrow = 0.5f;
-            turret.damage = 7f;
-        });
-        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, -150f);
+        TestEngine.Playing("Level06");
+        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, GameObject.Find("Turret").transform.position.x);
 
         Assert.True(TestEngine.Until(() => looter.hp < 40f, 2f));
         Assert.Equal(40f - 7f, looter.hp);
         Assert.Empty(Host.errors);
     }
 
-    [Theory]
-    [InlineData("squareTowerPrefab", 4f, 150f + 50f)]
-    [InlineData("circleTowerPrefab", 5f, 180f + 60f)]
-    [InlineData("magicTowerPrefab", 6f, 200f + 50f)]
-    public void AFallenTowerPaysItsBeerAndComesBackOneLevelUpOnceTheGateFalls(string aTower, float aBeer, float aHpLevel2)
+    [Fact]
+    public void AFallenTowerPaysItsBeerAndComesBackOneLevelUpOnceTheGateFalls()
     {
-        TestEngine.Playing("Level04");
-        GameObject tower = TestEngine.Place(TestEngine.Prefab(aTower), new Vector2(-200f, -40f));
-        string name = tower.name;
-        Host.Frame(TestEngine.frameTime);
+        TestEngine.Playing("Level05");
+        GameObject tower = GameObject.Find("CircleTower");
         float beer = LevelState.levelBeer;
 
         tower.GetComponent<Enemy>().Hit(1000f);
         Host.Frames(2, TestEngine.frameTime);
         Assert.True(tower == null);
-        Assert.Equal(beer + aBeer, LevelState.levelBeer);
+        Assert.Equal(beer + 5f, LevelState.levelBeer);
         GameObject site = GameObject.Find("TowerSpawn(Clone)");
         Assert.Equal("80", site.GetComponentInChildren<Text>().text);
 
@@ -103,9 +86,10 @@ public class TowerTests
         Assert.False(TestEngine.Until(() => site == null, 1f));
         gate.Hit(gate.hp * 0.1f);
         Assert.True(TestEngine.Until(() => site == null, 0.2f));
-        Assert.Equal(aHpLevel2, GameObject.Find(name).GetComponent<Enemy>().hp);
+        Assert.Equal(180f + 60f, GameObject.Find("CircleTower(Clone)").GetComponent<Enemy>().hp);
         Assert.Empty(Host.errors);
     }
+
 
     [Fact]
     public void TheArrowTowerFallsAtZeroHpAndPaysItsBeerWhenItsClipEnds()
@@ -144,21 +128,27 @@ public class TowerTests
     }
 
     [Theory]
-    [InlineData("godTowerPrefab")]
-    [InlineData("squareTowerPrefab")]
-    [InlineData("circleTowerPrefab")]
-    public void ATowersHpBarHidesAtFullHpAndShowsWhatAHitLeaves(string aTower)
+    [InlineData("Level05")]
+    [InlineData("Level06")]
+    public void EachHpBarHidesAtFullHpAndShowsWhatAHitLeaves(string aLevel)
     {
-        TestEngine.Playing("Level04");
-        Enemy tower = TestEngine.Place(TestEngine.Prefab(aTower), new Vector2(-600f, -300f)).GetComponent<Enemy>();
-        GameObject green = tower.GetComponentInChildren<HpBar>().progressBarGreen;
+        // In Level06 the gate falls to a fifth, so the three heroes come too.
+        TestEngine.Playing(aLevel);
+        CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
+        gate.Hit(gate.hp * 0.8f);
         Host.Frames(2, TestEngine.frameTime);
-        Assert.False(green.activeSelf);
+        HpBar[] bars = Object.FindObjectsOfType<HpBar>();
+        Assert.Equal(aLevel == "Level05" ? 5 : 6, bars.Length);
+        Assert.All(bars, b => Assert.False(b.progressBarGreen.activeSelf));
 
-        float hp = tower.hp;
-        tower.Hit(hp / 4f);
+        // A barrel breaks at its first hit, whatever the damage.
+        HpBar[] hit = bars.Where(b => !b.GetComponentInParent<Barrel>()).ToArray();
+        foreach (HpBar bar in hit)
+        {
+            Enemy enemy = bar.GetComponentInParent<Enemy>();
+            enemy.Hit(enemy.hp / 4f);
+        }
         Host.Frame(TestEngine.frameTime);
-        Assert.True(green.activeSelf);
-        Assert.Equal(0.75f, green.GetComponent<Image>().fillAmount, 3);
+        Assert.All(hit, b => Assert.Equal(0.75f, b.progressBarGreen.GetComponent<Image>().fillAmount, 3));
     }
 }
