@@ -62,11 +62,15 @@ public class AudioManager : MonoBehaviour
         return null;
     }
 
+    /// <summary>
+    /// Music plays one track at a time: the named track plays in place of the others.
+    /// </summary>
     public void PlaySound(string aName)
     {
         Sound s = FindSound(sounds, aName);
         if (s != null)
         {
+            StopAllSounds();
             s.source.Play();
         }
     }

@@ -77,7 +77,7 @@ public class EventManager : MonoBehaviour
 		cervezainicial = levelState.beer;
 	}
 
-	internal void Update()
+	private void Update()
 	{
 		PlayerHP = levelState.GetLife();
 		WinCondition = levelState.GetWinConditionState();

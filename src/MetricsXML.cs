@@ -234,9 +234,6 @@ public class MetricsXML : MonoBehaviour {
         if(GameObject.Find("EventManager"))
         {
             eventManager = GameObject.Find("EventManager").GetComponent<EventManager>();
-            // Its values are refreshed first: LevelState may save before EventManager's Update
-            // runs this frame, and the row would hold the frame before the win or the loss.
-            eventManager.Update();
 
 
             MetricClass listaMetricas = new MetricClass();

@@ -188,6 +188,7 @@ public class SoundOptionsTests
         Assert.Equal(3, TestEngine.Saved("lvlsUnlocked"));
         Assert.Equal("Campaign", SceneManager.GetActiveScene().name);
         Assert.True(AudioManager.audioManager.IsPlayingSound("Menu"));
+        Assert.False(AudioManager.audioManager.IsPlayingSound("Theme"));
         Assert.Empty(Host.errors);
     }
 }
