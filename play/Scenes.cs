@@ -1025,6 +1025,8 @@ public static class Scenes
         GameObject lose = Inactive(Make("Lose", end));
         lose.AddComponent<Image>();
 
+        // The EventManager comes first, so each frame it has counted before LevelState saves a win.
+        Make("EventManager", null).AddComponent<EventManager>();
         GameObject stateObject = Make("LevelState", null);
         LevelState levelState = stateObject.AddComponent<LevelState>();
         levelState.life = 5;
@@ -1043,7 +1045,6 @@ public static class Scenes
         levelState.goblins = new List<GameObject>();
         levelState.enemies = new List<GameObject>();
 
-        Make("EventManager", null).AddComponent<EventManager>();
         KeepDistance distance = Make("DistanceManager", null).AddComponent<KeepDistance>();
         distance.distance = 12f;
         distance.transitionSpeed = 8f;
