@@ -7,7 +7,7 @@ public class Enemy : MonoBehaviour
     //Todos os tipos de inimigos
     public int typeEnemy;
     /// <summary>
-    /// Values of typeEnemy: Basic is a structure (tower, gate, barricade); fighters are 1.
+    /// Values of typeEnemy: Basic is a structure (tower, barricade); the gate and the fighters are 1.
     /// </summary>
     public static class TypeEnemy
     {
