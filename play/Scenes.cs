@@ -24,10 +24,6 @@ public static class Scenes
     public static readonly Vector2 towerPoint = new Vector2(150f, 200f);
     public static readonly Vector2 secondTowerPoint = new Vector2(-250f, -200f);
     public static readonly Vector2 gatePoint = new Vector2(650f, 0f);
-    /// <summary>
-    /// Where the tutorials put the new-unit panel.
-    /// </summary>
-    public static readonly Vector2 showNewUnityPoint = new Vector2(-1100f, 0f);
 
     public static GameObject squareHUDPrefab;
     public static GameObject looterPrefab;

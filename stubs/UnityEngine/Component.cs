@@ -40,11 +40,6 @@ namespace UnityEngine
             return gameObjectValue.GetComponent<T>();
         }
 
-        public Component GetComponent(Type aType)
-        {
-            return gameObjectValue.GetComponent(aType);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return gameObjectValue.GetComponentInChildren<T>();
@@ -53,11 +48,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool aIncludeInactive)
         {
             return gameObjectValue.GetComponentInChildren<T>(aIncludeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return gameObjectValue.GetComponentsInChildren<T>();
         }
 
         public T[] GetComponentsInChildren<T>(bool aIncludeInactive)
@@ -107,7 +97,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
-        internal IEnumerator waitingOn;
         internal Coroutine waitingFor;
         internal double resumeAt;
         internal int resumeFrame;

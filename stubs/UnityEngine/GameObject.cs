@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string aName) : this(aName, false)
         {
             World.Register(new List<GameObject> { this });

@@ -112,7 +112,6 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
     }
 
     /// <summary>
@@ -155,7 +154,6 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto,
         ForceSoftware
     }
 

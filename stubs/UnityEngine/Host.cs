@@ -28,7 +28,6 @@ namespace UnityEngine
             World.Frame(aDeltaTime, press);
             Input.keysDown.Clear();
             Input.buttonDown[0] = false;
-            Input.buttonUp[0] = false;
         }
 
         public static void Frames(int aCount, float aDeltaTime)
@@ -57,7 +56,6 @@ namespace UnityEngine
         public static void Release()
         {
             Input.button[0] = false;
-            Input.buttonUp[0] = true;
         }
 
         /// <summary>
@@ -129,7 +127,6 @@ namespace UnityEngine
             Input.keysDown.Clear();
             Input.buttonDown[0] = false;
             Input.button[0] = false;
-            Input.buttonUp[0] = false;
             Input.mousePosition = new Vector3(0f, 0f, 0f);
         }
     }

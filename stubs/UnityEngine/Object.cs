@@ -108,27 +108,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static T Instantiate<T>(T aOriginal) where T : Object
-        {
-            return (T)Copy(aOriginal, null, null, null);
-        }
-
-        public static T Instantiate<T>(T aOriginal, Transform aParent) where T : Object
-        {
-            return (T)Copy(aOriginal, null, null, aParent);
-        }
 
         public static T Instantiate<T>(T aOriginal, Vector3 aPosition, Quaternion aRotation) where T : Object
         {
-            return (T)Copy(aOriginal, aPosition, aRotation, null);
+            return (T)Copy(aOriginal, aPosition, aRotation);
         }
 
-        public static T Instantiate<T>(T aOriginal, Vector3 aPosition, Quaternion aRotation, Transform aParent) where T : Object
-        {
-            return (T)Copy(aOriginal, aPosition, aRotation, aParent);
-        }
-
-        private static Object Copy(Object aOriginal, Vector3? aPosition, Quaternion? aRotation, Transform aParent)
+        private static Object Copy(Object aOriginal, Vector3 aPosition, Quaternion aRotation)
         {
             if (aOriginal == null)
             {
@@ -150,18 +136,8 @@ namespace UnityEngine
                     CopyFields(from, pair.Value, from.GetType(), map);
                 }
             }
-            Transform t = root.transform;
-            t.SetParent(aParent, false);
-            if (aPosition.HasValue)
-            {
-                t.position = aPosition.Value;
-                t.rotation = aRotation.Value;
-            }
-            else if (aParent == null)
-            {
-                t.position = source.transform.position;
-                t.rotation = source.transform.rotation;
-            }
+            root.transform.position = aPosition;
+            root.transform.rotation = aRotation;
             World.Register(created);
             if (aOriginal is Component)
             {

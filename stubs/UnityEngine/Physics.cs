@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         internal virtual bool Holds(Vector2 aPoint)
         {
@@ -18,15 +17,14 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1f, 1f, 1f);
 
         internal override bool Holds(Vector2 aPoint)
         {
             Vector3 s = transform.lossyScale;
             Vector3 p = transform.position;
-            return Mathf.Abs(aPoint.x - (p.x + center.x * s.x)) <= Mathf.Abs(size.x * s.x) / 2f
-                && Mathf.Abs(aPoint.y - (p.y + center.y * s.y)) <= Mathf.Abs(size.y * s.y) / 2f;
+            return Mathf.Abs(aPoint.x - p.x) <= Mathf.Abs(size.x * s.x) / 2f
+                && Mathf.Abs(aPoint.y - p.y) <= Mathf.Abs(size.y * s.y) / 2f;
         }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static bool[] buttonDown = new bool[3];
         internal static bool[] button = new bool[3];
-        internal static bool[] buttonUp = new bool[3];
 
         public static Vector3 mousePosition { get; internal set; }
 
@@ -34,11 +32,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int aButton)
         {
             return button[aButton];
-        }
-
-        public static bool GetMouseButtonUp(int aButton)
-        {
-            return buttonUp[aButton];
         }
 
         public static bool GetKeyDown(KeyCode aKey)

@@ -83,12 +83,6 @@ namespace UnityEngine
             set { localRotation = (object)parentValue == null ? value : Inverse(parentValue.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
-
         public void SetParent(Transform aParent)
         {
             SetParent(aParent, true);

@@ -22,20 +22,9 @@ namespace UnityEngine
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-        public Vector2 normalized
-        {
-            get
-            {
-                float length = magnitude;
-                return length > 1e-5f ? this / length : zero;
-            }
-        }
-
         public static Vector2 operator +(Vector2 aA, Vector2 aB) { return new Vector2(aA.x + aB.x, aA.y + aB.y); }
         public static Vector2 operator -(Vector2 aA, Vector2 aB) { return new Vector2(aA.x - aB.x, aA.y - aB.y); }
-        public static Vector2 operator -(Vector2 aA) { return new Vector2(-aA.x, -aA.y); }
         public static Vector2 operator *(Vector2 aA, float aD) { return new Vector2(aA.x * aD, aA.y * aD); }
-        public static Vector2 operator *(float aD, Vector2 aA) { return new Vector2(aA.x * aD, aA.y * aD); }
         public static Vector2 operator /(Vector2 aA, float aD) { return new Vector2(aA.x / aD, aA.y / aD); }
         public static bool operator ==(Vector2 aA, Vector2 aB) { Vector2 d = aA - aB; return d.x * d.x + d.y * d.y < 1e-10f; }
         public static bool operator !=(Vector2 aA, Vector2 aB) { return !(aA == aB); }
@@ -60,13 +49,6 @@ namespace UnityEngine
             x = aX;
             y = aY;
             z = aZ;
-        }
-
-        public Vector3(float aX, float aY)
-        {
-            x = aX;
-            y = aY;
-            z = 0f;
         }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
@@ -96,7 +78,6 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 aA, Vector3 aB) { return new Vector3(aA.x + aB.x, aA.y + aB.y, aA.z + aB.z); }
         public static Vector3 operator -(Vector3 aA, Vector3 aB) { return new Vector3(aA.x - aB.x, aA.y - aB.y, aA.z - aB.z); }
-        public static Vector3 operator -(Vector3 aA) { return new Vector3(-aA.x, -aA.y, -aA.z); }
         public static Vector3 operator *(Vector3 aA, float aD) { return new Vector3(aA.x * aD, aA.y * aD, aA.z * aD); }
         public static Vector3 operator *(float aD, Vector3 aA) { return new Vector3(aA.x * aD, aA.y * aD, aA.z * aD); }
         public static Vector3 operator /(Vector3 aA, float aD) { return new Vector3(aA.x / aD, aA.y / aD, aA.z / aD); }
@@ -192,43 +173,6 @@ namespace UnityEngine
             return new Quaternion(q.x / length, q.y / length, q.z / length, q.w / length);
         }
 
-        /// <summary>
-        /// Degrees, each within 0..360.
-        /// </summary>
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float m02 = 2f * (x * z + w * y);
-                float m10 = 2f * (x * y + w * z);
-                float m11 = 1f - 2f * (x * x + z * z);
-                float m12 = 2f * (y * z - w * x);
-                float m20 = 2f * (x * z - w * y);
-                float m00 = 1f - 2f * (y * y + z * z);
-                float m22 = 1f - 2f * (x * x + y * y);
-                double ex = Math.Asin(Math.Clamp(-m12, -1f, 1f));
-                double ey;
-                double ez;
-                if (Math.Abs(m12) < 0.99999f)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0.0;
-                }
-                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-            }
-        }
-
-        private static float Degrees(double aRadians)
-        {
-            float d = (float)(aRadians * 180.0 / Math.PI) % 360f;
-            return d < 0f ? d + 360f : d + 0f; // + 0f turns -0 into 0
-        }
-
         public static Quaternion operator *(Quaternion aA, Quaternion aB)
         {
             return new Quaternion(
@@ -265,7 +209,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float aF) { return Math.Abs(aF); }
-        public static int Abs(int aI) { return Math.Abs(aI); }
         public static float Atan2(float aY, float aX) { return (float)Math.Atan2(aY, aX); }
         public static float Cos(float aF) { return (float)Math.Cos(aF); }
         public static float Sin(float aF) { return (float)Math.Sin(aF); }
@@ -304,10 +247,6 @@ namespace UnityEngine
             a = aA;
         }
 
-        public Color(float aR, float aG, float aB) : this(aR, aG, aB, 1f)
-        {
-        }
-
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
@@ -324,7 +263,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A colour with byte channels; it converts to and from Color.
+    /// A colour with byte channels; it converts to Color.
     /// </summary>
     public struct Color32
     {
@@ -342,13 +281,6 @@ namespace UnityEngine
         }
 
         public static implicit operator Color(Color32 aC) { return new Color(aC.r / 255f, aC.g / 255f, aC.b / 255f, aC.a / 255f); }
-
-        public static implicit operator Color32(Color aC)
-        {
-            return new Color32(ToByte(aC.r), ToByte(aC.g), ToByte(aC.b), ToByte(aC.a));
-        }
-
-        private static byte ToByte(float aF) { return (byte)Math.Round(Mathf.Clamp01(aF) * 255f); }
     }
 
     /// <summary>
