@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 13: the royal whip speeds up the goblins it touches and the catapult throws a rock at the
+/// The royal whip speeds up the goblins it touches and the catapult throws a rock at the
 /// clicked point; each button then cools down.
 /// </summary>
 public class AbilityTests

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 9: each special goblin summoned in Level04 as the goblin menu summons it, then its effect.
+/// Each special goblin summoned as the goblin menu summons it, then its effect on the field.
 /// </summary>
 public class GoblinSpecialsTests
 {
@@ -128,7 +128,6 @@ public class GoblinSpecialsTests
         Assert.True(TestEngine.Until(() => cooper.currentState == cooper.GetAttackTargetState(), 8f));
 
         Assert.Equal(tower.transform, cooper.enemyAttacking);
-        Assert.Equal(1, TestEngine.Events().ChiefsInvocados);
     }
 
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 8: goblins summoned on Level01's path walk it, fight the humans that come in range, take
+/// Goblins summoned on Level01's path walk it, fight the humans that come in range, take
 /// hits against their defences, die and are counted, and keep apart.
 /// </summary>
 public class GoblinTests

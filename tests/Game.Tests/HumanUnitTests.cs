@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 11: warriors come in waves and by ship, walk to the goblins' side costing life, fight,
+/// Warriors come in waves and by ship, walk to the goblins' side costing life, fight,
 /// visit the tavern; archers shoot; heroes come as the gate weakens; barricades and barrels.
 /// </summary>
 public class HumanUnitTests

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 14: a click on a goblin, a tower or a goblin structure shows its stats in the info panel,
+/// A click on a goblin, a tower or a goblin structure shows its stats in the info panel,
 /// kept up to date; a click on the goblin panel closes it.
 /// </summary>
 public class InfoPanelTests

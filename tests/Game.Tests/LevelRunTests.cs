@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 6 and issue 8 item 4: a level from its start to the win or the loss, with the HUD, the
+/// A level from its start to the win or the loss, with the HUD, the
 /// slot and the Metrics.xml row it leaves.
 /// </summary>
 public class LevelRunTests

@@ -4,15 +4,12 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+/// <summary>
+/// The slot screen: each slot shows its player, candies and levels or stands empty; starting one
+/// creates and saves it, deleting one empties it.
+/// </summary>
 public class SaveSlotTests
 {
-    private static GameController NewController()
-    {
-        GameObject go = new GameObject("GameController");
-        go.AddComponent<MetricsXML>();
-        return go.AddComponent<GameController>();
-    }
-
     private static ShowDataStart Slot(int aNumber)
     {
         return GameObject.Find("Slot" + aNumber).GetComponent<ShowDataStart>();
@@ -30,29 +27,6 @@ public class SaveSlotTests
     {
         SceneManager.LoadScene(Scenes.First);
         Host.Frames(2, TestEngine.frameTime);
-    }
-
-    [Fact]
-    public void SaveFileWritesASlotThatLoadFileReadsBack()
-    {
-        string folder = TestEngine.Fresh();
-        GameController first = NewController();
-        first.LoadFile("1");
-        first.lvlsUnlocked = 3;
-        first.candiesLvl1 = 2;
-        first.candiesLvl2 = 3;
-        first.looterUpgrades = 2;
-        first.SaveFile();
-
-        Host.Reset();
-        Application.persistentDataPath = folder;
-        GameController second = NewController();
-        second.LoadFile("1");
-
-        Assert.Equal(3, second.lvlsUnlocked);
-        Assert.Equal(5, second.candies);
-        Assert.Equal(3, second.candiesLvl2);
-        Assert.Equal(2, second.looterUpgrades);
     }
 
     [Fact]

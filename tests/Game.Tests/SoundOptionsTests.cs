@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 5 and issue 4: the music and effects by name, the volume sliders, the pause menu, the
+/// The music and effects by name, the volume sliders, the pause menu, the
 /// options panel and the pause screen's buttons.
 /// </summary>
 public class SoundOptionsTests

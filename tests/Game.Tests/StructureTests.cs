@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 12: a build spot's buttons pay beer and build a goblin structure; the watchtower shoots
+/// A build spot's buttons pay beer and build a goblin structure; the watchtower shoots
 /// warriors, the chaman tower buffs and heals goblins, the catch tower roots humans.
 /// </summary>
 public class StructureTests

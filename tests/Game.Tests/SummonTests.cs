@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 7: the spawn point opens the goblin menu, a button pays the beer and puts goblins on the
+/// The spawn point opens the goblin menu, a button pays the beer and puts goblins on the
 /// path, and the cooldown holds the spawn point shut until the progress bar is full again.
 /// </summary>
 public class SummonTests

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Job 10: the human towers shoot the goblins in their range by the rules of Goblin.Hit and
+/// The human towers shoot the goblins in their range by the rules of Goblin.Hit and
 /// HitPenetration, fall paying their beer and come back one level up once the gate has fallen far
 /// enough.
 /// </summary>
