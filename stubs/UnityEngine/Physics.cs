@@ -61,12 +61,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Half the box's width measured along the unit direction aDirection.
+        /// Half the width, along the unit direction aDirection, of a box with the x axis aAxis and
+        /// the half size aHalfSize.
         /// </summary>
-        private float Extent(Vector2 aDirection)
+        private static float Extent(Vector2 aAxis, Vector2 aHalfSize, Vector2 aDirection)
         {
-            Vector2 a = Axis;
-            return HalfSize.x * Mathf.Abs(a.x * aDirection.x + a.y * aDirection.y) + HalfSize.y * Mathf.Abs(a.x * aDirection.y - a.y * aDirection.x);
+            return aHalfSize.x * Mathf.Abs(aAxis.x * aDirection.x + aAxis.y * aDirection.y) + aHalfSize.y * Mathf.Abs(aAxis.x * aDirection.y - aAxis.y * aDirection.x);
         }
 
         internal virtual Vector2 HalfSize
@@ -91,10 +91,9 @@ namespace UnityEngine
 
         public bool OverlapPoint(Vector2 aPoint)
         {
-            Vector2 c = Center;
             if (Radius >= 0f)
             {
-                return (aPoint - c).magnitude <= Radius;
+                return (aPoint - Center).magnitude <= Radius;
             }
             Vector2 h = HalfSize;
             Vector2 local = Local(aPoint);
@@ -111,14 +110,15 @@ namespace UnityEngine
             {
                 // Two boxes meet unless one of their four axes separates them.
                 Vector2 d = Center - aOther.Center;
-                foreach (Vector2 a in new Vector2[] { Axis, aOther.Axis })
+                Vector2 a = Axis;
+                Vector2 b = aOther.Axis;
+                Vector2 ha = HalfSize;
+                Vector2 hb = aOther.HalfSize;
+                foreach (Vector2 direction in new Vector2[] { a, new Vector2(-a.y, a.x), b, new Vector2(-b.y, b.x) })
                 {
-                    foreach (Vector2 direction in new Vector2[] { a, new Vector2(-a.y, a.x) })
+                    if (Mathf.Abs(d.x * direction.x + d.y * direction.y) > Extent(a, ha, direction) + Extent(b, hb, direction))
                     {
-                        if (Mathf.Abs(d.x * direction.x + d.y * direction.y) > Extent(direction) + aOther.Extent(direction))
-                        {
-                            return false;
-                        }
+                        return false;
                     }
                 }
                 return true;
