@@ -131,7 +131,7 @@ public static class Program
     {
         LevelState levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         DialogueManager dialogueManager = GameObject.Find("DialogueManager").GetComponent<DialogueManager>();
-        SpawnObjects spawn = GameObject.Find("Spawn").GetComponent<SpawnObjects>();
+        SpawnObjects spawn = GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>();
         Text beer = GameObject.Find("BeerText").GetComponent<Text>();
         Text life = GameObject.Find("LifeText").GetComponent<Text>();
         Text gate = GameObject.Find("TextHP").GetComponent<Text>();

@@ -1073,7 +1073,8 @@ public static class Scenes
             Make("WarriorPoint" + i, warriorPath, point.x, point.y);
         }
 
-        GameObject spawn = Make("Spawn", spawnPoint);
+        // Named as Garren finds it.
+        GameObject spawn = Make("SpawnCenter", spawnPoint);
         spawn.tag = "Respawn";
         Sprite2D(spawn);
         spawn.AddComponent<BoxCollider>().size = new Vector3(80f, 80f, 1f);

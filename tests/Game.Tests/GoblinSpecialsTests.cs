@@ -12,7 +12,7 @@ public class GoblinSpecialsTests
     /// </summary>
     static T Summon<T>(GameObject aPrefab) where T : Component
     {
-        GameObject.Find("Spawn").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, 1, 2f);
+        GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, 1, 2f);
         return GameObject.Find(aPrefab.name + "(Clone)").GetComponent<T>();
     }
 

@@ -13,7 +13,7 @@ public class GoblinTests
     /// </summary>
     private static List<GameObject> Summon(LevelState aLevelState, GameObject aPrefab, int aCant)
     {
-        GameObject.Find("Spawn").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, aCant, 0f);
+        GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>().SpawnGoblins(aPrefab, aCant, 0f);
         return new List<GameObject>(aLevelState.goblins);
     }
 

@@ -15,7 +15,7 @@ public class SummonTests
 
     private static SpawnObjects Spawn()
     {
-        return GameObject.Find("Spawn").GetComponent<SpawnObjects>();
+        return GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>();
     }
 
     [Fact]

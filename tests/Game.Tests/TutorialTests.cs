@@ -97,7 +97,7 @@ public class TutorialTests
     /// </summary>
     private bool SummonUntil(int aButton, Func<bool> aCondition, float aSeconds)
     {
-        SpawnObjects spawn = GameObject.Find("Spawn").GetComponent<SpawnObjects>();
+        SpawnObjects spawn = GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>();
         return TestEngine.Until(() =>
         {
             if (!aCondition() && !level.gamePaused && spawn.GetTimer() == 0f && LevelState.levelBeer >= Scenes.goblinCosts[aButton])
