@@ -723,12 +723,16 @@ public static class Scenes
 
     /// <summary>
     /// A tower: the "Enemy" tag, its range, the four children the tower scripts read by index (the
-    /// fire point, the fall particle, the flag and the hp bar) and its script T with its stats.
+    /// fire point with the info box, the fall particle, the flag and the hp bar) and its script T
+    /// with its stats.
     /// </summary>
     static T TowerBody<T>(string aName, float aRange, string aNameObject, float aHp, float aDamage, float aAttackCoolDown) where T : Enemy
     {
         GameObject go = EnemyBody(aName, Vector2.zero, aRange, true, true);
-        Make("FirePoint", go, 0f, 60f);
+        GameObject firePoint = Make("FirePoint", go, 0f, 60f);
+        // The info collider, on the tower's body, as the arrow tower has it.
+        Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
+        firePoint.tag = "InfoTower";
         Inactive(Make("FallParticle", go));
         Sprite2D(Make("Flag", go, 0f, 90f));
         Bar(go, 100f);

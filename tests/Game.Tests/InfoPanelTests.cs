@@ -95,7 +95,7 @@ public class InfoPanelTests
     }
 
     [Fact]
-    public void TheHarasserTheCheaterAndTheTavernShowTheirStatsAndTheSpawnPointNone()
+    public void TheHarasserTheCheaterTheTavernAndTheGodTowerShowTheirStatsAndTheSpawnPointNone()
     {
         TestEngine.Playing("Level06");
         HudStats hud = Object.FindObjectOfType<HudStats>();
@@ -113,6 +113,8 @@ public class InfoPanelTests
         Assert.Equal("Cheater", Shown(hud.InfoGoblins)[0]);
         Host.Click(Scenes.tabernPoint, TestEngine.frameTime);
         Assert.Equal(new[] { "Taberna", "200/200", "Los Looters roban su cerveza" }, Shown(hud.InfoEstructure));
+        Host.Click(GameObject.Find("GodTower").transform.position, TestEngine.frameTime);
+        Assert.Equal(new[] { "Torre divina", "10", "0.7/s", "300/300" }, Shown(hud.InfoTower));
     }
 
     [Fact]
