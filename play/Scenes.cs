@@ -544,13 +544,15 @@ public static class Scenes
         barricadePrefab = Host.Prefab(() =>
         {
             // Its pathAttack, the roads it blocks, is set where a level places it.
-            GameObject go = Make("Barricade", null);
+            // Named as the cheater and the rider know it.
+            GameObject go = Make("barricade", null);
             go.tag = "Enemy";
             Sprite2D(go);
             Box(go, 40f, 120f, true);
             Bar(go, 80f);
-            // The box the cheater, the catapult's rock and the goblin watchtower know it by.
-            Box(Make("StopGoblinMove", go), 20f, 120f, true);
+            // The box the cheater, the rider, the catapult's rock and the goblin watchtower know it
+            // by; wider than the barricade's own, so that a goblin it holds has reached it.
+            Box(Make("StopGoblinMove", go), 60f, 120f, true);
             EnemyStats(go.AddComponent<Barricade>(), "Barricada", 0, 120f, 0f, 0f, 0f);
             return go;
         });

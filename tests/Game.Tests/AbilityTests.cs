@@ -91,7 +91,7 @@ public class AbilityTests
     {
         // Level06's barricade and a warrior beside it.
         TestEngine.Playing("Level06", () => GameController.gameController.catapultUpgrades = 1);
-        Barricade barricade = GameObject.Find("Barricade").GetComponent<Barricade>();
+        Barricade barricade = GameObject.Find("barricade").GetComponent<Barricade>();
         Vector2 target = barricade.transform.position + new Vector3(40f, 0f, 0f);
         HumanWarrior warrior = Object.Instantiate(Scenes.warriorPrefab, target + new Vector2(50f, 0f), Quaternion.identity).GetComponent<HumanWarrior>();
         warrior.setDestinyPoint(warrior.transform);

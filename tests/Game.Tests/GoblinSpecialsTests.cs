@@ -252,6 +252,23 @@ public class GoblinSpecialsTests
     }
 
     [Fact]
+    public void TheRiderAndTheCheaterHandOverAtTheBarricadeAsAtTheGate()
+    {
+        TestEngine.Playing("Level06");
+        Barricade barricade = Find<Barricade>("barricade");
+        float x = barricade.transform.position.x;
+        OnlyRider rider = TestEngine.OnRoad(Scenes.riderPrefab, x - 200f).GetComponent<OnlyRider>();
+        GameObject wolf = rider.wolf;
+        CheaterHousband husband = TestEngine.OnRoad(Scenes.cheaterPrefab, x - 120f).GetComponent<CheaterHousband>();
+
+        Assert.True(TestEngine.Until(() => rider == null && husband == null, 10f));
+        Assert.Equal(0, TestEngine.Events().RidersDie + TestEngine.Events().CheatersDie);
+        Assert.Null(wolf.transform.parent);
+        Assert.True(TestEngine.Until(() => barricade.hp < 120f, 3f));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void CooperBarrelBlowsUpOnTheEnemiesAroundAfterItsFuse()
     {
         TestEngine.Playing("Level04");

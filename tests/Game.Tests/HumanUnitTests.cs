@@ -233,7 +233,7 @@ public class HumanUnitTests
     private static Barricade AcrossTheRoad()
     {
         TestEngine.Playing("Level06");
-        return GameObject.Find("Barricade").GetComponent<Barricade>();
+        return GameObject.Find("barricade").GetComponent<Barricade>();
     }
 
     [Fact]

@@ -120,7 +120,7 @@ public class StructureTests
         // Level06's barricade stands in the watchtower's range.
         TestEngine.Playing("Level06");
         GoblinWatchtower tower = Build(0).GetComponent<GoblinWatchtower>();
-        Barricade barricade = GameObject.Find("Barricade").GetComponent<Barricade>();
+        Barricade barricade = GameObject.Find("barricade").GetComponent<Barricade>();
         TestEngine.Seconds(2f);
         Assert.Null(GameObject.Find("ArrowGoblinWatchtower(Clone)"));
 
