@@ -353,11 +353,16 @@ public class Goblin : MonoBehaviour
     }
 
     /// <summary>
-    /// The die state tags the goblin "Die" so units, towers and lists drop it at once. Moving to a
-    /// target takes nearEnemy as the enemy to attack, unless it is the one already being fought.
+    /// The die state tags the goblin "Die" so units, towers and lists drop it at once, and is never
+    /// left. Moving to a target takes nearEnemy as the enemy to attack, unless it is the one
+    /// already being fought.
     /// </summary>
     public void SetState(int aState)
     {
+        if (currentState == dieState)
+        {
+            return;
+        }
         if (aState == dieState)
         {
             transform.tag = "Die";

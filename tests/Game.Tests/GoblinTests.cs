@@ -104,6 +104,21 @@ public class GoblinTests
     }
 
     [Fact]
+    public void AGoblinKilledWhileABarricadeHoldsItStaysDead()
+    {
+        TestEngine.Playing("Level06");
+        Barricade barricade = GameObject.Find("barricade").GetComponent<Barricade>();
+        Goblin cooper = TestEngine.OnRoad(Scenes.cooperPrefab, barricade.transform.position.x - 50f);
+        Assert.True(TestEngine.Until(() => barricade.hp < 120f, 4f));
+
+        cooper.Hit(1000f, 1);
+        Host.Frames(2, TestEngine.frameTime);
+
+        Assert.True(cooper == null);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void GoblinsWalkingToTheSameWaypointKeepTheirDistance()
     {
         LevelState levelState = TestEngine.Playing("Level01");
