@@ -20,7 +20,7 @@ public class Grumnik : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision) {
 
         if(collision.tag == "Player") {
-            collision.GetComponent<Goblin>().damage += 10;
+            collision.GetComponent<Goblin>().AddDamageBuff(10);
 
         }
         
@@ -32,7 +32,7 @@ public class Grumnik : MonoBehaviour
     private void OnTriggerExit2D(Collider2D collision) {
 
         if(collision.tag == "Player") {
-            collision.GetComponent<Goblin>().damage -= 10;
+            collision.GetComponent<Goblin>().AddDebuffDamage(10);
 
         }
 

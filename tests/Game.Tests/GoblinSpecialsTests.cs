@@ -319,11 +319,14 @@ public class GoblinSpecialsTests
         Goblin grumnik = Find<Goblin>("Grumnik(Clone)");
         Assert.True(TestEngine.Until(() => grumnik.wayPointIndex > 0, 20f));
 
-        Goblin rider = Summon<Goblin>(Scenes.riderPrefab);
-        Host.Frames(2, TestEngine.frameTime);
-        Assert.Equal(18f, rider.damage);
-        Assert.True(TestEngine.Until(() => rider.transform.position.x > grumnik.transform.position.x + 200f, 20f));
+        Goblin vulture = Summon<Goblin>(Scenes.vulturePrefab);
+        Assert.True(TestEngine.Until(() => vulture.damageNow == vulture.damage + 10f, 5f));
+        // The vulture stays at the god tower while the grumnik walks on.
+        Assert.True(TestEngine.Until(() => Vector3.Distance(vulture.transform.position, grumnik.transform.position) > 200f, 30f));
+        GodTower tower = Find<GodTower>("GodTower");
+        float hp = tower.hp;
+        Assert.True(TestEngine.Until(() => tower.hp < hp, 5f));
 
-        Assert.Equal(8f, rider.damage);
+        Assert.Equal(hp - 10f, tower.hp);
     }
 }
