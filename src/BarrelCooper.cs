@@ -82,10 +82,10 @@ public class BarrelCooper : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.name == "StopGoblinMove" && collision is BoxCollider2D)
+        if(collision.name == "StopGoblinMove" && collision is BoxCollider2D && collision.transform.parent.GetComponent<Enemy>())
         {
             // The parent of the named box collider is stored, so the exit handler removes the same
-            // object.
+            // object. A tavern's door box belongs to no enemy and is left out.
             nearEnemies.Add(collision.transform.parent.gameObject);
         }
     }

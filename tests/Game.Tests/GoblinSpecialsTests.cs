@@ -290,6 +290,24 @@ public class GoblinSpecialsTests
     }
 
     [Fact]
+    public void CooperBarrelByATavernHitsEachEnemyAroundOnce()
+    {
+        TestEngine.Playing("Level04");
+        Goblin cooper = TestEngine.OnRoad(Scenes.cooperPrefab, Scenes.tabernPoint.x);
+        HumanWarrior warrior = TestEngine.Place(Scenes.warriorPrefab, new Vector2(Scenes.tabernPoint.x + 40f, 0f)).GetComponent<HumanWarrior>();
+        warrior.setDestinyPoint(warrior.transform);
+        Host.Frames(2, TestEngine.frameTime);
+
+        cooper.Hit(1000f, 1);
+        Host.Frame(TestEngine.frameTime);
+        float hp = warrior.hp;
+        TestEngine.Seconds(2.5f);
+
+        Assert.Equal(hp - 20f, warrior.hp);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void GrumnikComesAfterItsCooldownAndTheNextOnlyOnceItIsGone()
     {
         TestEngine.Playing("Level06");
