@@ -11,6 +11,8 @@ public class CheaterWife : Goblin
         // Expects the husband to be set before Start; setHousband from the husband's Start gives
         // it.
         pathObject = housband.GetComponent<CheaterHousband>().pathObject;
+        // She counts among the level's goblins left, and goes on in fury once her husband falls.
+        levelState.goblins.Add(gameObject);
     }
 
     private new void Update()

@@ -17,6 +17,8 @@ public class OnlyWolf : Goblin
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         pathObject = rider.GetComponent<OnlyRider>().pathObject;
+        // The wolf counts among the level's goblins left, and goes on alone once its rider falls.
+        levelState.goblins.Add(gameObject);
         // Upgrade 2 and above adds growing bonus damage to each hit.
         if(GameController.gameController.riderUpgrades >= 2)
         {

@@ -30,7 +30,7 @@ public class GoblinSpecialsTests
         for (int i = 0; i < names.Length; i++)
         {
             TestEngine.Summon(4 + i);
-            Assert.Equal(names[i] + "(Clone)", levelState.goblins[levelState.goblins.Count - 1].name);
+            Assert.Contains(levelState.goblins, g => g.name == names[i] + "(Clone)");
             TestEngine.Seconds(3.1f);
         }
         Assert.Equal(0f, LevelState.levelBeer);

@@ -211,4 +211,28 @@ public class LevelRunTests
         Assert.True(levelState.LooseObject.activeInHierarchy);
         Assert.Empty(Host.errors);
     }
+
+    [Fact]
+    public void AFreedWolfAndAWifeInFuryAreGoblinsLeft()
+    {
+        // Each of them is the last goblin once its partner falls with the beer out.
+        for (int i = 0; i < 2; i++)
+        {
+            LevelState levelState = TestEngine.Playing("Level04");
+            GameObject prefab = i == 0 ? Scenes.riderPrefab : Scenes.cheaterPrefab;
+            GameObject.Find("SpawnCenter").GetComponent<SpawnObjects>().SpawnGoblins(prefab, 1, 0f);
+            LevelState.levelBeer = 0f;
+            Host.Frames(2, TestEngine.frameTime);
+            Goblin partner = GameObject.Find(prefab.name + "(Clone)").GetComponent<Goblin>();
+            GameObject left = i == 0 ? partner.GetComponent<OnlyRider>().wolf : partner.GetComponent<CheaterHousband>().wife;
+
+            partner.Hit(1000f, 1);
+            Host.Frames(5, TestEngine.frameTime);
+            Assert.False(levelState.LooseObject.activeInHierarchy);
+            left.GetComponent<Goblin>().Hit(1000f, 1);
+            Host.Frames(5, TestEngine.frameTime);
+            Assert.True(levelState.LooseObject.activeInHierarchy);
+        }
+        Assert.Empty(Host.errors);
+    }
 }
