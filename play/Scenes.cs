@@ -1104,9 +1104,10 @@ public static class Scenes
         Gate(aNumber);
         if (aNumber >= 4)
         {
+            // HudStats reads the active ability before PlayerHabilities clears it on the same click.
+            InfoPanels(hud);
             AbilitiesAndBuildSpot(hud);
             tower.spawnTower = buildSpotPrefab;
-            InfoPanels(hud);
         }
 
         // Pause menu, its options panel and the buttons of the pause and victory screens.
@@ -1266,8 +1267,10 @@ public static class Scenes
     /// </summary>
     static void AbilitiesAndBuildSpot(GameObject aHud)
     {
-        GameObject abilities = Make("PlayerHabilities", aHud, 700f, -500f);
-        PlayerHabilities habilities = abilities.AddComponent<PlayerHabilities>();
+        // Outside the canvas that a win or loss switches off, where a build spot placed after it
+        // still finds it.
+        PlayerHabilities habilities = Make("PlayerHabilities", null).AddComponent<PlayerHabilities>();
+        GameObject abilities = Make("AbilityButtons", aHud, 700f, -500f);
         habilities.habilities = new GameObject[] { whipPrefab, catapultMarkPrefab };
         habilities.images = Blanks("Hability", 4);
         AbilityButton("RoyalWhip", abilities, 0f, habilities.images[0]);
@@ -1308,8 +1311,8 @@ public static class Scenes
     /// </summary>
     static void InfoPanels(GameObject aHud)
     {
-        // Named as ChangeStructure finds it.
-        HudStats hudStats = Make("InfoHUD", null).AddComponent<HudStats>();
+        // Named as ChangeStructure finds it, in the canvas with its panels.
+        HudStats hudStats = Make("InfoHUD", aHud).AddComponent<HudStats>();
         hudStats.InfoGoblins = InfoPanel("InfoGoblins", aHud, 5);
         Box(hudStats.InfoGoblins, 300f, 200f, false);
         hudStats.InfoGoblins.AddComponent<CloseInfoGoblin>();

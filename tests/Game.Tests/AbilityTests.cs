@@ -49,6 +49,8 @@ public class AbilityTests
         Host.Click(looter.transform.position, TestEngine.frameTime);
         Host.Frame(TestEngine.frameTime);
         Assert.Equal(120f, looter.velocityNow);
+        // The click fires the whip and opens no info panel on the goblin.
+        Assert.False(Object.FindObjectOfType<HudStats>().InfoGoblins.activeInHierarchy);
         Assert.Null(GameObject.Find("PlayerHabilities").GetComponent<PlayerHabilities>().activeButton);
         Assert.Equal(Color.red, button.GetComponent<Image>().color);
         Assert.False(button.GetComponent<EventTrigger>().enabled);

@@ -106,6 +106,23 @@ public class LevelRunTests
     }
 
     [Fact]
+    public void AfterAWinNoScriptThrowsWithAGoblinSelectedOrTheTowerCollapsing()
+    {
+        TestEngine.Playing("Level04");
+        Goblin looter = TestEngine.SummonLooter();
+        TestEngine.Seconds(1f);
+        Host.Click(looter.transform.position, TestEngine.frameTime);
+
+        GateFalls();
+        // As the tower's collapse clip ends: it leaves a build spot.
+        Host.Send(GameObject.Find("Tower"), "DestroyTower");
+        Host.Frames(20, TestEngine.frameTime);
+
+        Assert.NotNull(GameObject.Find("BuildEstructure(Clone)"));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void AReplayKeepsTheBestTimeAndCandiesAndGivesNoTimeCandyFromThreeMinutes()
     {
         LevelState levelState = TestEngine.Playing("Level02");
