@@ -58,6 +58,7 @@ public static class Scenes
     public static GameObject squareTowerPrefab;
     public static GameObject circleTowerPrefab;
     public static GameObject magicTowerPrefab;
+    public static GameObject arrowTowerPrefab;
     public static GameObject rangePrefab;
     public static GameObject whipPrefab;
     public static GameObject catapultMarkPrefab;
@@ -607,7 +608,7 @@ public static class Scenes
             tower.amountDamageLvl = 4f;
             tower.amountCdAttackLvl = 0.2f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(tower.gameObject);
+            tower.spawnTower = RebuildSite(tower.gameObject, 1);
             return tower.gameObject;
         });
         circleTowerPrefab = Host.Prefab(() =>
@@ -624,7 +625,7 @@ public static class Scenes
             tower.amountHpLvl = 60f;
             tower.amountDamageLvl = 4f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(tower.gameObject);
+            tower.spawnTower = RebuildSite(tower.gameObject, 1);
             return tower.gameObject;
         });
         magicTowerPrefab = Host.Prefab(() =>
@@ -640,9 +641,11 @@ public static class Scenes
             tower.amountHpLvl = 50f;
             tower.amountDamageLvl = 5f;
             tower.amountBeerAdwareLvl = 2;
-            tower.spawnTower = RebuildSite(tower.gameObject);
+            tower.spawnTower = RebuildSite(tower.gameObject, 1);
             return tower.gameObject;
         });
+        // The arrow tower a site raises; the site hands it its roads.
+        arrowTowerPrefab = Host.Prefab(() => Tower("WatchTower", Vector2.zero, null).gameObject);
     }
 
     static void EnemyStats(Enemy aEnemy, string aName, int aTypeEnemy, float aHp, float aDamage, float aVelocity, float aAttackCoolDown)
@@ -744,13 +747,14 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The site a fallen tower leaves: it waits for the gate to fall to hpPorcentToSpawnTower
-    /// percent (shown on its label), then puts aTower back one level up.
+    /// A site that raises aTower: in state 0 once the gate falls to hpPorcentToSpawnTower percent
+    /// (shown on its label), in state 1, the site a fallen tower leaves, once its countdown ends.
     /// </summary>
-    static GameObject RebuildSite(GameObject aTower)
+    static GameObject RebuildSite(GameObject aTower, int aState)
     {
         GameObject go = Animated("TowerSpawn");
         TowerSpawn spawn = go.AddComponent<TowerSpawn>();
+        spawn.currentState = aState;
         spawn.timeToSpawn = 10f;
         spawn.objectToSpawn = aTower;
         spawn.positionSpawn = go.transform;
@@ -760,7 +764,10 @@ public static class Scenes
         spawn.progressBar = Make("ProgressBar", go, 0f, 80f);
         spawn.progressBar.AddComponent<Image>();
         spawn.hammer = Make("Hammer", go);
-        go.AddComponent<TextTimeHpSpawn>().remainingHpToSpawn = Label("RemainingHp", go).gameObject;
+        if (aState == 0)
+        {
+            go.AddComponent<TextTimeHpSpawn>().remainingHpToSpawn = Label("RemainingHp", go).gameObject;
+        }
         return go;
     }
 
@@ -1194,6 +1201,10 @@ public static class Scenes
             Placed(circleTowerPrefab, new Vector2(-150f, -180f)).GetComponent<CircleTower>().pathAttack = new GameObject[] { road };
             Placed(magicTowerPrefab, new Vector2(420f, -180f)).GetComponent<MagicTower>().pathAttack = new GameObject[] { road };
             Placed(barrelPrefab, new Vector2(-250f, -70f));
+            // A site that raises an arrow tower by the road once the gate falls to its threshold.
+            GameObject site = RebuildSite(arrowTowerPrefab, 0);
+            site.transform.position = new Vector3(400f, 180f, 0f);
+            site.GetComponent<TowerSpawn>().pathAttack = new GameObject[] { road };
         }
         else if (aNumber == 6)
         {

@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The human towers shoot the goblins in their range by the rules of Goblin.Hit and
-/// HitPenetration, fall paying their beer and come back one level up once the gate has fallen far
-/// enough.
+/// HitPenetration, fall paying their beer and come back one level up when their site has counted
+/// down; Level05's site raises an arrow tower once the gate has fallen far enough.
 /// </summary>
 public class TowerTests
 {
@@ -68,17 +68,34 @@ public class TowerTests
     }
 
     [Fact]
-    public void AFallenTowerPaysItsBeerAndComesBackOneLevelUpOnceTheGateFalls()
+    public void AFallenTowerPaysItsBeerAndItsSiteRaisesItOneLevelUpAfterACountdownLongerEachLevel()
     {
         TestEngine.Playing("Level05");
-        GameObject tower = GameObject.Find("CircleTower");
         float beer = LevelState.levelBeer;
-
-        tower.GetComponent<Enemy>().Hit(1000f);
+        GameObject.Find("SquareTower").GetComponent<Enemy>().Hit(1000f);
         Host.Frames(2, TestEngine.frameTime);
-        Assert.True(tower == null);
-        Assert.Equal(beer + 5f, LevelState.levelBeer);
-        GameObject site = GameObject.Find("TowerSpawn(Clone)");
+        Assert.Equal(beer + 4f, LevelState.levelBeer);
+
+        // The site waits timeToSpawn 10 plus cdAmount 5 for each level above 1.
+        for (int level = 2; level <= 3; level++)
+        {
+            GameObject site = GameObject.Find("TowerSpawn(Clone)");
+            float wait = 10f + 5f * (level - 1);
+            Assert.False(TestEngine.Until(() => site == null, wait - 0.5f));
+            Assert.True(TestEngine.Until(() => site == null, 1f));
+            Enemy tower = GameObject.Find("SquareTower(Clone)").GetComponent<Enemy>();
+            Assert.Equal(150f + 50f * (level - 1), tower.hp);
+            tower.Hit(1000f);
+            Host.Frames(2, TestEngine.frameTime);
+        }
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void Level05sSiteRaisesAnArrowTowerOnTheRoadOnceTheGateFalls()
+    {
+        TestEngine.Playing("Level05");
+        GameObject site = GameObject.Find("TowerSpawn");
         Assert.Equal("80", site.GetComponentInChildren<Text>().text);
 
         CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
@@ -86,10 +103,11 @@ public class TowerTests
         Assert.False(TestEngine.Until(() => site == null, 1f));
         gate.Hit(gate.hp * 0.1f);
         Assert.True(TestEngine.Until(() => site == null, 0.2f));
-        Assert.Equal(180f + 60f, GameObject.Find("CircleTower(Clone)").GetComponent<Enemy>().hp);
+        Assert.True(GameObject.Find("WatchTower(Clone)").GetComponent<FirstEnemy>().IsInPath(GameObject.Find("Path")));
+        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, site.transform.position.x);
+        Assert.True(TestEngine.Until(() => looter.hp < 40f, 3f));
         Assert.Empty(Host.errors);
     }
-
 
     [Fact]
     public void TheArrowTowerFallsAtZeroHpAndPaysItsBeerWhenItsClipEnds()
@@ -112,33 +130,19 @@ public class TowerTests
         Assert.Empty(Host.errors);
     }
 
-    [Fact]
-    public void ARebuildSiteCountingDownWaitsLongerForEachLevel()
-    {
-        // A site set to count down from the start (state 1) rather than wait for the gate.
-        TestEngine.Playing("Level04");
-        GameObject prefab = Scenes.squareTowerPrefab.GetComponent<SquareTower>().spawnTower;
-        TowerSpawn site = UnityEngine.Object.Instantiate(prefab, new Vector2(-200f, -40f), Quaternion.identity).GetComponent<TowerSpawn>();
-        site.currentState = 1;
-        site.SetLevelTower(3, null);
-
-        Assert.False(TestEngine.Until(() => site == null, 10f + 2f * 5f - 0.5f));
-        Assert.True(TestEngine.Until(() => site == null, 1f));
-        Assert.Equal(150f + 2f * 50f, GameObject.Find("SquareTower(Clone)").GetComponent<Enemy>().hp);
-    }
-
     [Theory]
     [InlineData("Level05")]
     [InlineData("Level06")]
     public void EachHpBarHidesAtFullHpAndShowsWhatAHitLeaves(string aLevel)
     {
-        // In Level06 the gate falls to a fifth, so the three heroes come too.
+        // The gate falls to a fifth: in Level05 its site raises the arrow tower, in Level06 the
+        // three heroes come.
         TestEngine.Playing(aLevel);
         CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
         gate.Hit(gate.hp * 0.8f);
         Host.Frames(2, TestEngine.frameTime);
         HpBar[] bars = Object.FindObjectsOfType<HpBar>();
-        Assert.Equal(aLevel == "Level05" ? 5 : 6, bars.Length);
+        Assert.Equal(6, bars.Length);
         Assert.All(bars, b => Assert.False(b.progressBarGreen.activeSelf));
 
         // A barrel breaks at its first hit, whatever the damage.
