@@ -734,16 +734,25 @@ public static class Scenes
     static T TowerBody<T>(string aName, float aRange, string aNameObject, float aHp, float aDamage, float aAttackCoolDown) where T : Enemy
     {
         GameObject go = EnemyBody(aName, Vector2.zero, aRange, true, true);
-        GameObject firePoint = Make("FirePoint", go, 0f, 60f);
-        // The info collider, on the tower's body, as the arrow tower has it.
-        Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
-        firePoint.tag = "InfoTower";
+        TowerFirePoint(go);
         Inactive(Make("FallParticle", go));
         Sprite2D(Make("Flag", go, 0f, 90f));
         Bar(go, 100f);
         T tower = go.AddComponent<T>();
         EnemyStats(tower, aNameObject, 0, aHp, aDamage, 0f, aAttackCoolDown);
         return tower;
+    }
+
+    /// <summary>
+    /// A tower's fire point, which also carries the InfoTower box over the tower's body: the tower
+    /// scripts count their children exactly.
+    /// </summary>
+    static GameObject TowerFirePoint(GameObject aTower)
+    {
+        GameObject firePoint = Make("FirePoint", aTower, 0f, 60f);
+        Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
+        firePoint.tag = "InfoTower";
+        return firePoint;
     }
 
     /// <summary>
@@ -1508,10 +1517,7 @@ public static class Scenes
     static FirstEnemy Tower(string aName, Vector2 aPosition, GameObject aRoad)
     {
         GameObject go = EnemyBody(aName, aPosition, 220f, true, true);
-        GameObject firePoint = Make("FirePoint", go, 0f, 60f);
-        // The info collider, on the tower's body: FirstEnemy counts exactly four children.
-        Box(firePoint, 80f, 120f, false).offset = new Vector2(0f, -60f);
-        firePoint.tag = "InfoTower";
+        GameObject firePoint = TowerFirePoint(go);
         GameObject fall = Inactive(Make("FallParticle", go));
         GameObject fall2 = Inactive(Make("FallParticle2", go));
         Bar(go, 100f);
