@@ -57,6 +57,8 @@ public class FirstEnemy : Enemy
     {
         animatorComponent = GetComponent<Animator>();
         shakeComponent = GetComponent<ShakeOject>();
+        // Found here too, as a tower a site raises may shoot a goblin in range before its first LateUpdate.
+        audioManager = FindObjectOfType<AudioManager>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         // hpMax is read in Start, which runs after a SetStats call made right after Instantiate,
         // so level bonuses are included.

@@ -101,10 +101,11 @@ public class TowerTests
         CastleGate gate = GameObject.Find("Gate").GetComponent<CastleGate>();
         gate.Hit(gate.hp * 0.15f);
         Assert.False(TestEngine.Until(() => site == null, 1f));
+        // A goblin already in range is shot in the frame the tower rises.
+        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, site.transform.position.x);
         gate.Hit(gate.hp * 0.1f);
         Assert.True(TestEngine.Until(() => site == null, 0.2f));
         Assert.True(GameObject.Find("WatchTower(Clone)").GetComponent<FirstEnemy>().IsInPath(GameObject.Find("Path")));
-        Goblin looter = TestEngine.OnRoad(Scenes.looterPrefab, site.transform.position.x);
         Assert.True(TestEngine.Until(() => looter.hp < 40f, 3f));
         Assert.Empty(Host.errors);
     }
