@@ -7,8 +7,8 @@ public class CheaterHousband : Goblin
 
     private void Start()
     {
-        // Setup runs only if wife is already set; it is then replaced by the second child.
-        if (wife != null)
+        // The wife is the second child, whether or not the field was set.
+        if (transform.childCount > 1)
         {
             //Busca el gameObject de la mujer y configura su objeto marido
             wife = this.transform.GetChild(1).gameObject;

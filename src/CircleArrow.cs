@@ -52,7 +52,7 @@ public class CircleArrow : MonoBehaviour
                 timer += Time.deltaTime;
                 // Width swings between 1 and 1 + timeToDestiny / 2 while the first 80% of the
                 // flight passes.
-                transform.localScale = new Vector4(Mathf.PingPong(timer, timeToDestiny / 2) + 1, transform.localScale.x, transform.localScale.y, transform.localScale.z);
+                transform.localScale = new Vector3(Mathf.PingPong(timer, timeToDestiny / 2) + 1, transform.localScale.y, transform.localScale.z);
             }
             
 

@@ -218,7 +218,7 @@ public class Harasser : Goblin
             GoblinArrow aux3 = temporal3.GetComponent<GoblinArrow>();
             if (aux3 != null)
             {
-                aux3.setTarget(enemyAttacking.GetComponent<Enemy>().transform, velocityArrow, damage);
+                aux3.setTarget(enemyAttacking.GetComponent<Enemy>().transform, velocityArrow, damageNow);
             }
         }
     }

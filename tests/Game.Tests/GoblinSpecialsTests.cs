@@ -156,6 +156,8 @@ public class GoblinSpecialsTests
         TestEngine.Playing("Level04");
         GameController.gameController.harasserUpgrades = 2;
         Harasser harasser = Summon<Harasser>(Scenes.harasserPrefab);
+        // A chaman's damage buff rides on the arrow.
+        harasser.AddDamageBuff(4f);
         Assert.True(TestEngine.Until(() => harasser.currentState == harasser.GetAttackTargetState(), 40f));
         Assert.Equal(1.5f, harasser.GetComponent<Animator>().speed);
         Enemy target = harasser.enemyAttacking.GetComponent<Enemy>();
@@ -165,7 +167,7 @@ public class GoblinSpecialsTests
         Assert.NotNull(GameObject.Find("GoblinArrow(Clone)"));
         Assert.True(TestEngine.Until(() => target.hp < hp, 2f));
 
-        Assert.Equal(hp - harasser.damage, target.hp);
+        Assert.Equal(hp - (harasser.damage + 4f), target.hp);
         Assert.Empty(Host.errors);
     }
 
@@ -235,8 +237,11 @@ public class GoblinSpecialsTests
     [Fact]
     public void CheaterWifeGoesOnFightingOnceHerHusbandFalls()
     {
+        // A husband whose wife field is left unset finds her as his second child.
         TestEngine.Playing("Level04");
+        Scenes.cheaterPrefab.GetComponent<CheaterHousband>().wife = null;
         CheaterHousband husband = Summon<CheaterHousband>(Scenes.cheaterPrefab);
+        Host.Frame(TestEngine.frameTime);
         CheaterWife wife = husband.wife.GetComponent<CheaterWife>();
         CastleGate gate = Find<CastleGate>("Gate");
         Assert.True(TestEngine.Until(() => husband.transform.position.x >= Scenes.pathPoints[4].x - 30f, 30f));

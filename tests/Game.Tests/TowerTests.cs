@@ -39,6 +39,19 @@ public class TowerTests
     }
 
     [Fact]
+    public void TheCircleTowersArrowSwellsInWidthAloneOnItsWay()
+    {
+        TestEngine.Playing("Level05");
+        TestEngine.OnRoad(Scenes.shielderPrefab, GameObject.Find("CircleTower").transform.position.x);
+        Assert.True(TestEngine.Until(() => GameObject.Find("CircleArrow(Clone)") != null, 3f));
+        Transform arrow = GameObject.Find("CircleArrow(Clone)").transform;
+        Host.Frames(3, TestEngine.frameTime);
+
+        Assert.True(arrow.localScale.x > 1f);
+        Assert.Equal(1f, arrow.localScale.y);
+    }
+
+    [Fact]
     public void TheMagicBeamTurnsToAGoblinAboveItAndItsBlastHitsEveryGoblinInItsArea()
     {
         // The beam turns up and to the left, toward a target that is not to its right; its blast
