@@ -69,7 +69,7 @@ public class HabilityChief : MonoBehaviour
     {
         if(nearGoblins != null)
         {
-            for (int i = 0; i < nearGoblins.Count; i++)
+            for (int i = nearGoblins.Count - 1; i >= 0; i--)
             {
                 if (nearGoblins[i] == null)
                 {
@@ -120,11 +120,11 @@ public class HabilityChief : MonoBehaviour
                 }
             }
 
-            chiefAttacking = false;
             // The stop broadcast runs once per order. AttackNearEnemy clears the flag when it
             // sends an order again.
             orderStopAttackSended = true;
         }
+        chiefAttacking = false;
     }
 
     public void StartHability()

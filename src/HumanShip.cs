@@ -41,6 +41,12 @@ public class HumanShip : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
+        // While the game is paused the ship neither moves nor counts down nor lands warriors.
+        if (levelState.gamePaused)
+        {
+            return;
+        }
+
         // Cool down to spawn enemies
         if(objectsInst)
         {

@@ -101,7 +101,8 @@ public class InstanseEstructure : MonoBehaviour
             // all see the click.
             RaycastHit2D[] hit = Physics2D.RaycastAll(mousePos, Vector2.zero);
 
-            if (IsObjectHit(hit, gameObject))
+            // A click while the build counts down is ignored, so it is paid once.
+            if (IsObjectHit(hit, gameObject) && !instanting)
             {
                 if (LevelState.levelBeer >= estructureCost)
                 {

@@ -188,12 +188,12 @@ public class LevelState : MonoBehaviour {
     #region Métodos Normales
 
     /// <summary>
-    /// Removing while walking forward skips the item that slides into index i; it is picked up on a
-    /// later frame.
+    /// Walking back from the end, a removal shifts no item still to be checked, so the list is
+    /// clean in one pass.
     /// </summary>
     void UpadteListGoblins()
     {
-        for (int i = 0; i < goblins.Count; i++)
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null || goblins[i].tag == "Die")
             {
@@ -203,7 +203,7 @@ public class LevelState : MonoBehaviour {
     }
     void UpadteListEnemies()
     {
-        for (int i = 0; i < enemies.Count; i++)
+        for (int i = enemies.Count - 1; i >= 0; i--)
         {
             if (enemies[i] == null || enemies[i].tag == "Die")
             {
@@ -540,8 +540,8 @@ public class LevelState : MonoBehaviour {
 
 
             // The save runs once per level even though WinCondition keeps running every frame
-            // after a win.
-            if (!saveXML)
+            // after a win, and waits for the victory image to fade in, when the sweets are counted.
+            if (!saveXML && victoryObject.GetComponent<Image>().color.a == 1)
             {
                 GameController.gameController.SaveFile();
                 saveXML = true;

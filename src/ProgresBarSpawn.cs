@@ -87,6 +87,7 @@ public class ProgresBarSpawn : MonoBehaviour
             transform.localScale = Vector3.Lerp(targetScale, actualScale, t);
             yield return null;
         }
+        transform.localScale = actualScale;
     }
 
     float Mapeo(float value, float inMin, float inMax, float outMin, float outMax)

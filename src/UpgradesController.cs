@@ -386,8 +386,8 @@ public class UpgradesController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only Looter, Shielder, Vulture, Harasser, Rider, Watchtower, Chaman, RoyalWhip and Catapult
-    /// are incremented; other names change nothing.
+    /// Only Looter, Shielder, Vulture, Harasser, Rider, Cooper, Watchtower, Chaman, AncestralTree,
+    /// RoyalWhip and Catapult are incremented; other names change nothing.
     /// </summary>
     public void AddUpgradeTo(string aUpgrade)
     {
@@ -415,6 +415,11 @@ public class UpgradesController : MonoBehaviour
             GameController.gameController.riderUpgrades += 1;
         }
 
+        else if (aUpgrade == "Cooper")
+        {
+            GameController.gameController.cooperUpgrades += 1;
+        }
+
         else if (aUpgrade == "Watchtower")
         {
             GameController.gameController.watchtowerUpgrades += 1;
@@ -423,6 +428,11 @@ public class UpgradesController : MonoBehaviour
         else if (aUpgrade == "Chaman")
         {
             GameController.gameController.chamanUpgrades += 1;
+        }
+
+        else if (aUpgrade == "AncestralTree")
+        {
+            GameController.gameController.ancestralTreeUpgrades += 1;
         }
 
         else if (aUpgrade == "RoyalWhip")

@@ -96,7 +96,9 @@ public class Vulture : MonoBehaviour
                 animatorComponent.enabled = true;
             }
 
-            if(goblinComponent.enemyAttacking != null)
+            // Any target that is not a structure takes the plain damage below, even one that
+            // follows a structure with no frame between.
+            if(goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy == 0)
             {
                 int enemyType = goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy;
                 // Against a structure (typeEnemy 0) damage is 30 from upgrade 1 and 50 from

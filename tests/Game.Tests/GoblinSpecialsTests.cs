@@ -151,6 +151,22 @@ public class GoblinSpecialsTests
     }
 
     [Fact]
+    public void ChiefOrdersGivenWithNoEnemyNearEndAfterTheirDurationToo()
+    {
+        TestEngine.Playing("Level04");
+        Goblin chief = Summon<Goblin>(Scenes.chiefPrefab);
+        HabilityChief order = chief.GetComponentInChildren<HabilityChief>();
+        order.durationAttack = 1f;
+        for (int i = 0; i < 2; i++)
+        {
+            order.StartHability();
+            Assert.True(TestEngine.Until(() => !order.chiefAttacking, order.durationAttack + 1f));
+            Assert.True(TestEngine.Until(() => order.attackTimer <= 0f, order.durationAttack + 1f));
+        }
+        Assert.Null(chief.nearEnemy);
+    }
+
+    [Fact]
     public void HarasserShootsAnArrowThatHitsItsTargetAtItsUpgradedPace()
     {
         TestEngine.Playing("Level04");

@@ -114,6 +114,15 @@ public class HumanUnitTests
         Assert.True(TestEngine.Until(() => GameObject.Find("HumanShip(Clone)") != null, 2.5f));
         Assert.Equal("2", spawner.cantWarriorsToSpawn.GetComponent<Text>().text);
         Assert.Empty(Warriors());
+        // A pause holds the ship where it is, with its warriors aboard.
+        Transform ship = GameObject.Find("HumanShip(Clone)").transform;
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame(TestEngine.frameTime);
+        Vector3 at = ship.position;
+        TestEngine.Seconds(6f);
+        Assert.Equal(at, ship.position);
+        Assert.Empty(Warriors());
+        Host.PressKey(KeyCode.Escape);
         Assert.True(TestEngine.Until(() => Warriors().Length == 2, 6f));
         Assert.True(GameObject.Find("HumanShip(Clone)").GetComponent<Animator>().GetBool("Stop"));
         Assert.Empty(Host.errors);

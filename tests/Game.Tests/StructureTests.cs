@@ -92,6 +92,10 @@ public class StructureTests
         LevelState.levelBeer = 10f;
         Host.Click(change.transform.position, TestEngine.frameTime);
         Assert.Equal(7f, LevelState.levelBeer);
+        // A second click while it builds charges nothing more.
+        Assert.True(change.activeInHierarchy);
+        Host.Click(change.transform.position, TestEngine.frameTime);
+        Assert.Equal(7f, LevelState.levelBeer);
         TestEngine.Seconds(3.2f);
         Assert.True(tower == null);
         Assert.Equal((Vector3)Scenes.buildPoint, GameObject.Find("GoblinCatchTower(Clone)").transform.position);

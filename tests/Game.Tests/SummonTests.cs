@@ -61,6 +61,9 @@ public class SummonTests
         TestEngine.Seconds(1.1f);
         Assert.Equal(0f, Spawn().GetTimer());
         Assert.Equal(1f, bar.fillAmount);
+        // Its pulse on filling ends at the bar's own size.
+        TestEngine.Seconds(0.5f);
+        Assert.Equal(new Vector3(1f, 1f, 1f), bar.transform.localScale);
         Assert.Empty(Host.errors);
     }
 

@@ -60,7 +60,7 @@ public class UpgradesTests
     }
 
     [Fact]
-    public void RiderTiersAreBought()
+    public void RiderCooperAndAncestralTreeTiersAreBought()
     {
         UpgradesController upgrades = OpenUpgrades(6, 5);
         upgrades.SelectRider();
@@ -68,6 +68,12 @@ public class UpgradesTests
         upgrades.Upgrade2();
         Assert.Equal("2 | Disponibles: 3", Shown(upgrades));
         Assert.Equal(2, GameController.gameController.riderUpgrades);
+        upgrades.SelectCooper();
+        upgrades.Upgrade1();
+        upgrades.SelectAncestralTree();
+        upgrades.Upgrade1();
+        Assert.Equal("1 | Disponibles: 1", Shown(upgrades));
+        Assert.Equal(1, GameController.gameController.cooperUpgrades);
     }
 
     [Fact]
