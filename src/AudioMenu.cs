@@ -21,7 +21,7 @@ public class AudioMenu : MonoBehaviour
             // still found.
             audioManager = FindObjectOfType<AudioManager>();
         }
-        if(!audioManager.IsPlayingSound("Menu"))
+        if(audioManager != null && !audioManager.IsPlayingSound("Menu"))
         {
             audioManager.PlaySound("Menu");
         }

@@ -71,7 +71,7 @@ public class BarrelCooper : MonoBehaviour
 
     void UpdateNearEnemies()
     {
-        for (int i = 0; i < nearEnemies.Count - 1; i++)
+        for (int i = nearEnemies.Count - 1; i >= 0; i--)
         {
             if (nearEnemies[i] == null)
             {

@@ -95,10 +95,10 @@ public class Barricade : Enemy
     {
         if (listGoblins.Count > 0)
         {
-            for (int i = 0; i < listGoblins.Count; i++)
+            for (int i = listGoblins.Count - 1; i >= 0; i--)
             {
-                // Removing inside an ascending for loop skips the element that slides into index
-                // i; that one is caught on the next frame.
+                // Walking back from the end, a removal shifts no entry still to be checked, so
+                // every goblin is looked at each frame.
                 if (listGoblins[i]==null)
                 {
                     listGoblins.Remove(listGoblins[i]);
@@ -125,7 +125,7 @@ public class Barricade : Enemy
     {
         if (listHuman.Count > 0)
         {
-            for (int i = 0; i < listHuman.Count; i++)
+            for (int i = listHuman.Count - 1; i >= 0; i--)
             {
                 if (listHuman[i] == null)
                 {

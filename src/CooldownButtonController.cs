@@ -156,8 +156,8 @@ public class CooldownButtonController : MonoBehaviour
     }
 
     /// <summary>
-    /// Grows to 1.2 over scaleDuration seconds, then shrinks back over the same time toward the
-    /// scale captured at the start.
+    /// Grows to 1.2 over scaleDuration seconds, then shrinks back over the same time to the scale
+    /// captured at the start.
     /// </summary>
     private IEnumerator ScaleObject()
     {
@@ -180,5 +180,6 @@ public class CooldownButtonController : MonoBehaviour
             transform.localScale = Vector3.Lerp(targetScale, actualScale, t);
             yield return null;
         }
+        transform.localScale = actualScale;
     }
 }

@@ -101,9 +101,9 @@ public class DistanceManager : MonoBehaviour
     /// </summary>
     private void UpdateNearObjectsList()
     {
-        // Removing while moving forward skips the element after each one removed; any skipped
-        // entries are caught on the next frame.
-        for (int i = 0; i < nearObjects.Count; i++)
+        // Walking back from the end, a removal shifts no entry still to be checked, so the list
+        // is clean in one pass.
+        for (int i = nearObjects.Count - 1; i >= 0; i--)
         {
             if (nearObjects[i] == null || nearObjects[i].tag == "Die")
             {

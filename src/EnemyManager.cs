@@ -98,7 +98,7 @@ public class EnemyManager : MonoBehaviour
     {
         if(nearEnemies != null)
         {
-            for (int i = 0; i < nearEnemies.Count; i++)
+            for (int i = nearEnemies.Count - 1; i >= 0; i--)
             {
                 if (nearEnemies[i] == null)
                 {

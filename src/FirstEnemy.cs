@@ -137,7 +137,7 @@ public class FirstEnemy : Enemy
 
     void UpdateList()
     {
-        for (int i = 0; i < goblins.Count; i++)
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null || goblins[i].tag == "Die")
             {

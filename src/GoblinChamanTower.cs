@@ -78,7 +78,7 @@ public class GoblinChamanTower : GoblinStructure
     }
     public void UpdateGoblinList()
     {
-        for (int i = 0; i < goblinList.Count; i++)
+        for (int i = goblinList.Count - 1; i >= 0; i--)
         {
             if (goblinList[i] == null || goblinList[i].tag == "Die")
             {

@@ -82,9 +82,9 @@ public class GoblinWatchtower : GoblinStructure
     }
     private void UpdateList()
     {
-        // Removing inside a forward loop skips the entry that slides into index i; it is caught on
-        // a later frame.
-        for (int i = 0; i < goblins.Count; i++)
+        // Walking back from the end, a removal shifts no entry still to be checked, so the list
+        // is clean in one pass.
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null || goblins[i].tag == "Die")
             {

@@ -101,9 +101,9 @@ public class GodTower : Enemy
     /// </summary>
     void UpdateList()
     {
-        // Removing inside a forward loop shifts the next entry into index i, so that entry is
-        // skipped this frame and checked on a later frame.
-        for (int i = 0; i < goblins.Count; i++)
+        // Walking back from the end, a removal shifts no entry still to be checked, so the list
+        // is clean in one pass.
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null || goblins[i].tag == "Die")
             {

@@ -289,8 +289,8 @@ public class HabilityLooter : MonoBehaviour
             }
             looted = true;
         }
-        // Hidden for timeInTabern; the public timeInsideTabern is not read here.
-        Invoke("UnHideSprite", timeInTabern);
+        // Hidden for the public timeInsideTabern.
+        Invoke("UnHideSprite", timeInsideTabern);
 
 
     }

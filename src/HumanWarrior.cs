@@ -213,8 +213,8 @@ public class HumanWarrior : Enemy
 
     /// <summary>
     /// Picks the animator "State" integer: 6 standing, 1 and 2 for the two vertical movement angle
-    /// bands, 0 sideways, 3 attacking. When dying it is a random 4 or 5, since the int max of
-    /// Random.Range is exclusive.
+    /// bands, 0 sideways, 3 attacking. When dying it is a random 4 or 5, picked once, since the int
+    /// max of Random.Range is exclusive.
     /// </summary>
     internal void AnimationUpdate()
     {
@@ -273,7 +273,7 @@ public class HumanWarrior : Enemy
                 animationState = 3;
             }
         }
-        else
+        else if (animationState != 4 && animationState != 5)
         {
             animationState = UnityEngine.Random.Range(4, 6);
         }
@@ -465,7 +465,7 @@ public class HumanWarrior : Enemy
         {
             IddleAnimation = true;
         }
-        else if (IddleAnimation)
+        else if (aState != iddleState && IddleAnimation)
         {
             IddleAnimation = false;
         }

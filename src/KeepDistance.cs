@@ -31,12 +31,11 @@ public class KeepDistance : MonoBehaviour
 		//In the first list the objects that are no longer in the scene are removed
 		if (listPlayers.Count > 0)
         {
-            for (int i = 0; i < listPlayers.Count; i++)
+            for (int i = listPlayers.Count - 1; i >= 0; i--)
             {
                 if (listPlayers[i] == null)
                 {
-                    // Removing while iterating skips the next entry; it is cleaned up on a later
-                    // frame.
+                    // Walking back from the end, a removal shifts no entry still to be checked.
                     listPlayers.Remove(listPlayers[i]);
                 }
             }
@@ -46,7 +45,7 @@ public class KeepDistance : MonoBehaviour
         //AS the same as the goblins list.
         if (listEnemies.Count > 0)
         {
-            for (int i = 0; i < listEnemies.Count; i++)
+            for (int i = listEnemies.Count - 1; i >= 0; i--)
             {
                 if (listEnemies[i] == null)
                 {

@@ -111,7 +111,7 @@ public class MagicArrow : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Only the assigned target detonates the arrow; other player creatures pass through.
-        if(collision.tag == "Player" && collision.gameObject == target.gameObject)
+        if(collision.tag == "Player" && collision.transform == target)
         {
             HitTarget();
             Destroy(gameObject);

@@ -87,9 +87,9 @@ public class MagicTower : Enemy
     private void UpdateList()
     {
 
-        // Removing while counting up skips the element that slides into slot i; the skipped entry
-        // is caught on a later frame.
-        for (int i = 0; i < goblins.Count; i++)
+        // Walking back from the end, a removal shifts no entry still to be checked, so the list
+        // is clean in one pass.
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null || goblins[i].tag == "Die")
                 goblins.Remove(goblins[i]);

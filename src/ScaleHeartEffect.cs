@@ -13,6 +13,7 @@ public class ScaleHeartEffect : MonoBehaviour {
 
 	//Serialized fields
 	private float scaleDuration = 0.15f;
+	private Vector3 originalScale;
 
 	// Use this for initialization
 	void Awake ()
@@ -23,6 +24,7 @@ public class ScaleHeartEffect : MonoBehaviour {
 	{
 		//This one gets the last life from the LevelState
 		lastLife = LevelState.levelLife;
+		originalScale = transform.localScale;
 
 	}
 	
@@ -33,8 +35,8 @@ public class ScaleHeartEffect : MonoBehaviour {
 		//if the current life is lower than the last life, it animates ...
 		if (LevelState.levelLife < lastLife)
 		{
-			// A second loss during the animation starts another coroutine, and the copies then
-			// fight over the scale.
+			// A second loss during the animation starts another coroutine; the copies fight over
+			// the scale, and each ends at the heart's own size.
 			StartCoroutine(ScaleObject());
 			lastLife = LevelState.levelLife;
 		}
@@ -45,7 +47,7 @@ public class ScaleHeartEffect : MonoBehaviour {
 	/// </summary>
 	private System.Collections.IEnumerator ScaleObject()
 	{
-		Vector3 actualScale = transform.localScale;
+		Vector3 actualScale = originalScale;
 		Vector3 targetScale = new Vector3(1.2f, 1.2f, 1.2f);
 		float t = 0f;
 		while (t < 1f)
@@ -61,5 +63,6 @@ public class ScaleHeartEffect : MonoBehaviour {
 			yield return null;
 			t += Time.deltaTime / scaleDuration;
 		}
+		transform.localScale = actualScale;
 	}
 }

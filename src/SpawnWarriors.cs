@@ -170,7 +170,7 @@ public class SpawnWarriors : MonoBehaviour
     /// </summary>
     void UpdateWarriorInSceneList(){    //me fijo si me cambio la escena (por si alguno es destruido) y actualizo la lista si es necesario
         if(warriorsInScene.Count > 0){
-            for (int i = 0; i < warriorsInScene.Count; i++)
+            for (int i = warriorsInScene.Count - 1; i >= 0; i--)
             {
                 if(warriorsInScene[i] == null){     //significaria que me cambio la escena
                     warriorsInScene.Remove(warriorsInScene[i]); //lo remuevo de la lista

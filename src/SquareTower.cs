@@ -99,7 +99,7 @@ public class SquareTower : Enemy
 
         // Only null entries are removed here; goblins tagged "Die" stay listed but are never
         // picked as a target.
-        for (int i = 0; i < goblins.Count; i++)
+        for (int i = goblins.Count - 1; i >= 0; i--)
         {
             if (goblins[i] == null)
                 goblins.Remove(goblins[i]);

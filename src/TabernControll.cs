@@ -208,7 +208,7 @@ public class TabernControll : GoblinStructure
     /// </summary>
     void UpdateWarriorList()
     {
-        for (int i = 0; i < humanWarriorList.Count; i++)
+        for (int i = humanWarriorList.Count - 1; i >= 0; i--)
         {
             if (humanWarriorList[i] == null || humanWarriorList[i].transform.tag == "Die")
             {
@@ -219,7 +219,7 @@ public class TabernControll : GoblinStructure
 
     void UpdateGoblinList()
     {
-        for (int i = 0; i < goblinsList.Count; i++)
+        for (int i = goblinsList.Count - 1; i >= 0; i--)
         {
             if (goblinsList[i] == null || goblinsList[i].transform.tag == "Die")
             {
@@ -230,7 +230,7 @@ public class TabernControll : GoblinStructure
 
     void UpdateLootersList()
     {
-        for (int i = 0; i < lootersList.Count; i++)
+        for (int i = lootersList.Count - 1; i >= 0; i--)
         {
             if (lootersList[i] == null || lootersList[i].transform.tag == "Die")
             {
