@@ -51,7 +51,7 @@ public class ButtonsController : MonoBehaviour
 
     public void Pause()
     {
-        levelState.GetComponent<LevelState>().PauseGame();
+        levelState.PauseGame();
     }
 
 }

@@ -83,9 +83,9 @@ public class CatapultRock : MonoBehaviour
             }
             if (time < timeToDestiny)
             {
-                destinyNull = new Vector3(Tb.x, Tb.y, Tb.z);
+                destinyNull = Tb;
                 a = Ta;
-                b = new Vector3(Tb.x, Tb.y, Tb.z);
+                b = Tb;
                 // Flight fraction from 0 to just under 1; % 1 keeps it below 1 while time <
                 // timeToDestiny.
                 this.objectT = time / timeToDestiny % 1;

@@ -128,7 +128,7 @@ public class GoblinArrow : MonoBehaviour {
 
         //Efecto de flecha exploto
         GameObject auxEffect = 
-            Instantiate(explotionBulletEffect, new Vector2(transform.position.x, transform.position.y), Quaternion.identity) as GameObject;
+            Instantiate(explotionBulletEffect, new Vector2(transform.position.x, transform.position.y), Quaternion.identity);
         // Random roll only so repeated impact effects don't all look alike.
         auxEffect.transform.Rotate(new Vector3(0f, 0f, Random.Range(-180, 180)));
 

@@ -302,8 +302,7 @@ public class HumanArcher : MonoBehaviour
         // -destinyRange..destinyRange.
         float aux = Random.Range(0, destinyRange);
 
-        int num = Random.Range(0, 2);
-        if (num == 0)
+        if (Random.Range(0, 2) == 0)
         {
             aux = aux * -1;
         }

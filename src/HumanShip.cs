@@ -85,7 +85,7 @@ public class HumanShip : MonoBehaviour
                     int path = Random.Range(0, pathesWarriors.transform.childCount);
                     // Each warrior lands at a random offset of 0 to 31 units on each axis from
                     // positionSpawn, since the int Range excludes 32.
-                    GameObject instantitive = (GameObject)Instantiate(objectToSpawn, new Vector2(positionSpawn.transform.position.x + Random.Range(0, 32), positionSpawn.transform.position.y + Random.Range(0, 32)), Quaternion.identity);
+                    GameObject instantitive = Instantiate(objectToSpawn, new Vector2(positionSpawn.transform.position.x + Random.Range(0, 32), positionSpawn.transform.position.y + Random.Range(0, 32)), Quaternion.identity);
                     
                     if (instantitive.GetComponent<HumanWarrior>())
                         instantitive.GetComponent<HumanWarrior>().SetPathObject(pathesWarriors.transform.GetChild(path).gameObject);

@@ -93,9 +93,7 @@ public class InstanseEstructure : MonoBehaviour
         // Clicks are ignored while paused and after the level is won or lost.
         if (Input.GetMouseButtonDown(0) && !levelState.gamePaused && !levelState.GetWinConditionState() && !levelState.GetLooseConditionState())
         {
-            Vector2 mousePos = new Vector2();
-
-            mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // A zero-length ray returns every 2D collider under the cursor, so overlapping buttons
             // all see the click.

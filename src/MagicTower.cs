@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class MagicTower : Enemy
 {
-    private System.Collections.Generic.List<Transform> goblins = new System.Collections.Generic.List<Transform>();
+    private List<Transform> goblins = new List<Transform>();
     public int towerLevel = 1;
 
     public float velocitySpell;
@@ -140,7 +140,7 @@ public class MagicTower : Enemy
 
         Vector3 dir = target.transform.position - transform.position;
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject arrowObj = (GameObject)Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
+        GameObject arrowObj = Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
         MagicArrow arrow = arrowObj.GetComponent<MagicArrow>();
         if (arrow != null)
             arrow.setTarget(target.transform, velocitySpell, damage);
@@ -186,7 +186,7 @@ public class MagicTower : Enemy
             // Instantative the new tower spawn
             if (towerSpawned == null)
             {
-                towerSpawned = (GameObject)Instantiate(spawnTower, positionSpawn.position, Quaternion.identity);
+                towerSpawned = Instantiate(spawnTower, positionSpawn.position, Quaternion.identity);
                 // Establish tower level to tower spawn
                 towerSpawned.GetComponent<TowerSpawn>().SetLevelTower(towerLevel + 1, pathAttack);
 

@@ -146,7 +146,7 @@ public class SquareTower : Enemy
         
         Vector3 dir = target.transform.position - transform.position;
         float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
-        GameObject arrowObj = (GameObject)Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
+        GameObject arrowObj = Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
         GodArrow arrow = arrowObj.GetComponent<GodArrow>();
         if (arrow != null)
             arrow.setTarget(target, velocityArrow, damage);
@@ -176,7 +176,7 @@ public class SquareTower : Enemy
             // Instentative new tower spawn
             if (towerSpawned == null)
             {
-                towerSpawned = (GameObject)Instantiate(spawnTower, positionSpawn.position, Quaternion.identity);
+                towerSpawned = Instantiate(spawnTower, positionSpawn.position, Quaternion.identity);
                 // Set the level next to spawn
                 towerSpawned.GetComponent<TowerSpawn>().SetLevelTower(towerLevel + 1, pathAttack);
 

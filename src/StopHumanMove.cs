@@ -6,10 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class StopHumanMove : MonoBehaviour
 {
-    public StopHumanMove()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {

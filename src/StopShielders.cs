@@ -127,7 +127,7 @@ public class StopShielders : MonoBehaviour
             for (int i = 0; i < cantInst; i++)
             {
                 int emptyPosition = EmptyPosition(); // position in the list to instance
-                GameObject instantitive = (GameObject)Instantiate(objectToSpawn, positionSpawn.position, Quaternion.identity);
+                GameObject instantitive = Instantiate(objectToSpawn, positionSpawn.position, Quaternion.identity);
                 // Slots are reused by index so each shielder keeps the stop point of its slot;
                 // EmptyPosition returns -1 if no slot is null, so shieldersList must hold
                 // countShieldersStop entries.

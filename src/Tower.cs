@@ -66,7 +66,7 @@ public class Tower : MonoBehaviour
 
 	void Shoot()
 	{
-		GameObject arrowObj = (GameObject)Instantiate(arrowPrefab, firePoint.position, firePoint.rotation);
+		GameObject arrowObj = Instantiate(arrowPrefab, firePoint.position, firePoint.rotation);
 		Arrow arrow = arrowObj.GetComponent<Arrow>();
 
 		if (arrow != null) {
