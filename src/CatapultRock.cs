@@ -244,60 +244,60 @@ public class CatapultRock : MonoBehaviour
             {
                 if (nearEnemies[i] != null)
                 {
-                    GameObject clone = nearEnemies[i];
+                    GameObject enemy = nearEnemies[i];
                     if (gameController.catapultUpgrades == 0)
                     {
-                        if (clone.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
+                        if (enemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
                         {
-                            clone.GetComponent<Enemy>().Hit(50);
+                            enemy.GetComponent<Enemy>().Hit(50);
                         }
                         else
                         {
-                            clone.GetComponent<Enemy>().HitCatapult(50);
+                            enemy.GetComponent<Enemy>().HitCatapult(50);
                         }
                     }
                     else if (gameController.catapultUpgrades == 1)
                     {
-                        if (clone.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
+                        if (enemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
                         {
-                            clone.GetComponent<Enemy>().Hit(100);
+                            enemy.GetComponent<Enemy>().Hit(100);
                         }
                         else
                         {
-                            clone.GetComponent<Enemy>().HitCatapult(50);
+                            enemy.GetComponent<Enemy>().HitCatapult(50);
                         }
                     }
                     else if (gameController.catapultUpgrades == 2)
                     {
-                        if (clone.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
+                        if (enemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
                         {
-                            clone.GetComponent<Enemy>().Hit(150);
+                            enemy.GetComponent<Enemy>().Hit(150);
                         }
                         else
                         {
-                            clone.GetComponent<Enemy>().HitCatapult(70);
+                            enemy.GetComponent<Enemy>().HitCatapult(70);
                         }
                     }
                     else if (gameController.catapultUpgrades == 3)
                     {
-                        if (clone.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
+                        if (enemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
                         {
-                            clone.GetComponent<Enemy>().Hit(200);
+                            enemy.GetComponent<Enemy>().Hit(200);
                         }
                         else
                         {
-                            clone.GetComponent<Enemy>().HitCatapult(100);
+                            enemy.GetComponent<Enemy>().HitCatapult(100);
                         }
                     }
                     else if (gameController.catapultUpgrades == 4)
                     {
-                        if (clone.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
+                        if (enemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
                         {
-                            clone.GetComponent<Enemy>().Hit(300);
+                            enemy.GetComponent<Enemy>().Hit(300);
                         }
                         else
                         {
-                            clone.GetComponent<Enemy>().HitCatapult(100);
+                            enemy.GetComponent<Enemy>().HitCatapult(100);
                         }
                     }
                     // Set when a Basic enemy still tagged "Enemy" was in the blast; nothing shown

@@ -294,9 +294,9 @@ public class DialogueManager : MonoBehaviour
 	/// <summary>
 	/// DialoguesInEvent is used to count the Dialogues in the current Event
 	/// </summary>
-	public int DialoguesInEvent(EventClass aCountDialogues)
+	public int DialoguesInEvent(EventClass aEvent)
     {
-       return aCountDialogues.Count();
+       return aEvent.Count();
     }
 
 

@@ -13,18 +13,18 @@ public class FadeObject : MonoBehaviour
 
     // Private fields ------------------
     private List<GameObject> objectsToFade;
-    Transform[] test;
+    Transform[] childTransforms;
 
 	void Awake ()
     {
         // Children must be active at Awake to be collected, because inactive transforms are
         // skipped. Only objects present at that moment ever fade.
         gameObject.SetActive(true);
-        test = GetComponentsInChildren<Transform>(false);
+        childTransforms = GetComponentsInChildren<Transform>(false);
         objectsToFade = new List<GameObject>();
-        for (int i = 0; i < test.Length; i++)
+        for (int i = 0; i < childTransforms.Length; i++)
         {
-            objectsToFade.Add(test[i].gameObject);
+            objectsToFade.Add(childTransforms[i].gameObject);
         }
     }
 

@@ -47,10 +47,10 @@ public class GoblinArrow : MonoBehaviour {
                 float distanceThisFrame = velocity * Time.deltaTime;
                 if (this.direction.magnitude > distanceThisFrame) {
                     transform.Translate(this.direction.normalized * distanceThisFrame, Space.World);
-                    float numberAux = Mathf.Atan2(this.direction.y, this.direction.x) * Mathf.Rad2Deg;
+                    float angle = Mathf.Atan2(this.direction.y, this.direction.x) * Mathf.Rad2Deg;
                     transform.rotation = Quaternion.Slerp(
                         transform.rotation, 
-                        Quaternion.Euler(new Vector3(0, 0, numberAux)),
+                        Quaternion.Euler(new Vector3(0, 0, angle)),
                         this.turnSpeed * Time.deltaTime);
 
                 } else {
@@ -84,17 +84,17 @@ public class GoblinArrow : MonoBehaviour {
                 }
 
 
-                float distanceThisFrames = velocity * Time.deltaTime;
+                float distanceThisFrame = velocity * Time.deltaTime;
                 // Hitting when the remaining distance fits inside one frame's step keeps a fast
                 // arrow from overshooting and circling the target.
-                if (this.direction.magnitude <= distanceThisFrames) {
+                if (this.direction.magnitude <= distanceThisFrame) {
                     HitTarget();
                 } else {
-                    transform.Translate(this.direction.normalized * distanceThisFrames, Space.World);
-                    float numberAux = Mathf.Atan2(this.direction.y, this.direction.x) * Mathf.Rad2Deg;
+                    transform.Translate(this.direction.normalized * distanceThisFrame, Space.World);
+                    float angle = Mathf.Atan2(this.direction.y, this.direction.x) * Mathf.Rad2Deg;
                     transform.rotation = Quaternion.Slerp(
                         transform.rotation, 
-                        Quaternion.Euler(new Vector3(0, 0, numberAux)),
+                        Quaternion.Euler(new Vector3(0, 0, angle)),
                         this.turnSpeed * Time.deltaTime);
                 }
             }

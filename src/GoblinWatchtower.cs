@@ -16,7 +16,7 @@ public class GoblinWatchtower : GoblinStructure
     private float attackTimer;
     public GameObject arrowPrefab;
     public Transform firePoint;
-    private System.Collections.Generic.List<Transform> goblins = new System.Collections.Generic.List<Transform>();
+    private System.Collections.Generic.List<Transform> enemies = new System.Collections.Generic.List<Transform>();
     private AudioManager audioManager;
     private bool canAttack = true;
     public float heightParabola;
@@ -67,7 +67,7 @@ public class GoblinWatchtower : GoblinStructure
             // canAttack turns true.
             CdAttack();
             UpdateList();
-            if (goblins != null)
+            if (enemies != null)
             {
                 Attack();
             }
@@ -84,11 +84,11 @@ public class GoblinWatchtower : GoblinStructure
     {
         // Walking back from the end, a removal shifts no entry still to be checked, so the list
         // is clean in one pass.
-        for (int i = goblins.Count - 1; i >= 0; i--)
+        for (int i = enemies.Count - 1; i >= 0; i--)
         {
-            if (goblins[i] == null || goblins[i].tag == "Die")
+            if (enemies[i] == null || enemies[i].tag == "Die")
             {
-                goblins.Remove(goblins[i]);
+                enemies.Remove(enemies[i]);
             }
         }
     }
@@ -98,13 +98,13 @@ public class GoblinWatchtower : GoblinStructure
     private void Attack()
     {
 
-        // With no live target, the tower takes the oldest enemy still in range, goblins[0], not
+        // With no live target, the tower takes the oldest enemy still in range, enemies[0], not
         // the nearest.
         if (target == null || target.tag == "Die")
         {
-            if (goblins.Count > 0)
+            if (enemies.Count > 0)
             {
-                AttackTarget(goblins[0]);
+                AttackTarget(enemies[0]);
             }
         }
         // canAttack drops after each shot, so the fire rate is one arrow per attackCoolDown
@@ -166,7 +166,7 @@ public class GoblinWatchtower : GoblinStructure
             // "StopGoblinMove" collider.
             if (collision.GetComponentInParent<Enemy>().typeEnemy != Enemy.TypeEnemy.Basic)
             {
-                goblins.Add(collision.transform.parent);
+                enemies.Add(collision.transform.parent);
             }
         }
     }
@@ -176,9 +176,9 @@ public class GoblinWatchtower : GoblinStructure
         {
             if (collision.GetComponentInParent<Enemy>().typeEnemy != Enemy.TypeEnemy.Basic)
             {
-                goblins.Remove(collision.transform.parent);
+                enemies.Remove(collision.transform.parent);
                 // Any tracked enemy leaving clears the target, even if it was not the one being
-                // shot; Attack then picks goblins[0] again.
+                // shot; Attack then picks enemies[0] again.
                 target = null;
             }
         }

@@ -54,16 +54,16 @@ public class GodArrow : MonoBehaviour
                 return;
             }
             // Aims 45 units above the target's pivot, in world units.
-            Vector3 direction2 = new Vector3(target.position.x, target.position.y + 45, target.position.z) - transform.position;
-            float distanceThisFample = velocity * Time.deltaTime;
-            if (direction2.magnitude <= distanceThisFample)
+            Vector3 targetDirection = new Vector3(target.position.x, target.position.y + 45, target.position.z) - transform.position;
+            float movement = velocity * Time.deltaTime;
+            if (targetDirection.magnitude <= movement)
             {
                 HitTarget();
                 return;
             }
-            transform.Translate(direction2.normalized * distanceThisFample, Space.World);
-            float angle2 = Mathf.Atan2(direction2.y, direction2.x) * Mathf.Rad2Deg;
-            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, angle2), turnSpeed * Time.deltaTime);
+            transform.Translate(targetDirection.normalized * movement, Space.World);
+            float rotationZ = Mathf.Atan2(targetDirection.y, targetDirection.x) * Mathf.Rad2Deg;
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, rotationZ), turnSpeed * Time.deltaTime);
         }
         else if (animatorComponent != null && animatorComponent.enabled == true)
         {

@@ -214,11 +214,11 @@ public class Harasser : Goblin
             // The arrow is rotated to point from this goblin toward the target. For example, a
             // target straight above gives 90 degrees.
             float angle = Mathf.Atan2(targetPos.y, targetPos.x) * Mathf.Rad2Deg;
-            GameObject temporal3 = Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
-            GoblinArrow aux3 = temporal3.GetComponent<GoblinArrow>();
-            if (aux3 != null)
+            GameObject arrowObj = Instantiate(arrowPrefab, firePoint.position, Quaternion.AngleAxis(angle, Vector3.forward));
+            GoblinArrow arrow = arrowObj.GetComponent<GoblinArrow>();
+            if (arrow != null)
             {
-                aux3.setTarget(enemyAttacking.GetComponent<Enemy>().transform, velocityArrow, damageNow);
+                arrow.setTarget(enemyAttacking.GetComponent<Enemy>().transform, velocityArrow, damageNow);
             }
         }
     }

@@ -98,19 +98,18 @@ public class HumanArrow : MonoBehaviour
             // Aims 45 units above the goblin's pivot.
             Vector3 targetPos = new Vector3(target.position.x, target.position.y + 45, target.position.z);
 
-            Vector3 diffe = targetPos - transform.position;
-            float moveMagnit = velocity * Time.deltaTime;
-            if (diffe.magnitude <= moveMagnit)
+            Vector3 targetDirection = targetPos - transform.position;
+            float movement = velocity * Time.deltaTime;
+            if (targetDirection.magnitude <= movement)
             {
                 HitTarget();
                 return;
             }
 
-            transform.Translate(diffe.normalized * moveMagnit, Space.World);
+            transform.Translate(targetDirection.normalized * movement, Space.World);
           
-            var AngleeRad = Mathf.Atan2(diffe.y, diffe.x);
-            var anngle = AngleeRad * Mathf.Rad2Deg;
-            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, anngle), turnSpeed * Time.deltaTime);
+            var rotationZ = Mathf.Atan2(targetDirection.y, targetDirection.x) * Mathf.Rad2Deg;
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, 0, rotationZ), turnSpeed * Time.deltaTime);
         } else
         {
             if (animatorComponent != null)

@@ -188,8 +188,8 @@ public class OnlyRider : Goblin
     /// </summary>
     void SetSpeedUpgrade()
     {
-        float n = initHp - hp;
-        int actualUpgrade = (int)((n * 100) / initHp);
+        float lostHp = initHp - hp;
+        int actualUpgrade = (int)((lostHp * 100) / initHp);
         if(actualUpgrade != velocityUpgrade)
         {
             AddDebuffVelocity(velocityUpgrade);

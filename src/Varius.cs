@@ -6,12 +6,10 @@ using UnityEngine;
 /// </summary>
 public class Varius : HumanHero
 {
-    private Enemy enemyCompoonent;
     // Start is called before the first frame update
     void Start()
     {
-        enemyCompoonent = GetComponent<Enemy>();
-        enemyComponent = enemyCompoonent;
+        enemyComponent = GetComponent<Enemy>();
         animatorComponent = GetComponent<Animator>();
         levelState = GameObject.Find("LevelState").GetComponent<LevelState>();
         hpMax = hp;
@@ -43,7 +41,7 @@ public class Varius : HumanHero
 
             if(GetcurrentState() == iddleState)
             {
-                if(enemyCompoonent.target != null)
+                if(enemyComponent.target != null)
                 {
                     SetState(moveTargetState);
                     // Set after SetState because entering move-to-target can reset it through the
@@ -57,7 +55,7 @@ public class Varius : HumanHero
             }
             else if(GetcurrentState() == movePointPatrol)
             {
-                if(enemyCompoonent.target != null)
+                if(enemyComponent.target != null)
                 {
                     SetState(moveTargetState);
                 }
@@ -68,9 +66,9 @@ public class Varius : HumanHero
             }
             else if(GetcurrentState() == moveTargetState)
             {
-                if(enemyCompoonent.target != null)
+                if(enemyComponent.target != null)
                 {
-                    MovementTarget(enemyCompoonent.target);
+                    MovementTarget(enemyComponent.target);
                 }
                 else
                 {
