@@ -85,8 +85,8 @@ public class Enemy : MonoBehaviour
 
     public virtual void HitCatapult(float aDamage)
     {
-        // typeEnemy 0 is never flagged as hit by the catapult.
-        if (typeEnemy != 0)
+        // A Basic enemy is never flagged as hit by the catapult.
+        if (typeEnemy != TypeEnemy.Basic)
         {
             hitCatapult = true;
         }

@@ -75,11 +75,11 @@ public class EnemyManager : MonoBehaviour
                     }
                 }
 
-                // Fallback: a typeEnemy 0 foe becomes nearEnemy without switching to the move
+                // Fallback: a Basic foe becomes nearEnemy without switching to the move
                 // state.
                 for (int i = 0; i < nearEnemies.Count; i++)
                 {
-                    if (nearEnemies[i] != null && nearEnemies[i].tag != "Die" && nearEnemies[i].GetComponent<Enemy>().typeEnemy == 0 && !GetComponent<Goblin>().attacking)
+                    if (nearEnemies[i] != null && nearEnemies[i].tag != "Die" && nearEnemies[i].GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic && !GetComponent<Goblin>().attacking)
                     {
                         goblinComponent.SetNearEnemy(nearEnemies[i].transform);
                         return;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shielder ability: goes to a set position and stands there, facing one side; it is slowed while
-/// its nearest enemy has typeEnemy 0.
+/// its nearest enemy is Basic, a structure.
 /// </summary>
 public class HabilityShielder : MonoBehaviour
 {
@@ -119,12 +119,12 @@ public class HabilityShielder : MonoBehaviour
 
         // Debuff and buff use the same amount with a flag, so speed is restored exactly once when
         // the enemy changes or leaves.
-        if(goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == 0 && !debuffActive)
+        if(goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic && !debuffActive)
         {
             goblinComponent.AddDebuffVelocity(debuffVelocity);
             debuffActive = true;
         }
-        else if((goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy != 0) || goblinComponent.nearEnemy == null)
+        else if((goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy != Enemy.TypeEnemy.Basic) || goblinComponent.nearEnemy == null)
         {
             if(debuffActive)
             {

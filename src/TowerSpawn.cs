@@ -60,7 +60,7 @@ public class TowerSpawn : MonoBehaviour
             }
             if (progressBar != null)
             {
-                if (currentState == 0)
+                if (currentState == firstSpawnState)
                 {
                     // In state 0 the bar follows the gate's HP: with a threshold of 60 and the
                     // gate at 80%, the fill is 0.5, and it reaches 0 at the threshold.

@@ -98,12 +98,12 @@ public class Vulture : MonoBehaviour
 
             // Any target that is not a structure takes the plain damage below, even one that
             // follows a structure with no frame between.
-            if(goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy == 0)
+            if(goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic)
             {
                 int enemyType = goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy;
-                // Against a structure (typeEnemy 0) damage is 30 from upgrade 1 and 50 from
+                // Against a structure (a Basic enemy) damage is 30 from upgrade 1 and 50 from
                 // upgrade 3. At upgrade 4 it is 50 plus the bonus earned so far.
-                if (enemyType == 0)
+                if (enemyType == Enemy.TypeEnemy.Basic)
                 {
                     enemyIsStructure = true;
                     if(gameController.vultureUpgrades >= 1)
@@ -145,7 +145,7 @@ public class Vulture : MonoBehaviour
             
                 // A structure gives attack type 3, an arrow tower only when it covers this
                 // vulture's path. Everything else gives type 2.
-                if (goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == 0 && (!goblinComponent.nearEnemy.GetComponent<FirstEnemy>() || goblinComponent.nearEnemy.GetComponent<FirstEnemy>().IsInPath(goblinComponent.pathObject)))
+                if (goblinComponent.nearEnemy != null && goblinComponent.nearEnemy.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic && (!goblinComponent.nearEnemy.GetComponent<FirstEnemy>() || goblinComponent.nearEnemy.GetComponent<FirstEnemy>().IsInPath(goblinComponent.pathObject)))
                 {
                     goblinComponent.typeAttack = 3;
                 }
@@ -158,11 +158,11 @@ public class Vulture : MonoBehaviour
 
             // A cue plays once per engagement with a structure. The flag resets when the target is
             // lost or is not a structure.
-            if (goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy == 0 && !audioPlayed)
+            if (goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy == Enemy.TypeEnemy.Basic && !audioPlayed)
             {
                 StartAudioHability();
                 audioPlayed = true;
-            } else if(goblinComponent.enemyAttacking == null || (goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy != 0))
+            } else if(goblinComponent.enemyAttacking == null || (goblinComponent.enemyAttacking != null && goblinComponent.enemyAttacking.GetComponent<Enemy>().typeEnemy != Enemy.TypeEnemy.Basic))
             {
                 audioPlayed = false;
             }
