@@ -53,11 +53,11 @@ public class Arrow : MonoBehaviour
             {
                 animatorComponent.enabled = true;
             }
-            // The scale pulses during the first 80% of the flight.
+            // The width pulses during the first 80% of the flight.
             if (timer < timeToDestiny * 0.8)
             {
                 timer += Time.deltaTime;
-                transform.localScale = new Vector4(Mathf.PingPong(timer, timeToDestiny / 2) + 1, transform.localScale.x, transform.localScale.y, transform.localScale.z);
+                transform.localScale = new Vector3(Mathf.PingPong(timer, timeToDestiny / 2) + 1, transform.localScale.y, transform.localScale.z);
             }
 
             time += Time.deltaTime;

@@ -38,13 +38,15 @@ public class TowerTests
         Assert.Empty(Host.errors);
     }
 
-    [Fact]
-    public void TheCircleTowersArrowSwellsInWidthAloneOnItsWay()
+    [Theory]
+    [InlineData("Level04", "Tower", "Arrow(Clone)")]
+    [InlineData("Level05", "CircleTower", "CircleArrow(Clone)")]
+    public void ATowersArrowSwellsInWidthAloneOnItsWay(string aLevel, string aTower, string aArrow)
     {
-        TestEngine.Playing("Level05");
-        TestEngine.OnRoad(Scenes.shielderPrefab, GameObject.Find("CircleTower").transform.position.x);
-        Assert.True(TestEngine.Until(() => GameObject.Find("CircleArrow(Clone)") != null, 3f));
-        Transform arrow = GameObject.Find("CircleArrow(Clone)").transform;
+        TestEngine.Playing(aLevel);
+        TestEngine.OnRoad(Scenes.shielderPrefab, GameObject.Find(aTower).transform.position.x);
+        Assert.True(TestEngine.Until(() => GameObject.Find(aArrow) != null, 3f));
+        Transform arrow = GameObject.Find(aArrow).transform;
         Host.Frames(3, TestEngine.frameTime);
 
         Assert.True(arrow.localScale.x > 1f);
